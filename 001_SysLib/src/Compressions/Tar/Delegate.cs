@@ -1,0 +1,7 @@
+namespace SysLib.Compressions.Tar
+{
+	/// <summary>
+	/// 
+	/// </summary>
+	internal delegate void ProgressMessageHandler(TarArchive archive, TarEntry entry, string message);
+}

@@ -1,0 +1,7 @@
+namespace SysLib.License
+{
+	/// <summary>
+	/// Turns one stored string into a typed value; the caller casts the returned object.
+	/// </summary>
+	public delegate object LicenseValueConverterHandler( string value );
+}

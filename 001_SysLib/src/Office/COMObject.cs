@@ -1,0 +1,7 @@
+namespace SysLib.Office
+{
+    public abstract class COMObject : COMNotifyPropertyObjectBase
+    {
+
+    }
+}

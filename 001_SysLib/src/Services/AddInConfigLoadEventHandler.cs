@@ -1,0 +1,4 @@
+namespace SysLib.Services
+{
+	public delegate void AddInConfigLoadEventHandler( object sender, AddInConfigLoadEventArgs e );
+}

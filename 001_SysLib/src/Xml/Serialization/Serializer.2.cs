@@ -1,0 +1,156 @@
+using System;
+using System.Drawing;// for Image serialize
+using System.IO;// for Image serialize
+
+namespace SysLib.Xml.Serialization
+{
+    /// <summary>
+    /// Summary description for TypeSerializer.
+    /// </summary>
+    public class TypeSerializer : Serializer
+    {
+        /// <summary>
+        /// Override Init default value
+        /// </summary>
+        protected override void InitDefaultValue()
+        {
+            ConvertFrom(typeof(string));
+        }
+
+        /// <summary>
+        /// Convert from value to object
+        /// </summary>
+        /// <param name="value">Value</param>
+        public override void ConvertFrom(object value)
+        {
+            // A null or non-Type value leaves the stored name unchanged. Only the full name is
+            // kept, not the assembly, so the name must be resolvable again by Type.GetType.
+            if (value != null && value is Type)
+            {
+                Type t = (Type) value; 
+                _dataType = t.FullName;
+            }
+        }
+
+        /// <summary>
+        /// Convert from object to value
+        /// </summary>
+        public override object ConvertTo()
+        {
+            if (_dataType.Length <= 0)
+            {
+                _dataType = "System.String";
+            }
+
+            object t;
+            
+            // get new type instance
+            try
+            {
+                // Throwing on failure and ignoring case means any name that cannot be resolved
+                // lands in the catch. Types outside mscorlib and the calling assembly are not
+                // found from a full name alone.
+                t = Type.GetType(_dataType, true, true);
+            }
+            catch
+            {
+                // An unresolvable name falls back to string rather than raising an error.
+                t = typeof(string);
+            }
+            
+            // return type instance
+            return t;
+        }
+
+        #region Property
+
+        public string DataType
+        {
+            get { return _dataType; }
+            set { _dataType = value; }
+        }
+        private string _dataType = "System.String";
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Summary description for ImageSerialzer.
+    /// </summary>
+    public class ImageSerializer : Serializer
+    {
+        /// <summary>
+        /// Override Init default value
+        /// </summary>
+        protected override void InitDefaultValue()
+        {
+            // The default is an empty byte array, so ConvertTo returns null until an image is set.
+            ConvertFrom(null);
+        }
+
+        /// <summary>
+        /// Convert from value to object
+        /// </summary>
+        /// <param name="value">Value</param>
+        public override void ConvertFrom(object value)
+        {
+            // Anything that is not an Image, including null, clears the data to an empty array.
+            if (value != null && value is Image)
+            {
+                Image tImg = value as Image;
+                MemoryStream ms = new MemoryStream();
+                (value as Image).Save(ms, tImg.RawFormat);
+                _data = ms.ToArray();
+                ms.Close();
+                ms = null;
+            }
+            else
+                _data = new byte[0];
+        }
+
+        /// <summary>
+        /// Convert from object to value
+        /// </summary>
+        public override object ConvertTo()
+        {
+            if (_data == null || _data.Length <= 0)
+                return null;
+
+            Image t; 
+            MemoryStream ms;
+                
+            // get image
+            try
+            {
+                ms = new MemoryStream(_data);
+                t = Image.FromStream(ms);
+                ms.Close();
+                ms = null;
+            }
+            catch
+            {
+                // Bytes that cannot be decoded as an image give null rather than an exception.
+                t = null;
+            }
+
+            return t;
+        }
+
+        #region Property
+
+        /// <summary>
+        /// Get/Set binary data of image
+        /// </summary>
+        [System.Xml.Serialization.XmlElement]
+        [System.ComponentModel.Category("Xml Serialize")]
+        [System.ComponentModel.Description("Get/Set binary data of image")]
+        public byte[] Data
+        {
+            get { return _data; }
+            set { _data = value; }
+        }
+        private byte[] _data;
+
+        #endregion
+    }
+}

@@ -1,0 +1,7 @@
+namespace SysLib.Xml
+{
+	/// <summary>
+	/// Standard sender/args event signature.
+	/// </summary>
+	public delegate void XmlExceptionEventHandler( object sender, XmlExceptionEventArgs e );
+}

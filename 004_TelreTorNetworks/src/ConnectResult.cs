@@ -1,0 +1,23 @@
+using System;
+
+namespace TelreTor.Networks
+{
+	public enum ConnectStatus
+	{
+		None = 0,
+		Success,
+		Timeout,
+		Error,
+		AlreadyConnected,
+	}
+
+	public class ConnectResult
+	{
+		public ConnectStatus Status = ConnectStatus.None;
+		public Exception Error = null;
+
+		public ConnectResult()
+		{
+		}
+	}
+}
