@@ -7,7 +7,6 @@ using System.IO;
 using System.Data.Common;
 using SysLib.Reflection;
 using SysLib.IO;
-using SysLib.Configuration;
 using SysLib.Design;
 using SysLib.DataAccess.Models.Sql;
 

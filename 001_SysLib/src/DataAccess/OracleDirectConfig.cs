@@ -8,7 +8,6 @@ using System.Drawing.Design;
 using System.Xml;
 using System.Xml.Serialization;
 
-using SysLib.Data;
 using SysLib.Design;
 using SysLib.DataAccess.Design;
 using SysLib.DataAccess.Models.Sql;

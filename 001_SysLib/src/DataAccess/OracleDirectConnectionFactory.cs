@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OracleClient;
 using System.Data.Common;
 
-using SysLib.Data;
 using SysLib.DataAccess.Models;
 using SysLib.DataAccess.Utils;
 

@@ -10,7 +10,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using SysLib.DataAccess.Models;
 using SysLib.DataAccess.Models.Sql;
-using SysLib.ExceptionHandling;
 
 
 

@@ -6,7 +6,6 @@ namespace SysLib.Text
 	using System.Windows.Forms.Design;
 	using System.Security.Cryptography;
 
-	using SysLib.Resources;
 	using SysLib.IO;
 
 	public partial class StringEx

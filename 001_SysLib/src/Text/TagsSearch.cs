@@ -5,7 +5,6 @@ namespace SysLib.Text
 	using System.Security.Cryptography;
 
 	using SysLib.Collections;
-	using SysLib.Resources;
 	using SysLib.IO;
 
 	/// <summary>

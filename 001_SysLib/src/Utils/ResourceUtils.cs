@@ -6,7 +6,6 @@ using System.Reflection;
 using ReflectionUtils=System.Reflection;
 using ResourceManager = System.Resources.ResourceManager;
 using ResourceSet = System.Resources.ResourceSet;
-using SysLib.Exceptions;
 using SysLib.Reflection;
 
 namespace SysLib.Utils {

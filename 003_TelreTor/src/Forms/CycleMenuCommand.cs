@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using GFA.Lib.Helpers;
 using TelreTor.Forms;
 
 namespace TelreTor.Forms

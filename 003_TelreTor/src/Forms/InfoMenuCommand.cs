@@ -6,7 +6,6 @@ using System.Threading;
 using System.Drawing.Text;
 
 
-using GFA.Lib.Helpers;
 using TelreTor.Forms;
 
 namespace TelreTor.Forms

@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GFA.GFAToolTip;
-using GFA.Utilities;
-using TelreTor.DeviceManagers;
 using TelreTor.Services;
 using System.Drawing.Drawing2D;
 using SysLib.Controls;
 using SysLib.Services;
 using TelreTor.Devices;
 using SysLib.Networks;
-using SysLib.Services.Interfaces;
 using TelreTor.Configs;
 using TelreTor.Resources;
-using TelreTor.Consts;
 
 namespace TelreTor.Forms
 {

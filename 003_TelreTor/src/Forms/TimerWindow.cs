@@ -9,7 +9,6 @@ using SysLib.Components;
 using SysLib.Drawing;
 using SysLib.Controls;
 
-using TelreTor.Views;
 using TelreTor.Models;
 using TelreTor.Services;
 using TelreTor.Common;

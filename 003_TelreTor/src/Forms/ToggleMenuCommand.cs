@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using GFA.Lib.Helpers;
 using TelreTor.Forms;
 
 namespace TelreTor.Forms

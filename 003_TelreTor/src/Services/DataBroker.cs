@@ -4,15 +4,12 @@ using System.Windows.Forms;
 using System.Reflection;
 using SysLib;
 using SysLib.Networks;
-using SysLib.Devices;
 using SysLib.Services;
 using SysLib.Security;
 using TelreTor.Devices;
 using TelreTor.Models;
 using TelreTor.Domains;
 using TelreTor.Networks;
-using TelreTor.Services.Logs;
-using TelreTor.Services.Security;
 using TelreTor.Forms;
 	
 namespace TelreTor.Services

@@ -9,8 +9,6 @@ using SysLib.Controls.AdvanceTreeView;
 using TelreTor.Models;
 using TelreTor.Domains;
 using TelreTor.Services;
-using TelreTor.Models.Options;
-using TelreTor.Models.Commands;
 
 namespace TelreTor.Controls
 {

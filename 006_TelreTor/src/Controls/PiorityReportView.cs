@@ -8,8 +8,6 @@ using SysLib.Office.PowerPoint;
 using TelreTor.Models;
 using TelreTor.Domains;
 using TelreTor.Services;
-using TelreTor.Models.Options;
-using TelreTor.Models.Commands;
 
 using SourceGrid;
 using SourceGrid.Cells;

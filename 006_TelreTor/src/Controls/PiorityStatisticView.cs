@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SysLib.Controls.Utils;
-using SysLib.Controls.Events;
 using SysLib.Maths;
 
 using TelreTor.Models;

@@ -2,14 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using TelreTor;
-using TelreTor.Client.DataModel;
 using TelreTor.Configs;
 using TelreTor.Services;
 using TelreTor.Models;
-using TelreTor.EpasHelpers;
 using SysLib.Maths;
-using SysLib.Utilities;
-using SysLib.Media;
 
 
 namespace TelreTor.Controls

@@ -5,12 +5,9 @@ using System.Windows.Forms;
 using TelreTor.Domains;
 using TelreTor.Models;
 using TelreTor.Services;
-using SysLib.Colors;
 using SysLib.IO;
 using SysLib.Office.PowerPoint;
 using SysLib.Maths;
-using SysLib.Options;
-using SysLib.ServiceBroker;
 using SysLib.Services;
 
 namespace TelreTor.Services

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TelreTor.Models;
 using SysLib.IO;
 using SysLib.Maths;
-using SysLib.Presentations;
 using SysLib.Services;
 
 namespace TelreTor.Services

@@ -5,14 +5,9 @@ using System.Windows.Forms;
 using TelreTor.Domains;
 using TelreTor.Models;
 using TelreTor.Services;
-using SysLib.Colors;
-using SysLib.Injections;
 using SysLib.IO;
 using SysLib.Office.PowerPoint;
-using SysLib.Options;
-using SysLib.ServiceBroker;
 using SysLib.Services;
-using SysLib.UI;
 
 namespace TelreTor.Services
 {

@@ -5,7 +5,6 @@ using SysLib.Controls.Charts;
 using SysLib.Controls;
 using SysLib.Forms;
 using SysLib.Drawing;
-using SysLib.UserInteraction;
 using TelreTor.Configs;
 using TelreTor.Models;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using EVTAVEL.Gateway;
-using EVTAVEL.Domain;
 using TelreTor.Domains;
 using TelreTor.Models;
 using TelreTor.Services;

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 
 using SysLib.Forms;
-using SysLib.Forms.Diagnostics;
 using SysLib.Maths;
-using TelreTor.Consts;
 using TelreTor.Utils;
 using TelreTor.Domains;
 using TelreTor.Models;

@@ -1,6 +1,5 @@
 using System;
 
-using TelreTor.Consts;
 using SysLib.Services;
 
 namespace TelreTor.Services

@@ -4,7 +4,6 @@ namespace SysLib.DataAccess.Design
 	using System.Data.Design;
 	using SysLib.Design;
 	using SysLib.Utils;
-	using SysLib.Windows.Forms;
 
 	/// <summary>Provides form-based UI for selecting a DSN type</summary>
 	public class DsnDriverEditor : CustomDropDownPropertyEditor

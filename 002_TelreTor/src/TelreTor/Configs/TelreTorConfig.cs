@@ -1,5 +1,4 @@
 using System;
-using GFA.IO;
 
 namespace TelreTor.Configs {
     public class TelreTorConfig {

@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using SysLib;
 using SysLib.Services;
 using SysLib.IO;
-using SysLib.Network;
 using SysLib.Security;
 using SysLib.Components;
 using SysLib.DataAccess;

@@ -9,10 +9,8 @@ namespace TelreTor.Controls
 	using TelreTor.Domains;
 	using TelreTor.Resources.DesignTimes;
 	using SysLib.Reflection;
-	using SysLib.Controls.Buttons;
 	using SysLib.Controls.Utils;
 	using SysLib.Controls.AdvanceTreeView;
-	using SysLib.Controls.General;
 	using SysLib.Office.PowerPoint;
 
 	public class QASummaryView : System.Windows.Forms.UserControl

@@ -7,7 +7,6 @@ using System.ComponentModel.DataAnnotations;
 using SysLib.ORM;
 using SysLib.Utils;
 using SysLib.Design;
-using SysLib.Design.Codegen;
 
 namespace TelreTor.Domains
 {

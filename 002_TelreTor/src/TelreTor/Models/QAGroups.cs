@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Reflection;
 
 using SysLib;
-using EVTAVEL.Libraries.Base;
 using TelreTor.Domains;
 
 namespace TelreTor.Models

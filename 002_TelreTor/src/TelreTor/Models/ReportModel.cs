@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using TelreTor.Services.ReportServices;
 using TelreTor.Domains;
 
 namespace TelreTor.Models

@@ -1,4 +1,3 @@
-using GFA.Lib.GFADoc.Common;
 
 namespace TelreTor.Models
 {

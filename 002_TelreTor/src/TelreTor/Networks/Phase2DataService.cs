@@ -7,28 +7,17 @@ using System.Reflection;
 using System.Net.Sockets;
 
 using SysLib.Services;
-using SysLib.Timer;
 using SysLib.Utils;
-using SysLib.Terminals;
 using SysLib.Networks;
 using SysLib.Reflection;
-using SysLib.Utils.CheckSumUtils.VRC;
 
 
 using TelreTor.License;
 using TelreTor.Utils;
-using TelreTor.Data;
-using TelreTor.Data.TelreTorClassRoom;
-using TelreTor.Data.TelreTorWiFi;
-using TelreTor.Data.StreamData;
-using TelreTor.Networks.DataParsers;
 
 using TelreTor.Devices;
 using TelreTor.Configs;
 using TelreTor.Services;
-using TelreTor.EventArgs;
-using TelreTor.Receivers;
-using TelreTor.Settings;
 
 using System.Globalization;
 

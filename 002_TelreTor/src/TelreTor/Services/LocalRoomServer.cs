@@ -3,16 +3,10 @@ using System.Timers;
 
 using System.Net;
 
-using SysLib.Utils.IOUtils;
-using SysLib.Utils.IOUtils.FileUtils;
 
 using SysLib.Services;
-using SysLib.Services.Configs;
-using SysLib.Timer;
 using TelreTor.Configs;
 using TelreTor.Networks;
-using TelreTor.Counters;
-using TelreTor.Tests;
 
 namespace TelreTor.Services
 {

@@ -8,8 +8,6 @@ using System.Reflection;
 namespace TelreTor.Services
 {
     using SysLib;
-    using SysLib.DataAccessor;
-    using SysLib.DataSources;
     using SysLib.Office;
     using SysLib.Office.PowerPoint;
     using SysLib.Reflection;

@@ -16,21 +16,14 @@ using TelreTor.Configs;
 
 using SysLib;
 using SysLib.IO;
-using SysLib.ADO;
-using SysLib.Log;
-using SysLib.Config;
-using SysLib.Actions;
 using SysLib.Services;
 using SysLib.DataAccess;
 using SysLib.Reflection;
-using SysLib.Conversion;
-using SysLib.DataManipulation;
 using SysLib.DataAccess.Common;
 using SysLib.Compressions;
 using SysLib.Components;
 using SysLib.Networks;
 using SysLib.Office.PowerPoint;
-using SysLib.Data.Codes.V2;
 
 //_____________________________
 

@@ -3,7 +3,6 @@ namespace SysLib.DataAccess.Models.Sql
     using System;
     using System.Reflection;
     using System.Collections.Generic;
-    using NSys.Data;
 
     /// <exclude/>
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Reflection;
-using SysLib.DataAccess.Factories;
 
 namespace SysLib.DataAccess.Models.Sql
 {

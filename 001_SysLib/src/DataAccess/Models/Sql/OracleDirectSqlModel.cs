@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 
-using SysLib.DataAccess.Procedures;
-using SysLib.DataAccess.Provider;
 
 namespace SysLib.DataAccess.Models.Sql
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SysLib.Languages;
 using SysLib.Reflection;
-using SysLib.Application;
 using SysLib.Utils;
 
 namespace SysLib.Hardwares.FTDI

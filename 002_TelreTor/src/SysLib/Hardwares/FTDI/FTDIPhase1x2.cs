@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.IO.Ports;
 using System.IO;
-using HardwareLib.FTDI;
 using System.Reflection;
 
 namespace SysLib.Hardwares.FTDI

@@ -1,5 +1,4 @@
 using System.IO.Ports;
-using HardwareLib.FTDI;
 
 namespace SysLib.Hardwares.FTDI
 {

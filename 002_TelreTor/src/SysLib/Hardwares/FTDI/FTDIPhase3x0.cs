@@ -2,9 +2,7 @@ using System;
 using System.Text;
 using System.IO;
 using SysLib;
-using SysLib.Config;
 using SysLib.Hardwares;
-using Audit.Core;
 using System.Reflection;
 
 namespace SysLib.Hardwares.FTDI

@@ -6,8 +6,6 @@ using System.Reflection;
 using FTD2XX_NET;
 using SysLib.Reflection;
 
-using TelreTor.Core.Diagnostics;
-using TelreTor.Core.Startup;
 
 namespace SysLib.Hardwares.FTDI
 {

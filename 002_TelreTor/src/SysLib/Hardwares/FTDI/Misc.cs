@@ -1,4 +1,3 @@
-using GFA.Lib.Database;
 
 namespace SysLib.Hardwares.FTDI
 {    
