@@ -13,7 +13,6 @@ using SourceGrid;
 using SourceGrid.Cells;
 using DevAge.Drawing;
 using System.Drawing;
-using SourceGrid.Cells.Models;
 
 namespace TelreTor.Controls
 {

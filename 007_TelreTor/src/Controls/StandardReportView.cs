@@ -8,8 +8,6 @@ using TelreTor.Models;
 using TelreTor.Services;
 using SourceGrid;
 using SourceGrid.Cells;
-using SourceGrid.Cells.Models;
-using SourceGrid.Cells.Controllers;
 
 namespace TelreTor.Controls
 {
