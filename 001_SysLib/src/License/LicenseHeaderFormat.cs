@@ -32,8 +32,7 @@ namespace SysLib.License
 		}
 
 		/// <summary>
-		/// Overrides must return exactly 5 bytes, because SetBuffer reads 5 bytes back and compares
-		/// them with this value.
+		/// SetBuffer reads this many bytes back and compares them with this value.
 		/// </summary>
 		protected virtual byte[] GetProviderCode() 
 		{
@@ -112,8 +111,8 @@ namespace SysLib.License
 				bufAccess.ReadBytes(4, out hasError);
 				invalid |= hasError;
 
-				// Provider code, length = 5 always.
-				byte[] temp = bufAccess.ReadBytes(5, out hasError);
+				// Provider code, as many bytes as GetBuffer wrote for it (TelreTor's is 8).
+				byte[] temp = bufAccess.ReadBytes(GetProviderCode().Length, out hasError);
 				invalid |= hasError;
 
 				// A buffer is accepted only when it carries this instance's provider code, so a

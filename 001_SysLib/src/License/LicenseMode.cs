@@ -7,6 +7,11 @@ namespace SysLib.License
 	public enum LicenseMode : byte
 	{
 		Trial	= 0x01,
+		/// <summary>
+		/// What a module reads as before any licence mode is stored for it. Only Full lifts the
+		/// time limit, so a module in this mode still ends when its LimitTime has passed.
+		/// </summary>
+		NoExpire	= 0x05,
 		Full	= 0x09,
 	}
 }

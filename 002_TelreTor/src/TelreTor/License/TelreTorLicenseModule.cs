@@ -38,7 +38,7 @@ namespace TelreTor.License
             // licence is formal or less than LimitTime has passed since install.
             TimeSpan limitTime = DateTime.Now - this.InstalledDate;
             bool isDayOverToInstalledDay = DateTime.Now >= this.InstalledDate
-                , isTimeOver = LicenseMode == LicenseMode.Formal
+                , isTimeOver = LicenseMode == LicenseMode.Full
                         || (limitTime < this.LimitTime)
                         ;
             bool canActive = false;
