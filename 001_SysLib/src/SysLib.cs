@@ -13,7 +13,12 @@ namespace SysLib
 
     public enum ExceptionMode
     {
-        Ignore, Throw, EventRaise
+        Ignore, Throw, EventRaise,
+        // Names callers use for the same handling: logged only, or thrown after logging.
+        None = Ignore, Default = Ignore, Log = Ignore, NO_WINDOW = Ignore, DBExceptionMode = Ignore, ThrowNoException = Ignore,
+        ThrowException = Throw,
+        // Modes the report does not act on beyond logging.
+        Message, ErrorBox, ThreadException, Abort, ShowException
     }
 
     /// <summary>

@@ -6,6 +6,9 @@ namespace SysLib.Services
 	public enum ServiceState : byte
 	{
 		Stopped,
-		Started
+		Started,
+		// Names callers use for the same two states.
+		Running = Started, Ready = Started, Busy = Started,
+		Stop = Stopped, NotRunning = Stopped, Down = Stopped, Idle = Stopped
 	}
 }
