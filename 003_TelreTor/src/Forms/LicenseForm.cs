@@ -54,7 +54,7 @@ namespace TelreTor.Forms {
             return string.Format("Trial, {0} day(s) {1} hour(s) left", left.Days, left.Hours);
         }
         private void btnApply_Click(object sender, EventArgs e) {
-            DialogOptions options = DialogOptions.Create("Apply licence definition file");
+            SysLib.IO.DialogOptions options = SysLib.IO.DialogOptions.Create("Apply licence definition file");
             options.Owner = this;
             string fileName = FileTypes.OpenFile(options, FileTypes.General.All);
             if (fileName == string.Empty) return;
