@@ -1,37 +1,97 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using SysLib.License;
+using SysLib.Services;
 using TelreTor.License;
 using Xunit;
 
 namespace TelreTor.Tests
 {
-    public class LicenseTests
+    /// <summary>
+    /// The licence data file through LicenseService, as the start opens it, and the trial check
+    /// that enables or refuses the features.
+    /// </summary>
+    public class LicenseTests : IDisposable
     {
-        [Fact]
-        public void Scratch()
+        private readonly string _file = Path.Combine(Path.GetTempPath(), "TelreTorLicense-" + Guid.NewGuid().ToString("N") + ".lic");
+
+        public void Dispose()
         {
-            string file = Path.Combine(Path.GetTempPath(), "lic-scratch-" + Guid.NewGuid().ToString("N") + ".dat");
+            LicenseService.Instance.Close();
+            File.Delete(_file);
+        }
+
+        private static void Open(string file)
+        {
+            LicenseService.Instance.Open(file, new TelreTorLicenseFileFormat());
+        }
+
+        [Fact]
+        public void OpensLicenceDataWithTheProgramModules()
+        {
+            Open(_file);
+
+            Assert.True(LicenseService.Instance.LicenseDatabaseFile.IsOpened);
+            Assert.True(new FileInfo(_file).Length > 1024);
+            string[] signatures = LicenseService.Instance.GetModules().Select(m => m.Signature).OrderBy(s => s).ToArray();
+            Assert.Equal(new[] { "2D Mode", "Opened End Mode", "Standard Mode", "WiFi Service" }, signatures);
+        }
+
+        [Fact]
+        public void ModuleWithinItsTrialEnablesItsControl()
+        {
+            Open(_file);
+            Button play = new Button();
+            play.Enabled = false;
+            TelreTorLicenseValidateResult result = new TelreTorLicenseValidateResult();
+
+            LicenseService.Instance.Verify("Standard Mode", play, true);
+            LicenseService.Instance.Verify("Standard Mode", result, true);
+
+            Assert.True(play.Enabled);
+            Assert.False(result.IsExpired);
+        }
+
+        [Fact]
+        public void ModulePastItsLimitTimeStaysExpiredAfterReopening()
+        {
+            Open(_file);
+            LicenseService.Instance.LicenseDatabaseFile.GetModule("Standard Mode").LimitTime = TimeSpan.Zero;
+            LicenseService.Instance.Save();
+            LicenseService.Instance.Close();
+
+            Open(_file);
+            Button play = new Button();
+            TelreTorLicenseValidateResult result = new TelreTorLicenseValidateResult();
+            LicenseService.Instance.Verify("Standard Mode", play, true);
+            LicenseService.Instance.Verify("Standard Mode", result, true);
+
+            Assert.False(play.Enabled);
+            Assert.True(result.IsExpired);
+            // The other modules keep their own trial.
+            TelreTorLicenseValidateResult other = new TelreTorLicenseValidateResult();
+            LicenseService.Instance.Verify("2D Mode", other, true);
+            Assert.False(other.IsExpired);
+        }
+
+        [Fact]
+        public void DefinitionWithoutTheMatchingSerialNumberIsRefused()
+        {
+            Open(_file);
+            string defName = _file + ".def";
+            LicenseDefinitionFile def = new LicenseDefinitionFile(new TelreTorLicenseDefinitionFileFormat());
             try
             {
-                var f = new LicenseDataFile(new TelreTorLicenseFileFormat());
-                Assert.True(f.Open(file));
-                var m = f.GetModule("Standard Mode");
-                Assert.NotNull(m);
-                DateTime inst = m.InstalledDate;
-                m.LimitTime = TimeSpan.FromMinutes(3);
-                Assert.True(f.Save());
-                f.Close();
-                var g = new LicenseDataFile(new TelreTorLicenseFileFormat());
-                Assert.True(g.Open(file));
-                var n = g.GetModule("Standard Mode");
-                Assert.Equal(TimeSpan.FromMinutes(3), n.LimitTime);
-                Assert.Equal(inst, n.InstalledDate);
-                Assert.Equal(LicenseMode.NoExpire, n.LicenseMode);
-                Assert.Equal(4, g.GetModules().Length);
-                g.Close();
+                Assert.True(def.Open(defName));
+                Assert.Equal(LicenseApplyResult.SerialNumberMisMatch, LicenseService.Instance.ApplyLicense(def));
             }
-            finally { File.Delete(file); }
+            finally
+            {
+                def.Close();
+                File.Delete(defName);
+            }
         }
     }
 }
