@@ -94,4 +94,38 @@ namespace TelreTor.Tests
             }
         }
     }
+
+    /// <summary>
+    /// SysLib's file access (job L10): a text file written and read back through FileEx.
+    /// </summary>
+    public class FileExTests
+    {
+        [Fact]
+        public void TextWrittenThroughFileExReadsBack()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "TelreTorFileEx-" + Guid.NewGuid().ToString("N") + ".txt");
+            try
+            {
+                SysLib.IO.FileExOptions options = new SysLib.IO.FileExOptions();
+                options.StorageName = file;
+                options.StorageAccessMode = SysLib.IO.StorageAccessMode.Write;
+                using (SysLib.IO.FileEx writer = new SysLib.IO.FileEx(options))
+                {
+                    writer.Open();
+                    writer.Text.WriteLine("Question 1");
+                }
+
+                options.StorageAccessMode = SysLib.IO.StorageAccessMode.Read;
+                using (SysLib.IO.FileEx reader = new SysLib.IO.FileEx(options))
+                {
+                    reader.Open();
+                    Assert.Equal("Question 1", reader.Text.ReadLine());
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
 }
