@@ -10,6 +10,8 @@ namespace TelreTor.Networks
 		AlreadyExist,
 		Error,
 		InvalidParameter,
+		CommunicationError,
+		HostNotFound,
 	}
 	public class ClassRegisterResult
 	{

@@ -9,6 +9,10 @@ namespace TelreTor.Networks
 		Timeout,
 		Error,
 		AlreadyConnected,
+		Connected = Success,
+		HostFoundAndAlreadyConnected = AlreadyConnected,
+		ServerNotAvailable,
+		HostNotFound,
 	}
 
 	public class ConnectResult

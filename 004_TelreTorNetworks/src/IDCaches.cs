@@ -108,6 +108,7 @@ namespace TelreTor.Networks
 				info.IP = ipAddress;
 				info.Address = id;
 				info.InstanceID = instanceID;
+				_clientInfos[key] = info;
 
 			}
 			else
@@ -131,6 +132,7 @@ namespace TelreTor.Networks
 					info.IP = ipAddress;
 					info.Address = id;
 					info.InstanceID = instanceID;
+					_clientInfos[key] = info;
 
 				}
 			}

@@ -8,6 +8,12 @@ namespace TelreTor.Networks
 		AlreadyExist,
 		Error,
 		InvalidParameter,
+		Added = Success,
+		HasBeenTaken = AlreadyExist,
+		TimedOut = ConnectTimeout,
+		InvalidArgument = InvalidParameter,
+		ConnectionError,
+		Check,
 	}
 
 

@@ -8,6 +8,8 @@ namespace TelreTor.Networks
 		NotConnected,
 		Timeout,
 		Success,
+		ClassAnswerTimeout = Timeout,
+		AnswerOk = Success,
 	}
 
 	public class Phase2AnswerResult

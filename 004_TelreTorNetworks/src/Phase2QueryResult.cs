@@ -10,6 +10,10 @@ namespace TelreTor.Networks
 		MessageTimeout,
 		InternalCommError,
 		Success,
+		RoomServerTimeout = MessageTimeout,
+		QueryOk = Success,
+		RoomServerNotAvailable,
+		Error,
 	}
 
 	public class Phase2QueryResult

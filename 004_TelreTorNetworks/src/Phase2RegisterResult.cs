@@ -8,6 +8,9 @@ namespace TelreTor.Networks
 		NotConnected,
 		Timeout,
 		Success,
+		ClassRegistrationTimout = Timeout,
+		RegistrationOk = Success,
+		Error,
 	}
 	public class Phase2RegisterResult
 	{
