@@ -65,9 +65,9 @@ namespace SysLib.IO
             /// <summary>
             /// Moves file to file.1, file.1 to file.2 and so on, keeping at most limit old copies.
             /// </summary>
-            public static void RollFile(string fileName, int limit)
+            public static void RollFile(string fileName, uint limit)
             {
-                if (limit <= 0)
+                if (limit == 0)
                 {
                     File.Delete(fileName);
                     return;
@@ -75,7 +75,7 @@ namespace SysLib.IO
                 string last = fileName + "." + limit;
                 if (File.Exists(last))
                     File.Delete(last);
-                for (int i = limit - 1; i >= 1; i--)
+                for (uint i = limit - 1; i >= 1; i--)
                 {
                     string src = fileName + "." + i;
                     if (File.Exists(src))

@@ -4,7 +4,6 @@ using SysLib.Reflection;
 using System.Reflection;
 using System.Security.Permissions;
 using System.IO;
-using SysLib.IO.Paths;
 using System.ComponentModel;
 
 namespace SysLib.Logs
