@@ -9,7 +9,7 @@ namespace SysLib.Forms {
    public class MenuWindow : PerPixelAlphaForm {
       #region Design
 
-      private MenuWindow() {
+      protected MenuWindow() {
          //
          // Set PerPixelAlphaForm.
          // 

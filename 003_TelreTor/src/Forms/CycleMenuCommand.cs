@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 
 using TelreTor.Forms;
+using SysLib.Forms;
 
 namespace TelreTor.Forms
 {

@@ -7,6 +7,7 @@ using System.Drawing.Text;
 
 
 using TelreTor.Forms;
+using SysLib.Forms;
 
 namespace TelreTor.Forms
 {

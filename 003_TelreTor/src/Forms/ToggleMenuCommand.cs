@@ -4,6 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using TelreTor.Forms;
+using SysLib.Forms;
 
 namespace TelreTor.Forms
 {
