@@ -120,9 +120,9 @@ namespace TelreTor.Controls
                 // image. Any mode other than Play or Pause shows Disconnect.
                 if (item.HasErrors)
                     return 2;
-                else if (item.Mode == EnableMode.PlayMode)
+                else if (item.Mode == EnableMode.All)
                     return 0;
-                else if (item.Mode == EnableMode.PauseMode)
+                else if (item.Mode == EnableMode.Register)
                     return 1;
                 else return 3;
             };

@@ -222,9 +222,9 @@ namespace TelreTor.Forms
             // Play and Pause are available only while DeviceManager runs, and each only when the
             // receivers are not already in its mode.
             tsPlay.Enabled = !tsStart.Enabled
-                && DeviceManager.Instance.Mode != EnableMode.ReceiveRegisterAndAnswer;
+                && DeviceManager.Instance.Mode != EnableMode.All;
             tsPause.Enabled = !tsStart.Enabled
-                && DeviceManager.Instance.Mode != EnableMode.ReceiveRegisterOnly;
+                && DeviceManager.Instance.Mode != EnableMode.Register;
             tsStartLocalServer.Enabled = !LocalRoomServer.Instance.Started;
             tsStopLocalServer.Enabled = !tsStartLocalServer.Enabled;
 

@@ -672,7 +672,7 @@ namespace TelreTor.Services
         {
         	// The device mode guard makes a repeated Play status a no-op, so start is not reset
         	// mid-question.
-        	if (DeviceManager.Instance.Mode != EnableMode.Play)
+        	if (DeviceManager.Instance.Mode != EnableMode.All)
 			{
 				// The slide is cloned when play starts, so later changes to QAModel's current
 				// slide do not alter which slide incoming answers are checked against.
@@ -689,7 +689,7 @@ namespace TelreTor.Services
         {
         	// The device mode guard makes a repeated Pause a no-op, so run time is written once
         	// per pause.
-        	if (DeviceManager.Instance.Mode != EnableMode.Pause)
+        	if (DeviceManager.Instance.Mode != EnableMode.Register)
 			{
 				ChangeCurrentPlaySlide(null);
 				DeviceManager.Instance.Pause();

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 using SysLib.Reflection;
 using SysLib.Hardwares.FTDI;
+using FTD2XX_NET;
 
 namespace SysLib.Services
 {

@@ -575,7 +575,7 @@ namespace TelreTor.Services
                         item.HasErrors = dev.HasErrors;
                         item.CallCounter = dev.CallCounter;
                         item.AckCounter = dev.AckCounter;
-                        if (dev.Mode == Auto.Disable)
+                        if (dev.Mode == Auto.None)
                             item.Mode = EnableMode.None;
                         else if (dev.Mode == Auto.EnableRegisterOnly)
                             item.Mode = EnableMode.Register;

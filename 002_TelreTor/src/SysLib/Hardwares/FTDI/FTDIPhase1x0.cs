@@ -62,7 +62,7 @@ namespace SysLib.Hardwares.FTDI
             // This rate and even parity are shared with sub-model 5; sub-models 1 and 2 use 500000
             // with no parity.
             config.BaudRate = 1152000;
-            config.Parity = Parity.Even;
+            config.Parity = (byte)Parity.Even;
             return config;
         }
 

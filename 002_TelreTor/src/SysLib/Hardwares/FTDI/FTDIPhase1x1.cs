@@ -60,7 +60,7 @@ namespace SysLib.Hardwares.FTDI
             // 500000 baud with no parity, the same as sub-model 2 and different from sub-models 0
             // and 5.
             config.BaudRate = 500000;
-            config.Parity = Parity.None;
+            config.Parity = (byte)Parity.None;
             return config;
         }
 

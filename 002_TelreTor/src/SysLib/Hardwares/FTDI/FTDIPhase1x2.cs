@@ -73,7 +73,7 @@ namespace SysLib.Hardwares.FTDI
             FTDIPortConfig config = new FTDIPortConfig();
             // This must match the receiver's serial settings or no frame will decode.
             config.BaudRate = 500000;
-            config.Parity = Parity.None;
+            config.Parity = (byte)Parity.None;
             return config;
         }
 

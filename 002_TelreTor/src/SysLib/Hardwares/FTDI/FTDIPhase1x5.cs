@@ -58,7 +58,7 @@ namespace SysLib.Hardwares.FTDI
             FTDIPortConfig config = new FTDIPortConfig();
             // The same port settings as sub-model 0; the receiver must be set to match.
             config.BaudRate = 1152000;
-            config.Parity = Parity.Even;
+            config.Parity = (byte)Parity.Even;
             return config;
         }
 

@@ -8,6 +8,8 @@ using System.Windows.Forms;
 
 namespace SysLib.Hardwares.FTDI
 {
+    using FTDI = FTD2XX_NET.FTDI;
+
     /// <summary>
     /// FTDIPort
     /// </summary>
