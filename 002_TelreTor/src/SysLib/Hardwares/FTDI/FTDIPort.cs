@@ -1262,7 +1262,7 @@ namespace SysLib.Hardwares.FTDI
                     {
                         // The port counts as open and clear of comm errors without any
                         // reconfiguration.
-                        DebugManager.Instance.Info("[SN:" + this.PortSerialNumber + "]:Port is already openned or device manager is null.");
+                        DebugManager.Instance.Info("[SN:" + this.PortSerialNumber + "]:Port is already openned or device manager is null.", this.classType, callingMethod);
                         blnSuccess = true;
                         this._commError = false;
                     }
