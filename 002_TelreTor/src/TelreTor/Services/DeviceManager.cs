@@ -13,6 +13,7 @@ using TelreTor.Networks;
 using TelreTor.Devices;
 using TelreTor.Configs;
 using TelreTor.Forms;
+using Gender = SysLib.Hardwares.FTDI.Gender;
 
 
 namespace TelreTor.Services
@@ -111,7 +112,7 @@ namespace TelreTor.Services
         private void Err(string msg, Exception err, MethodBase method)
         {
             Type type = GetType();
-            SysLib.ExceptionManager.Instance.Report(msg, err, ExceptionMode.Message, type, method);
+            SysLib.ExceptionManager.Instance.Report(msg, err, SysLib.ExceptionMode.Message, type, method);
         }
 
         /// <summary>
