@@ -70,7 +70,71 @@ namespace TelreTor
         Help = 27,
         Teams = 28,
         Exit = 29,
+        /// <summary>
+        /// Windows of the mode plug-ins: the answer monitors the data broker binds to its model,
+        /// and the add-in and scratchpad windows a designer hides while its dialogs are open.
+        /// </summary>
+        AnswerMonitor = 30,
+        AnswerMonitor2 = 31,
+        AMOnly = 32,
+        AddIn1 = 33,
+        Scratchpad = 34,
     }
+    /// <summary>
+    /// Module ids of the QA mode plug-ins; the id is also the question type of the slides the
+    /// plug-in designs.
+    /// </summary>
+    public enum QAAModuleType : short
+    {
+        Standard = 1,
+    }
+
+    /// <summary>
+    /// Question types stored with each question; the numbers are the module ids of the plug-ins
+    /// (see QAAModuleType), so QAService.GetManager finds the plug-in of a slide.
+    /// </summary>
+    public enum QuestionType : short
+    {
+        Single = 1,
+        PiorityMode = 3,
+    }
+
+    /// <summary>
+    /// Item types of a question slide, with the numbers stored in QuestionItem.ItemType (see
+    /// QuestionItemType), read through a short cast.
+    /// </summary>
+    public enum QADetailType : short
+    {
+        Choice = 0,
+        Question = 1,
+        Answer = 2,
+    }
+
+    /// <summary>
+    /// Question sub type of a slide that is not one axis of a 2D pair (see PioritySubType).
+    /// </summary>
+    public enum QASubType : short
+    {
+        Option = 0,
+    }
+
+    /// <summary>
+    /// The question type whose slides carry statistic parameters: the open ended mode.
+    /// </summary>
+    public enum ModeType : short
+    {
+        Statistic = 2,
+    }
+
+    /// <summary>
+    /// Timer types of a question as stored in Question.TimerType. ByEachQuestion is TimerType.Normal:
+    /// the time measured while the question played is kept in Question.QuestionTime.
+    /// </summary>
+    public enum QuestionTimerType : byte
+    {
+        ByEachQuestion = 0,
+    }
+
     public enum DesignerView
     {
         Design = 0,

@@ -104,11 +104,11 @@ namespace TelreTor.Forms
             // as it was.
             if (cmd is CycleMenuCommand)
             {
-              if (QAService.Instance.RuntimeStatus == RuntimeStatus.Stop)
+              if (QAService.Instance.RuntimeStatus == RuntimeStatus.Pause)
               {
                 (cmd as CycleMenuCommand).CurrentIndex = 0;
               }
-              else if (QAService.Instance.RuntimeStatus == RuntimeStatus.Running)
+              else if (QAService.Instance.RuntimeStatus == RuntimeStatus.Play)
               {
                 (cmd as CycleMenuCommand).CurrentIndex = 1;
               }
@@ -137,7 +137,7 @@ namespace TelreTor.Forms
           {
             if (cmd is ToggleMenuCommand)
             {
-              bool show = WindowService.Instance.IsVisible(WindowType.WaitList);
+              bool show = WindowService.Instance.IsVisible(WindowType.WaitingList);
               (cmd as ToggleMenuCommand).Status = (show ? ToggleStatus.On : ToggleStatus.Off);
             }
           }
@@ -348,7 +348,7 @@ namespace TelreTor.Forms
 
       // Any status other than Stop counts as running, so report, statistic and contest windows
       // cannot open while answers are being collected.
-      bool isRunningMode = (QAService.Instance.RuntimeStatus != RuntimeStatus.Stop);
+      bool isRunningMode = (QAService.Instance.RuntimeStatus != RuntimeStatus.Pause);
       bool canPlayContestBoard = false;
       // Only id 3 forbids the contest board; ids 1 and 2 allow it and any other id leaves it
       // false, which also blocks it. CurrentManager and its Info are dereferenced without null
@@ -432,11 +432,11 @@ namespace TelreTor.Forms
             bool show = (command as ToggleMenuCommand).Status == ToggleStatus.On;
             if (show)
             {
-              WindowService.Instance.ShowWindow(WindowType.WaitList);
+              WindowService.Instance.ShowWindow(WindowType.WaitingList);
             }
             else
             {
-              WindowService.Instance.HideWindow(WindowType.WaitList);
+              WindowService.Instance.HideWindow(WindowType.WaitingList);
             }
           }
         }
@@ -534,7 +534,7 @@ namespace TelreTor.Forms
       {
         if (!e.Handled)
         {
-          bool isRunningMode = (QAService.Instance.RuntimeStatus != RuntimeStatus.Stop);
+          bool isRunningMode = (QAService.Instance.RuntimeStatus != RuntimeStatus.Pause);
           bool canPlayContestBoard = false;
           if (QAService.Instance.CurrentManager.Info.Id == 1)
           {

@@ -92,7 +92,7 @@ namespace TelreTor.Forms
 			if (!ApplicationManager.Instance.IsExit && !this.NeedClosed)
 			{
 				e.Cancel = true;
-				WindowService.Instance.HideWindow(TelreTor.WindowType.TimerWindow);
+				WindowService.Instance.HideWindow(TelreTor.WindowType.TimeCounter);
 			}
 			else
 			{
@@ -231,14 +231,14 @@ namespace TelreTor.Forms
 		#region Domain Event Handlers
 		private void Instance_RuntimeStatusChanged(object sender, EventArgs e)
 		{
-			if (QAService.Instance.RuntimeStatus == RuntimeStatus.Running && QAModel.Instance.CurrentSlide != null)
+			if (QAService.Instance.RuntimeStatus == RuntimeStatus.Play && QAModel.Instance.CurrentSlide != null)
 			{
 
 				seconds = QAModel.Instance.CurrentSlide.TimeInSecond;
 
 				// NoTimer counts up with no limit.
 				this.timerType = (TimerType)QAModel.Instance.CurrentSlide.TimerType;
-				if (this.timerType == TimerType.NoTimer)
+				if (this.timerType == TimerType.Normal)
 				{
 					seconds = 0;
 				}
@@ -252,7 +252,7 @@ namespace TelreTor.Forms
 				this.drawSecond = true;
 				this._Sound = false;
 			}
-			else if (QAService.Instance.RuntimeStatus == RuntimeStatus.Stop)
+			else if (QAService.Instance.RuntimeStatus == RuntimeStatus.Pause)
 			{
 				this._isRun = false;
 				this._nf = false;
@@ -283,13 +283,13 @@ namespace TelreTor.Forms
 				QAService.Instance.Pause();
 			}
 
-			if (timerType == TimerType.NoTimer)
+			if (timerType == TimerType.Normal)
 			{
 				minuteText = string.Format("{0:d2}:", Convert.ToInt32(Math.Truncate(ts.TotalMinutes)));
 				secondText = string.Format("{0:d2}", Convert.ToInt32(ts.Seconds));
 				this._nearStop = false;
 			}
-			else if (timerType == TimerType.UpTimer)
+			else if (timerType == TimerType.CountUp)
 			{
 				minuteText = string.Format("{0:d2}:", Convert.ToInt32(Math.Truncate(ts.TotalMinutes)));
 				secondText = string.Format("{0:d2}", Convert.ToInt32(ts.Seconds));
@@ -317,7 +317,7 @@ namespace TelreTor.Forms
 					}
 				}
 			}
-			else if (timerType == TimerType.DownTimer)
+			else if (timerType == TimerType.CountDown)
 			{
 				// Rounded remaining seconds; this goes negative once the limit has passed.
 				int ti = Convert.ToInt32(seconds - ts.TotalSeconds);

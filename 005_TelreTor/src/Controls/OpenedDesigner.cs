@@ -357,9 +357,9 @@ namespace TelreTor.Controls
             {
               string qid = _QAmodel.QuestionRowID;
               SetTimerForm frm = new SetTimerForm();
-              TimerType tt = TimerType.None;
+              TimerType tt = TimerType.Normal;
               int time = _QAmodel.TimeInSecond;
-              try { tt = (TimerType)(_QAmodel.TimerType); } catch { tt = TimerType.None; }
+              try { tt = (TimerType)(_QAmodel.TimerType); } catch { tt = TimerType.Normal; }
 
               frm.Setup(tt, time);
               // FindForm may return null, in which case the dialog has no owner.

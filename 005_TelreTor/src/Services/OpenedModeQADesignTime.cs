@@ -221,7 +221,7 @@ namespace TelreTor.Services
                                 SlideTemplate slideTemplate = output.Slides[i];
                                 foreach (ShapeTemplate shape in slideTemplate.Shapes)
                                 {
-                                    if (shape.Tag == ShapeTag.Question)
+                                    if (shape.Tag == ShapeTag.Q)
                                     {
                                         // Only shapes tagged as the question are marked, with
                                         // empty display text and zero bullet values.

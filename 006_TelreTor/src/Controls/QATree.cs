@@ -442,10 +442,10 @@ namespace TelreTor.Controls
                             {
                                 using (SetTimerForm frm = new SetTimerForm())
                                 {
-                                    TimerType currentType = TimerType.NoTimer;
+                                    TimerType currentType = TimerType.Normal;
                                     int currentTime = _QAmodel.TimeInSecond;
                                     try { currentType = (TimerType)_QAmodel.TimerType; }
-                                    catch { currentType = TimerType.NoTimer; }
+                                    catch { currentType = TimerType.Normal; }
 
                                     // setup form to get result
                                     frm.Setup(currentType, currentTime);

@@ -193,7 +193,7 @@ namespace TelreTor.Services
 			if (slideNames == null || slideNames.Count < 2) return;
 			Presentation presentation = ProjectService.Instance.CurrentPresentation;
 			short qaModeId = output.QAModeId;
-			short subType = ((short)PiorityMode.X);
+			short subType = ((short)PioritySubType.X);
 			int index = 0;
 			// Every slide added from this template shares one group name, which later ties the X
 			// and Y answers together.
@@ -207,11 +207,11 @@ namespace TelreTor.Services
 			// n.
 			foreach (string slideName in slideNames)
 			{
-				if (subType == (short)PiorityMode.X)
+				if (subType == (short)PioritySubType.X)
 				{
 					pairInfo = TelreTorDatabase.Instance.SetSlideX(slideName, uniqueGroupName);
 				}
-				else if (subType == (short)PiorityMode.Y)
+				else if (subType == (short)PioritySubType.Y)
 				{
 					pairInfo = TelreTorDatabase.Instance.SetSlideY(slideName, uniqueGroupName);
 				}
@@ -233,11 +233,11 @@ namespace TelreTor.Services
 					SlideTemplate slide = output.Slides[index];
 					foreach (ShapeTemplate shape in slide.Shapes)
 					{
-						if (shape.Tag == ShapeTag.Question)
+						if (shape.Tag == ShapeTag.Q)
 						{
 							TelreTorDatabase.Instance.MarkQuestionItem(presentation, slideName, shape.ShapeName, string.Empty, shape.LineIndex, 0, 0, 0);
 						}
-						else if (shape.Tag == ShapeTag.Choice)
+						else if (shape.Tag == ShapeTag.C)
 						{
 							TelreTorDatabase.Instance.MarkChoiceItem(presentation, slideName, shape.ShapeName, string.Empty, shape.LineIndex, 0, 0, 0);
 						}
@@ -248,7 +248,7 @@ namespace TelreTor.Services
 				// slides would get the wrong axis and template.
 				index++;
 				subType++;
-				if (subType > (short)PiorityMode.Y) subType = (short)PiorityMode.X;
+				if (subType > (short)PioritySubType.Y) subType = (short)PioritySubType.X;
 			}
 		}
 	}

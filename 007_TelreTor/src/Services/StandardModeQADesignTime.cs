@@ -97,7 +97,7 @@ namespace TelreTor.Services
                             }
                             else if (item.ItemType == 2)
                             {
-                                result = TelreTorDatabase.Instance.RemoveQuestionItem(item.ItemRowID, QuestionItemType.ChoiceControl);
+                                result = TelreTorDatabase.Instance.RemoveQuestionItem(item.ItemRowID, QuestionItemType.Answer);
                             }
                             // The item is reset only when exactly one row was deleted; on any
                             // other count it keeps its row ID, so it still points at whatever is
@@ -259,11 +259,11 @@ namespace TelreTor.Services
                         SlideTemplate slideTemplate = output.Slides[index];
                         foreach (ShapeTemplate shape in slideTemplate.Shapes)
                         {
-                            if (shape.Tag == ShapeTag.Question)
+                            if (shape.Tag == ShapeTag.Q)
                             {
                                 TelreTorDatabase.Instance.MarkQuestionItem(presentation, slideName, shape.ShapeName, string.Empty, shape.LineIndex, (short)0, 0, 0);
                             }
-                            else if (shape.Tag == ShapeTag.Choice)
+                            else if (shape.Tag == ShapeTag.C)
                             {
                                 TelreTorDatabase.Instance.MarkChoiceItem(presentation, slideName, shape.ShapeName, string.Empty, shape.LineIndex, (short)0, 0, 0);
                             }

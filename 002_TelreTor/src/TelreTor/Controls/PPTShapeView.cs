@@ -236,15 +236,15 @@ namespace TelreTor.Controls
                     {
                         foreach (QuestionSlideItem item in items)
                         {
-                            if (item.ItemType == QuestionSlideItemType.Question)
+                            if (item.ItemType == QAItemType.Question)
                             {
                                 result.HasQuestion = true;
                             }
-                            else if (item.ItemType == QuestionSlideItemType.Answer)
+                            else if (item.ItemType == QAItemType.Answer)
                             {
                                 result.HasAnswer = true;
                             }
-                            else if (item.ItemType == QuestionSlideItemType.Choices)
+                            else if (item.ItemType == QAItemType.ChoiceList)
                             {
                                 result.HasChoices = true;
                             }
@@ -293,7 +293,7 @@ namespace TelreTor.Controls
                     {
                         QuestionSlideItem item = selected as QuestionSlideItem;
                         // Marking an item that already is the question does nothing.
-                        if (item.ItemType != QuestionSlideItemType.Question)
+                        if (item.ItemType != QAItemType.Question)
                         {
                             if (PowerPointService.Instance.Status.Slide != null)
                             {
@@ -480,7 +480,7 @@ namespace TelreTor.Controls
                         QuestionSlideItem item = selected as QuestionSlideItem;
                         // Marking an item that already is the answer does nothing. Unlike
                         // SetAsQuestion, no existing answer is cleared first.
-                        if (item.ItemType != QuestionSlideItemType.Answer)
+                        if (item.ItemType != QAItemType.Answer)
                         {
                             if (PowerPointService.Instance.Status.Slide != null)
                             {

@@ -313,7 +313,7 @@ namespace TelreTor.Controls
             // Any view other than Design shows the review panel.
             switch (Services.ProjectFunctions.Instance.View)
             {
-                case qsViewType.Design:
+                case DesignerView.Design:
                     {
                         if (!paDesigner.Visible)
                             paDesigner.Visible = true;

@@ -12,7 +12,7 @@ using SysLib.Reflection;
 using SysLib.Services;
 using TelreTor.Models;
 using TelreTor.Services;
-using WindowType = TelreTor.Services.WindowType;
+using WindowType = TelreTor.WindowType;
 
 #endregion
 

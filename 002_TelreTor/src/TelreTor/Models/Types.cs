@@ -15,6 +15,14 @@ namespace TelreTor.Models
         /// </summary>
         C,        
     }    
+    /// <summary>
+    /// Item types of PowerPoint objects on a question slide, with the numbers of QuestionItemType.
+    /// </summary>
+    public enum PPTObjectType : short
+    {
+        ItemChoice = 0,
+        ItemAnswer = 2,
+    }
     public delegate void QAModelEventHandler(object sender, QAModelEventArgs e);
 
     /// <summary>

@@ -403,7 +403,7 @@ namespace TelreTor.Services
                         cell = row2.CreateCell((int)ReportPosition.REPORT_PERSON + 4 + numCells + 1); cell.CellStyle = headerStyle;
                         cell.SetCellValue(string.Empty);
                     }
-                    else if (column.Question.TimerType == (int)QuestionTimerType.TIMER_IN_1_100_MIN)
+                    else if (column.Question.TimerType == (int)QuestionTimerType.ByEachQuestion)
                     {
                         cell = row2.CreateCell((int)ReportPosition.REPORT_PERSON + 4 + numCells + 1); cell.CellStyle = headerStyle;
                         cell.SetCellValue(Convert.ToDouble(column.Question.QuestionTime));
@@ -492,7 +492,7 @@ namespace TelreTor.Services
                                 {
                                     cell = rowAnswer.CreateCell((int)ReportPosition.REPORT_PERSON + 4 + numCells + 1); cell.CellStyle = style;
 
-                                    if (column.Question.TimerType == (int)QuestionTimerType.TIMER_IN_1_100_MIN)
+                                    if (column.Question.TimerType == (int)QuestionTimerType.ByEachQuestion)
                                     {
                                         cell.SetCellValue(Convert.ToDouble(column.Question.QuestionTime));
                                     }

@@ -77,7 +77,7 @@ namespace TelreTor.Services
 					IQAServiceFactory factory = service as IQAServiceFactory;
 					_manager = factory.Create();
 					// A factory that returns null counts as a failed start.
-					_status = ((_manager != null) ? QAServiceStatus.Running : QAServiceStatus.Failed);
+					_status = ((_manager != null) ? QAServiceStatus.Success : QAServiceStatus.Failed);
 				}
 				else
 				{
