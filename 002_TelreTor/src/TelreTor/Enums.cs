@@ -71,12 +71,12 @@ namespace TelreTor
         Teams = 28,
         Exit = 29,
         /// <summary>
-        /// Windows of the mode plug-ins: the answer monitors the data broker binds to its model,
-        /// and the add-in and scratchpad windows a designer hides while its dialogs are open.
+        /// The answer monitors the data broker binds to the running mode are the results windows;
+        /// the add-in and scratchpad windows are ones a designer hides while its dialogs are open.
         /// </summary>
-        AnswerMonitor = 30,
-        AnswerMonitor2 = 31,
-        AMOnly = 32,
+        AnswerMonitor = Graph,
+        AnswerMonitor2 = Report,
+        AMOnly = Statistic,
         AddIn1 = 33,
         Scratchpad = 34,
     }
