@@ -110,7 +110,9 @@ namespace TelreTor.Services
 
         private static void RegisterWindows()
         {
-            WindowService.Instance.RegisterWindow(WindowType.Designer, new DesignerWindow());
+            DesignerWindow designer = new DesignerWindow();
+            FormShares.Instance.Designer = designer;
+            WindowService.Instance.RegisterWindow(WindowType.Designer, designer);
             WindowService.Instance.RegisterWindow(WindowType.CommandBar, CreateCommandBar());
             WindowService.Instance.RegisterWindow(WindowType.Receiver, new ReceiverWindow());
             WindowService.Instance.RegisterWindow(WindowType.WaitingList, new BrokerControlWindow(WindowType.WaitingList, "Waiting list", new WaitingListView()));
