@@ -52,7 +52,7 @@ namespace SysLib.CodeDOM
             string data = "";
             switch (modifier)
             {
-                case ClassModifier.None:
+                case ClassModifier.Default:
                     break;
                 case ClassModifier.Sealed:
                     data = "sealed";
@@ -812,7 +812,7 @@ namespace SysLib.CodeDOM
                     int count = property.IndexerParameters.Count;
                     foreach (NETParameter para in property.IndexerParameters)
                     {
-                        propData += para;
+                        propData += para.ParameterType + " " + para.Name;
                         if (i < (count - 1))
                             propData += ", ";
                         i++;

@@ -166,7 +166,7 @@ namespace SysLib.Components
             CodeDomProvider provider = GetCodeDomProvider();
 
             CompilerParameters compilerParams = new CompilerParameters();
-            if ( TargetAssemblyType.ExecutionFile  == GenerateType  )
+            if ( TargetAssemblyType.EXE  == GenerateType  )
             {
                 compilerParams.GenerateExecutable = true;
             }
