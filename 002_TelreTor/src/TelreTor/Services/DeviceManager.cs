@@ -13,6 +13,7 @@ using TelreTor.Networks;
 using TelreTor.Devices;
 using TelreTor.Configs;
 using TelreTor.Forms;
+using Gender = SysLib.Hardwares.FTDI.Gender;
 
 
 namespace TelreTor.Services
@@ -111,7 +112,7 @@ namespace TelreTor.Services
         private void Err(string msg, Exception err, MethodBase method)
         {
             Type type = GetType();
-            SysLib.ExceptionManager.Instance.Report(msg, err, ExceptionMode.Message, type, method);
+            SysLib.ExceptionManager.Instance.Report(msg, err, SysLib.ExceptionMode.Message, type, method);
         }
 
         /// <summary>
@@ -575,7 +576,7 @@ namespace TelreTor.Services
                         item.HasErrors = dev.HasErrors;
                         item.CallCounter = dev.CallCounter;
                         item.AckCounter = dev.AckCounter;
-                        if (dev.Mode == Auto.Disable)
+                        if (dev.Mode == Auto.None)
                             item.Mode = EnableMode.None;
                         else if (dev.Mode == Auto.EnableRegisterOnly)
                             item.Mode = EnableMode.Register;
