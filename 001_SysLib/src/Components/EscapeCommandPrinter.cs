@@ -156,10 +156,10 @@ namespace SysLib.Components
             // Only exceptions are caught, and those are written to the console.
             try
             {
-                PrintDirect.OpenPrinter(sPrinterName, out pHandle, 0);
+                PrintDirect.OpenPrinter(sPrinterName, ref pHandle, 0);
                 PrintDirect.StartDocPrinter(pHandle, 1, ref DI);
                 PrintDirect.StartPagePrinter(pHandle);
-                PrintDirect.WritePrinter(pHandle, byteout, byteout.Length, out dwWritten);
+                PrintDirect.WritePrinter(pHandle, byteout, byteout.Length, ref dwWritten);
                 PrintDirect.EndPagePrinter(pHandle);
                 PrintDirect.EndDocPrinter(pHandle);
                 PrintDirect.ClosePrinter(pHandle);
