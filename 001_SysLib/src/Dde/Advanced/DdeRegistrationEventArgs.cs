@@ -1,4 +1,3 @@
-using SysLib.Dde.Advanced.Utility;
 using SysLib.Dde.Foundation.Advanced;
 
 namespace SysLib.Dde.Advanced

@@ -1,7 +1,3 @@
-using SysLib.Dde.Foundation.Common;
-using SysLib.Dde.Interop ;
-using SysLib.Dde.Advanced.Utility ;
-
 namespace SysLib.Dde.Foundation.Client
 {
 	/// <summary>
