@@ -160,7 +160,7 @@ namespace SysLib.Controls
 				{
 					BarPercentItem item = _items[i];
 					int top = area.Top + i * rowHeight;
-					string caption = string.Format("{0}) {1}", i + 1, item.Text);
+					string caption = item.Text ?? string.Empty;
 					SizeF captionSize = g.MeasureString(caption, Font);
 					g.DrawString(caption, Font, textBrush, area.Left, top);
 					string value = string.Format("{0:n0} ({1:n1}%)", item.Count, item.Percent * 100);

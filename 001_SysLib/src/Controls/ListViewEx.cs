@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using SysLib.Controls.Utils;
 
 namespace SysLib.Controls
 {
@@ -9,12 +10,11 @@ namespace SysLib.Controls
 	public class ListViewEx : ListView
 	{
 		/// <summary>
-		/// Turns on double-buffered painting.
+		/// Turns on double-buffered painting, as GUI.Boost does for any list.
 		/// </summary>
 		public void Boost()
 		{
-			SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint, true);
-			UpdateStyles();
+			GUI.Boost(this);
 		}
 	}
 }
