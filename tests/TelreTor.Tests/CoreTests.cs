@@ -72,5 +72,57 @@ namespace TelreTor.Tests
                     File.Delete(f);
             }
         }
+
+        [Fact]
+        public void DebugMessagesReachTheRollingLogFile()
+        {
+            SysLib.Logs.LogManager.Start();
+            try
+            {
+                DebugManager.Instance.Info("first entry", typeof(CoreTests), "Method");
+                DebugManager.Instance.Error(new InvalidOperationException("broken"), typeof(CoreTests), "Method");
+            }
+            finally
+            {
+                SysLib.Logs.LogManager.Shutdown();
+            }
+            string log = Path.Combine(Path.Combine(Path.Combine(Paths.Apps.LocalApplicationDataDirectory, Paths.Assemblies.ApplicationFileName), "Logs"), Paths.Assemblies.ApplicationFileName + ".log");
+            string[] lines = File.ReadAllLines(log);
+            Assert.Contains(lines, l => l.Contains("|[INFO]|") && l.EndsWith("|<CoreTests.Method>|[+]|first entry"));
+            Assert.Contains(lines, l => l.Contains("|[ERR]|") && l.EndsWith("InvalidOperationException: broken"));
+            DebugManager.Instance.Info("after shutdown", typeof(CoreTests), "Method");
+            Assert.DoesNotContain(File.ReadAllLines(log), l => l.EndsWith("after shutdown"));
+        }
+
+        [Fact]
+        public void TaskPoolRunsTasksAndReusesThemOnceDone()
+        {
+            EchoFactory factory = new EchoFactory();
+            SysLib.Threads.IOCP.IOCPThreadPool pool = new SysLib.Threads.IOCP.IOCPThreadPool();
+            EchoTask first = (EchoTask)factory.NewGenericTask(1, "a");
+            pool.Dispatch(first);
+            Assert.True(first.Ran.WaitOne(5000));
+            // Done hands the task back to its factory's pool; the next request reuses it.
+            for (int i = 0; i < 100 && factory.Created == 1 && !first.Returned; i++)
+                System.Threading.Thread.Sleep(10);
+            EchoTask second = (EchoTask)factory.NewGenericTask(2, "b");
+            Assert.Same(first, second);
+            Assert.Equal(1, factory.Created);
+            Assert.Equal("b", second.UserObject);
+        }
+
+        private class EchoTask : SysLib.Threads.IOCP.GenericTask
+        {
+            public readonly System.Threading.ManualResetEvent Ran = new System.Threading.ManualResetEvent(false);
+            public bool Returned;
+            public override void Execute(SysLib.Threads.IOCP.IOCPThreadPool tp) { Ran.Set(); }
+            public override void Done() { base.Done(); Returned = true; }
+        }
+
+        private class EchoFactory : SysLib.Threads.IOCP.GenericTaskFactory
+        {
+            public int Created;
+            public override SysLib.Threads.IOCP.PoolableObject CreatePoolableObject() { Created++; return new EchoTask(); }
+        }
     }
 }
