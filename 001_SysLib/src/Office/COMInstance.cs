@@ -692,9 +692,10 @@ namespace SysLib.Office
 
             try
             {
-                // GetTypeFromProgID returns null for an unknown ProgID. CreateInstance then throws
-                // ArgumentNullException, which becomes an error wrapper without a trace line.
-                object objComObject = Activator.CreateInstance(Type.GetTypeFromProgID(progID));
+                // CreateObject makes the COM object on Windows, and under Mono (which has no
+                // GetTypeFromProgID) a loaded .NET class whose [ProgId] fits. An unknown ProgID
+                // throws, which becomes an error wrapper.
+                object objComObject = Microsoft.VisualBasic.Interaction.CreateObject(progID, string.Empty);
                 inst = Create(objComObject, COMCallType.NewAutomation, progID, beginTime, DateTime.Now);
             }
             catch (Exception eX)

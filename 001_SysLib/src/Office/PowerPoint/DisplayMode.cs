@@ -8,5 +8,9 @@ namespace SysLib.Office.PowerPoint
 		None,
 		Design,
 		Presentation,
+		/// <summary>
+		/// PowerPoint is not there, or has no presentation open.
+		/// </summary>
+		NoPPT,
 	}
 }
