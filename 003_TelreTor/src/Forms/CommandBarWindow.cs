@@ -285,7 +285,7 @@ namespace TelreTor.Forms
         // Yes, so play stays false.
         while (!ApplicationManager.Instance.IsExit &&
           confirm != null && !confirm.IsDisposed && confirm.SelectionResult == DialogResult.None &&
-          PowerPointService.Instance.Status != null && PowerPointService.Instance.Status.DisplayMode == SysLib.Office.PowerPoint.DisplayMode.SlideShow &&
+          PowerPointService.Instance.Status != null && PowerPointService.Instance.Status.DisplayMode == SysLib.Office.PowerPoint.DisplayMode.Presentation &&
           PowerPointService.Instance.Status.Slide != null && PowerPointService.Instance.Status.Slide.FileName == fileName && PowerPointService.Instance.Status.Slide.SlideName == slideName)
         {
           ApplicationManager.Wait(250);

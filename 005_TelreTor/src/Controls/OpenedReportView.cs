@@ -55,7 +55,7 @@ namespace TelreTor.Controls
 
 			// The grid is rebuilt only during a slide show; in any other display mode the previous
 			// contents stay.
-			if (PowerPointService.Instance.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.SlideShow)
+			if (PowerPointService.Instance.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.Presentation)
 				return;
 
 			_onUpdate = true;

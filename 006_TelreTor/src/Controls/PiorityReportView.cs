@@ -93,7 +93,7 @@ namespace TelreTor.Controls
 
             // Outside slide playback the method returns before clearing, so the grid keeps
             // whatever it last showed.
-            if (PowerPointService.Instance.DisplayMode != DisplayMode.SlidePlayback)
+            if (PowerPointService.Instance.DisplayMode != DisplayMode.Presentation)
             {
                 return;
             }

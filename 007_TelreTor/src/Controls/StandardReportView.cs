@@ -79,7 +79,7 @@ namespace TelreTor.Controls
 				return;
 			// Only normal editing view rebuilds the grid; in any other display mode the previous
 			// contents stay on screen.
-			if (PowerPointService.Instance.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.Normal)
+			if (PowerPointService.Instance.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.Design)
 				return;
 			_onUpdate = true;
 			// With no current slide the grid is left exactly as it was.

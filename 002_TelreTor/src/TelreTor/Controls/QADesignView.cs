@@ -780,7 +780,7 @@ namespace TelreTor.Controls
             PowerPointMonitorStatus status = PowerPointService.Instance.Status;
             // A template is inserted below the selected slide, so it needs slide view and a
             // selected slide.
-            if (status == null || status.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.Slider || status.Slide == null)
+            if (status == null || status.DisplayMode != SysLib.Office.PowerPoint.DisplayMode.Design || status.Slide == null)
             {
                 MessageBox.Show(this.FindForm(), "Cannot add template to PowerPoint. Please choose slide before add template." + Environment.NewLine + "TelreTor Manager required users select the slide's position to insert template below selected slide.", "TelreTor Manager");
                 return;

@@ -88,7 +88,7 @@ namespace TelreTor.Services
         /// </summary>
         protected internal void Clear()
         {
-            this._displayMode = DisplayMode.ppModeUnknown;
+            this._displayMode = DisplayMode.None;
             this._slide = null;
             this._shapes = null;
             if (this._activeShapes != null)
@@ -136,7 +136,7 @@ namespace TelreTor.Services
                 return _slide != null &&
                         _slide.FileName != string.Empty &&
                         _slide.SlideName != string.Empty &&
-                 _displayMode != DisplayMode.ppModeUnknown;
+                 _displayMode != DisplayMode.None;
             }
         }
 

@@ -161,7 +161,7 @@ namespace TelreTor.Services
                 else
                 {
                     active = true;
-                    if (icurrent.DisplayMode != DisplayMode.ppModeUnknown)
+                    if (icurrent.DisplayMode != DisplayMode.None)
                         mode = true;
                 }
             }
@@ -328,7 +328,7 @@ namespace TelreTor.Services
             get
             {
                 if (PPTApplication.Instance == null)
-                    return DisplayMode.ppModeUnknown;
+                    return DisplayMode.None;
                 else
                     return PPTApplication.Instance.DisplayMode;
             }

@@ -351,7 +351,7 @@ namespace TelreTor.Services
                     }
                     break;
 
-                case SysLib.Office.PowerPoint.DisplayMode.SlideShow:
+                case SysLib.Office.PowerPoint.DisplayMode.Presentation:
                     if (ProjectService.Instance.CurrentPresentation != null &&
                         objs.Presentation.FileName == ProjectService.Instance.CurrentPresentation.PPTFullFileName)
                     {
