@@ -8,6 +8,8 @@ using System.Windows.Forms;
 
 namespace SysLib.Hardwares.FTDI
 {
+    using FTDI = FTD2XX_NET.FTDI;
+
     /// <summary>
     /// FTDIPort
     /// </summary>
@@ -1260,7 +1262,7 @@ namespace SysLib.Hardwares.FTDI
                     {
                         // The port counts as open and clear of comm errors without any
                         // reconfiguration.
-                        DebugManager.Instance.Info("[SN:" + this.PortSerialNumber + "]:Port is already openned or device manager is null.");
+                        DebugManager.Instance.Info("[SN:" + this.PortSerialNumber + "]:Port is already openned or device manager is null.", this.classType, callingMethod);
                         blnSuccess = true;
                         this._commError = false;
                     }
