@@ -17,7 +17,7 @@ namespace TelreTor.Domains {
 		[Category("Members")]
 		[Description("Get/Set OpenedModeOptionID.(note: column information [Key][NOT NULL][AUTONUMBER] )")]
 		[ColumnName("OpenedModeOptionID")]
-		[GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue")]
+		[GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue")]
 		[AutoImplement]
 		public abstract int OpenedModeOptionID { get; set; }
 		

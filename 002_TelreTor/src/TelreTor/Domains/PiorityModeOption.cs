@@ -17,7 +17,7 @@ namespace TelreTor.Domains {
 		[Category("Members")]
 		[Description("Get/Set PiorityModeOptionID.(note: column information [Key][NOT NULL][AUTONUMBER] )")]
 		[ColumnName("PiorityModeOptionID")]
-		[GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue")]
+		[GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue")]
 		[AutoImplement]
 		public abstract int PiorityModeOptionID { get; set; }
 		

@@ -17,7 +17,7 @@ namespace TelreTor.Domains {
 		[Category("Members")]
 		[Description("Get/Set PresentationID.(note: column information [Key][NOT NULL][AUTONUMBER] )")]
 		[ColumnName("PresentationID")]
-		[GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue")]
+		[GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue")]
 		[AutoImplement]
 		public abstract int PresentationID { get; set; }
 		

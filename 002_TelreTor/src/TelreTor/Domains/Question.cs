@@ -17,7 +17,7 @@ namespace TelreTor.Domains {
 		[Category("Members")]
 		[Description("Get/Set QuestionID.(note: column information [Key][NOT NULL][AUTONUMBER] )")]
 		[ColumnName("QuestionID")]
-		[GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue")]
+		[GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue")]
 		[AutoImplement]
 		public abstract int QuestionID { get; set; }
 		

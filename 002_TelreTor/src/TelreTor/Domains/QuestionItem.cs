@@ -20,7 +20,7 @@ namespace TelreTor.Domains
 		/// ItemID is read from the row like any other column, so Assign overwrites this key
 		/// whenever the row carries a non-null, parsable ItemID.
 		/// </summary>
-		[Category("Members"), Description("Get/Set ItemID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("ItemID"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement]
+		[Category("Members"), Description("Get/Set ItemID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("ItemID"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement]
 		public abstract int ItemID { get; set; }
 
 		[Category("Members"), Description("Get/Set ItemRowID."), ColumnName("ItemRowID"), AutoImplement]

@@ -29,7 +29,7 @@ namespace TelreTor.Domains
 		///<summary>
 		///Get/Set QuestionID.(note: column information [AUTONUMBER] )
 		///</summary>
-		[ColumnName("QuestionID"), Category("Members"), Description("Get/Set QuestionID.(note: column information [AUTONUMBER] )"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement()]
+		[ColumnName("QuestionID"), Category("Members"), Description("Get/Set QuestionID.(note: column information [AUTONUMBER] )"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement()]
 		public abstract System.Int32 QuestionID{get; set;}
 
 		///<summary>

@@ -16,7 +16,7 @@ namespace TelreTor.Domains
     [AutoImplement, TableName("Register")]
     public abstract class Register
     {
-		[Category("Members"), Description("Get/Set RegisterID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("RegisterID"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement]
+		[Category("Members"), Description("Get/Set RegisterID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("RegisterID"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement]
 		public abstract int RegisterID { get; set; }
 
 		[Category("Members"), Description("Get/Set RegisterRowID."), ColumnName("RegisterRowID"), AutoImplement]

@@ -16,7 +16,7 @@ namespace TelreTor.Domains
     [AutoImplement, TableName("ShapeBackup")]
     public abstract class ShapeBackup
     {
-		[Category("Members"), Description("Get/Set ShapeBackupID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("ShapeBackupID"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement]
+		[Category("Members"), Description("Get/Set ShapeBackupID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("ShapeBackupID"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement]
 		public abstract int ShapeBackupID { get; set; }
 
 		[Category("Members"), Description("Get/Set ShapeBackupRowID."), ColumnName("ShapeBackupRowID"), AutoImplement]

@@ -16,7 +16,7 @@ namespace TelreTor.Domains
     [AutoImplement, TableName("Teams")]
     public abstract class Teams
     {
-		[Category("Members"), Description("Get/Set TeamID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("TeamID"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement]
+		[Category("Members"), Description("Get/Set TeamID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), ColumnName("TeamID"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement]
 		public abstract int TeamID { get; set; }
 
 		[Category("Members"), Description("Get/Set TeamName."), ColumnName("TeamName"), AutoImplement]

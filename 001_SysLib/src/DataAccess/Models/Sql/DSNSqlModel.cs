@@ -346,14 +346,14 @@ namespace SysLib.DataAccess.Models.Sql
 						// clauses are written only when the provider type reports Nullable.
 						if (col.IsPrimaryKey == false && col.AllowNull == true)
 						{
-							if (l_provider.Nullable == DataBaseTypeNullable.Nullable)
+							if (l_provider.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								l_strScript += " NULL ";
 							}
 						}
 						else
 						{
-							if (l_provider.Nullable == DataBaseTypeNullable.Nullable)
+							if (l_provider.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								l_strScript += " NOT NULL ";
 							}

@@ -352,14 +352,14 @@ namespace SysLib.DataAccess.Models.Sql
                         // itself nullable.
                         if (!col.IsPrimaryKey && col.AllowNull)
                         {
-                            if (dbProviderDataType.Nullable == DbSqlModelConstants.COMMON_COLUMN_ATTR_YES)
+                            if (dbProviderDataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 output += " NULL ";
                             }
                         }
                         else
                         {
-                            if (dbProviderDataType.Nullable == DbSqlModelConstants.COMMON_COLUMN_ATTR_YES)
+                            if (dbProviderDataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 output += " NOT NULL ";
                             }

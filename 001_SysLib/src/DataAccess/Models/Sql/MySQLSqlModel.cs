@@ -356,14 +356,14 @@ namespace SysLib.DataAccess.Models.Sql
 						// Check uniqueness and null 
 						if ((col.IsPrimaryKey == false) && (col.AllowNull == true))
 						{
-							if (matchType.Nullable == ColumnNullableAttribute.Nullable)
+							if (matchType.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								sql += " NULL ";
 							}
 						}
 						else
 						{
-							if (matchType.Nullable == ColumnNullableAttribute.Nullable)
+							if (matchType.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								sql += " NOT NULL ";
 							}

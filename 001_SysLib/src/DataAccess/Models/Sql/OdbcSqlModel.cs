@@ -250,11 +250,11 @@ namespace SysLib.DataAccess.Models.Sql {
 						}
 						//allow null for every column except primary key
 						if (col.IsPrimaryKey == false && col.AllowNull == true) {
-							if (match.Nullable == TypeProviderNullable.Nullable) {
+							if (match.Nullable == DbProviderDataTypeNullable.AllowNull) {
 								sql = sql + " NULL ";
 							}
 						} else {
-							if (match.Nullable == TypeProviderNullable.Nullable) {
+							if (match.Nullable == DbProviderDataTypeNullable.AllowNull) {
 								sql = sql + " NOT NULL ";
 							}
 						}

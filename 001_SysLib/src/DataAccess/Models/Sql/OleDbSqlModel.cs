@@ -346,14 +346,14 @@ namespace SysLib.DataAccess.Models.Sql
                         // primary key column is treated as not-null whatever AllowNull says.
                         if (col.IsPrimaryKey == false && col.AllowNull == true)
                         {
-                            if (ptype.Nullable == DbProviderDataTypeNullableState.NotNullable)
+                            if (ptype.Nullable == DbProviderDataTypeNullable.NotAllowed)
                             {
                                 generatedScript += " NULL ";
                             }
                         }
                         else
                         {
-                            if (ptype.Nullable == DbProviderDataTypeNullableState.NotNullable)
+                            if (ptype.Nullable == DbProviderDataTypeNullable.NotAllowed)
                             {
                                 generatedScript += " NOT NULL ";
                             }

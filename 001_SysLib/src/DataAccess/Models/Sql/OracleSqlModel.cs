@@ -523,14 +523,14 @@ namespace SysLib.DataAccess.Models.Sql
                             // NULL or NOT NULL is written only for types the provider marks
                             // nullable; a primary key always gets NOT NULL even if AllowNull is
                             // set.
-                            if (dataType.Nullable == DbProviderDataTypeNullOps.Nullable)
+                            if (dataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 result += " NULL ";
                             }
                         }
                         else
                         {
-                            if (dataType.Nullable == DbProviderDataTypeNullOps.Nullable)
+                            if (dataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 result += " NOT NULL ";
                             }

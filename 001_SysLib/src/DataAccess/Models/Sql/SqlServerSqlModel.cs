@@ -454,14 +454,14 @@ namespace SysLib.DataAccess.Models.Sql
 						//// 컬럼이 Currently 지원하는 상태이면 NULL을 붙인다.
 						if (!col.IsPrimaryKey && col.AllowNull)
 						{
-							if (c.Nullable == DataProviderTypeNull.Nullable)
+							if (c.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								script = script + " NULL ";
 							}
 						}
 						else //// Primary Key 또는 AllowNull 기능이 허용되지 않은 컬럼의 경우 NOT NULL을 붙인다.
 						{
-							if (c.Nullable == DataProviderTypeNull.Nullable)
+							if (c.Nullable == DbProviderDataTypeNullable.AllowNull)
 							{
 								script = script + " NOT NULL ";
 							}

@@ -428,7 +428,7 @@ namespace SysLib.DataAccess.Models.Sql
                         // TrueValue; for other types no null clause is emitted.
                         if (!col.IsPrimaryKey && col.AllowNull)
                         {
-                            if (dataType.Nullable == DataTypeNullable.TrueValue)
+                            if (dataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 script = script + " NULL ";
                             }
@@ -436,7 +436,7 @@ namespace SysLib.DataAccess.Models.Sql
                         else
                         {
                             // Not None must add NULL infomations
-                            if (dataType.Nullable == DataTypeNullable.TrueValue)
+                            if (dataType.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 script = script + " NOT NULL ";
                             }

@@ -296,12 +296,12 @@ namespace SysLib.DataAccess.Models.Sql
                         // Nullable
                         if (!col.IsPrimaryKey && col.AllowNull)
                         {
-                            if (ctype.Nullable == DbAllowCodeNull.Allow)
+                            if (ctype.Nullable == DbProviderDataTypeNullable.AllowNull)
                                 sbInsert += " NULL ";
                         }
                         else
                         {
-                            if (ctype.Nullable == DbAllowCodeNull.Allow)
+                            if (ctype.Nullable == DbProviderDataTypeNullable.AllowNull)
                                 sbInsert += " NOT NULL ";
                         }
 

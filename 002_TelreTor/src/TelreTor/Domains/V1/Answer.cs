@@ -17,7 +17,7 @@ namespace TelreTor.Domains.V1
 		///<summary>
 		///Get/Set AnswerID.(note: column information [Key][NOT NULL][AUTONUMBER] )
 		///</summary>
-		[ColumnName("AnswerID"), Category("Members"), Description("Get/Set AnswerID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement()]
+		[ColumnName("AnswerID"), Category("Members"), Description("Get/Set AnswerID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement()]
 		public abstract System.Int32 AnswerID{get; set;}
 
 		///<summary>

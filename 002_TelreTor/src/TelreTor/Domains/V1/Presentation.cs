@@ -17,7 +17,7 @@ namespace TelreTor.Domains.V1
 		///<summary>
 		///Get/Set PresentationID.(note: column information [Key][NOT NULL][AUTONUMBER] )
 		///</summary>
-		[ColumnName("PresentationID"), Category("Members"), Description("Get/Set PresentationID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement()]
+		[ColumnName("PresentationID"), Category("Members"), Description("Get/Set PresentationID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement()]
 		public abstract System.Int32 PresentationID{get; set;}
 
         [ColumnName("PPTFullFileName"), Category("Members"), Description("Get/Set PPTFullFileName."), AutoImplement()]

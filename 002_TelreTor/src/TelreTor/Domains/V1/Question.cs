@@ -17,7 +17,7 @@ namespace TelreTor.Domains.V1
 		///<summary>
 		///Get/Set QuestionID.(note: column information [Key][NOT NULL][AUTONUMBER] )
 		///</summary>
-		[ColumnName("QuestionID"), Category("Members"), Description("Get/Set QuestionID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.CurrentIdentityValue, "CurrentIdentityValue"), AutoImplement()]
+		[ColumnName("QuestionID"), Category("Members"), Description("Get/Set QuestionID.(note: column information [Key][NOT NULL][AUTONUMBER] )"), GenerateMethod(MethodCall.AfterInsert, "CurrentIdentityValue"), AutoImplement()]
 		public abstract System.Int32 QuestionID{get; set;}
 
 		///<summary>

@@ -1,0 +1,48 @@
+namespace SysLib.DataAccess.Models.Sql
+{
+	/// <summary>
+	/// What a DDL definition does to its object.
+	/// </summary>
+	public enum SqlDDLDefOps
+	{
+		/// <summary>
+		/// Nothing.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Creates the object.
+		/// </summary>
+		Create,
+		/// <summary>
+		/// Alters the object.
+		/// </summary>
+		Alter,
+		/// <summary>
+		/// Adds to the object.
+		/// </summary>
+		Add
+	}
+
+	/// <summary>
+	/// How a column gets its values generated.
+	/// </summary>
+	public enum SqlColumnGenerateType
+	{
+		/// <summary>
+		/// Not generated.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Numbered by the column itself (identity, AUTO_INCREMENT, COUNTER).
+		/// </summary>
+		AutoIncrement,
+		/// <summary>
+		/// Taken from a sequence.
+		/// </summary>
+		Sequence,
+		/// <summary>
+		/// Taken from a generator.
+		/// </summary>
+		Generator
+	}
+}
