@@ -112,16 +112,16 @@ namespace AccessDb
 
 		public override object ExecuteScalar()
 		{
-			using (SqliteCommand inner = CreateInner())
+			using (DbDataReader reader = ExecuteDbDataReader(CommandBehavior.SingleResult))
 			{
-				return inner.ExecuteScalar();
+				return reader.Read() && reader.FieldCount > 0 ? reader.GetValue(0) : null;
 			}
 		}
 
 		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
 		{
 			SqliteCommand inner = CreateInner();
-			return inner.ExecuteReader(behavior);
+			return new AccessDataReader(inner.ExecuteReader(behavior));
 		}
 	}
 }
