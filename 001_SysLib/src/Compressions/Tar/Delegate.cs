@@ -1,3 +1,5 @@
+using ICSharpCode.SharpZipLib.Tar;
+
 namespace SysLib.Compressions.Tar
 {
 	/// <summary>

@@ -1,3 +1,5 @@
+using ICSharpCode.SharpZipLib.Zip;
+
 namespace SysLib.Compressions.Zip
 {
 	/// <summary>

@@ -1,4 +1,5 @@
 using System.IO;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace SysLib.Compressions.Zip
 {
