@@ -964,9 +964,9 @@ namespace TelreTor.Services
             // Child rows are removed before the question row: answers, then items of each type,
             // then open-mode options. The question is then unlinked from its paired chart group.
             this.RemoveAnswers(question);
-            this.RemoveQuestionItem(question, QuestionItemType.Normal);
-            this.RemoveQuestionItem(question, QuestionItemType.Placeholder);
-            this.RemoveQuestionItem(question, QuestionItemType.Choices);
+            this.RemoveQuestionItem(question, QuestionItemType.Question);
+            this.RemoveQuestionItem(question, QuestionItemType.Choice);
+            this.RemoveQuestionItem(question, QuestionItemType.Answer);
 
             this.RemoveOpenedModeOption(question.QuestionRowID);
             // The question's slide is cleared from the pair. The pair row is deleted once both
@@ -1226,7 +1226,7 @@ namespace TelreTor.Services
 
             // Only one Normal item may exist per question. The existing one is deleted before the
             // new text is stored.
-            this.RemoveQuestionItem(Ques, QuestionItemType.Normal);
+            this.RemoveQuestionItem(Ques, QuestionItemType.Question);
             List<QuestionItem> Qarr = null;
             Qarr = this.GetQuestionItems(Ques, ctrlName, paraIndex);
 
@@ -1243,7 +1243,7 @@ namespace TelreTor.Services
                 Qitem.DisplayText = dispText;
                 Qitem.LineIndex = paraIndex;
                 Qitem.ItemRowID = Guid.NewGuid().ToString();
-                Qitem.ItemType = (byte)QuestionItemType.Normal;
+                Qitem.ItemType = (byte)QuestionItemType.Question;
                 Qitem.SortOrder = 0;
                 Qitem.BulletType = bulletType;
                 Qitem.StartNumber = startNumber;
@@ -1273,11 +1273,11 @@ namespace TelreTor.Services
             }
             else
             {
-                if (Qarr[0].ItemType != (byte)QuestionItemType.Normal)
+                if (Qarr[0].ItemType != (byte)QuestionItemType.Question)
                 {
                     this.UnmarkQuestionItem(Ques);
                     Qarr[0].DisplayText = dispText;
-                    Qarr[0].ItemType = (byte)QuestionItemType.Normal;
+                    Qarr[0].ItemType = (byte)QuestionItemType.Question;
                     if (this.Config != null && this.Config.ScoreRule != null)
                     {
                         if (this.Config.ScoreRule.RuleMode == ScoreRuleMode.Standard)
@@ -1315,7 +1315,7 @@ namespace TelreTor.Services
             // Demotion sets the type to 0 and leaves ChoiceValue unchanged.
             string ExecSQL = string.Format("Update QuestionItem Set ItemType = 0 " +
                                  " Where QuestionRowID = '{0}' AND ItemType = {1}",
-                                 EscapeSqlText(question.QuestionRowID), (Int16)QuestionItemType.Normal);
+                                 EscapeSqlText(question.QuestionRowID), (Int16)QuestionItemType.Question);
             int Result = 0;
             lock (this)
             {
@@ -1351,7 +1351,7 @@ namespace TelreTor.Services
                 Qitem.DisplayText = dispText;
                 Qitem.LineIndex = paraIndex;
                 Qitem.ItemRowID = Guid.NewGuid().ToString();
-                Qitem.ItemType = (byte)QuestionItemType.Choices;
+                Qitem.ItemType = (byte)QuestionItemType.Answer;
                 // The next sort order is MAX+1 over this question's items, or 1 when it has none.
                 // It is -1 when the query fails or there is no connection, and the clamp below
                 // then maps that to entry 0.
@@ -1394,11 +1394,11 @@ namespace TelreTor.Services
             {
                 // An item that is already a Choices item is left as it is, so its value and text
                 // are not overwritten.
-                if (Qarr[0].ItemType != (byte)QuestionItemType.Choices)
+                if (Qarr[0].ItemType != (byte)QuestionItemType.Answer)
                 {
                     this.UnmarkAnswerItem(Ques);
                     Qarr[0].DisplayText = dispText;
-                    Qarr[0].ItemType = (byte)QuestionItemType.Choices;
+                    Qarr[0].ItemType = (byte)QuestionItemType.Answer;
 
                     if (this.Config != null && this.Config.ScoreRule != null)
                     {
@@ -1452,7 +1452,7 @@ namespace TelreTor.Services
                     Qitem.DisplayText = dispText;
                     Qitem.LineIndex = paraIndex;
                     Qitem.ItemRowID = Guid.NewGuid().ToString();
-                    Qitem.ItemType = (byte)QuestionItemType.Choices;
+                    Qitem.ItemType = (byte)QuestionItemType.Answer;
                     Qitem.SortOrder = this.GetNextQuestionItemSortOrder(ques);
                     Qitem.BulletType = bulletType;
                     Qitem.StartNumber = startNumber;
@@ -1487,11 +1487,11 @@ namespace TelreTor.Services
                 }
                 else
                 {
-                    if (Qarr[0].ItemType != (byte)QuestionItemType.Choices)
+                    if (Qarr[0].ItemType != (byte)QuestionItemType.Answer)
                     {
                         this.UnmarkAnswerItem(ques);
                         Qarr[0].DisplayText = dispText;
-                        Qarr[0].ItemType = (byte)QuestionItemType.Choices;
+                        Qarr[0].ItemType = (byte)QuestionItemType.Answer;
 
                         if (this.Config != null && this.Config.ScoreRule != null)
                         {
@@ -1547,7 +1547,7 @@ namespace TelreTor.Services
                 + " Where QuestionRowID = '{1}' AND ItemType = {2}",
                 incorrectValue,
                 EscapeSqlText(question.QuestionRowID),
-                (Int16)QuestionItemType.Choices);
+                (Int16)QuestionItemType.Answer);
             ExecuteResult<int> Result = null;
             lock (this)
             {
@@ -1600,7 +1600,7 @@ namespace TelreTor.Services
                     Qitem.DisplayText = dispText;
                     Qitem.LineIndex = paraIndex;
                     Qitem.ItemRowID = Guid.NewGuid().ToString();
-                    Qitem.ItemType = (byte)QuestionItemType.Placeholder;
+                    Qitem.ItemType = (byte)QuestionItemType.Choice;
                     Qitem.SortOrder = this.GetNextQuestionItemSortOrder(ques);
                     Qitem.BulletType = bulletType;
                     Qitem.StartNumber = startNumber;
@@ -1635,10 +1635,10 @@ namespace TelreTor.Services
                 }
                 else
                 {
-                    if (Qarr[0].ItemType != (byte)QuestionItemType.Placeholder)
+                    if (Qarr[0].ItemType != (byte)QuestionItemType.Choice)
                     {
                         Qarr[0].DisplayText = dispText;
-                        Qarr[0].ItemType = (byte)QuestionItemType.Placeholder;
+                        Qarr[0].ItemType = (byte)QuestionItemType.Choice;
                         if (this.Config != null && this.Config.ScoreRule != null)
                         {
                             if (this.Config.ScoreRule.RuleMode == ScoreRuleMode.Standard)
@@ -1984,7 +1984,7 @@ namespace TelreTor.Services
             decimal PenaltyValue = this.Config.ScoreRule.PenaltyValue;
 
             string ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
-                CorrectValue, (Int16)QuestionItemType.Choices, EscapeSqlText(questionRowID));
+                CorrectValue, (Int16)QuestionItemType.Answer, EscapeSqlText(questionRowID));
             ExecuteResult<int> Result = null;
             lock (this)
             {
@@ -2005,7 +2005,7 @@ namespace TelreTor.Services
             }
 
             ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
-                IncorrectValue, (Int16)QuestionItemType.Placeholder, EscapeSqlText(questionRowID));
+                IncorrectValue, (Int16)QuestionItemType.Choice, EscapeSqlText(questionRowID));
             Result = null;
             lock (this)
             {
@@ -2025,7 +2025,7 @@ namespace TelreTor.Services
             }
 
             ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
-                PenaltyValue, (Int16)QuestionItemType.Normal, EscapeSqlText(questionRowID));
+                PenaltyValue, (Int16)QuestionItemType.Question, EscapeSqlText(questionRowID));
             Result = null;
             lock (this)
             {
@@ -2070,7 +2070,7 @@ namespace TelreTor.Services
                         // Normal items are the question text and always keep sort order 0. Only
                         // the other item types take part in the 1-based numbering, so choice value
                         // lookups stay aligned with their positions.
-                        if (questionItem.ItemType == (byte)QuestionItemType.Normal)
+                        if (questionItem.ItemType == (byte)QuestionItemType.Question)
                         {
                             if (questionItem.SortOrder != 0)
                             {
@@ -2249,7 +2249,7 @@ namespace TelreTor.Services
                                     // non-Normal items in sort order. For example, with 3 values,
                                     // the 4th item gets the 1st value again. The index restarts at
                                     // 0 for every question.
-                                    if (questionItem != null && questionItem.ItemType != (byte)QuestionItemType.Normal)
+                                    if (questionItem != null && questionItem.ItemType != (byte)QuestionItemType.Question)
                                     {
                                         result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, choiceValues[i], EscapeSqlText(questionItem.ItemRowID)));
                                         i++;
@@ -2596,7 +2596,7 @@ namespace TelreTor.Services
                     {
                         QuestionItem qitem1 = qarr1.Find(delegate(QuestionItem value)
                         {
-                            return value.ItemType == (byte)QuestionItemType.Normal;
+                            return value.ItemType == (byte)QuestionItemType.Question;
                         });
                         if (qitem1 != null)
                         {
@@ -2619,7 +2619,7 @@ namespace TelreTor.Services
                     {
                         QuestionItem qitem1 = qarr1.Find(delegate(QuestionItem value)
                         {
-                            return value.ItemType == (byte)QuestionItemType.Normal;
+                            return value.ItemType == (byte)QuestionItemType.Question;
                         });
                         if (qitem1 != null)
                         {
@@ -3281,7 +3281,7 @@ namespace TelreTor.Services
                         Question ques2 = ObjectFactory.Create<Question>();
                         ques2.PresentationRowID = ques.PresentationRowID;
                         ques2.QuestionRowID = ques.QuestionRowID;
-                        ques2.QuestionType = (Int16)TelreTor.Domains.QuestionType.Single;
+                        ques2.QuestionType = (Int16)TelreTor.QuestionType.Single;
                         ques2.SlideName = ques.SlideName;
                         ques2.SortOrder = ques.SortOrder;
                         // Converted questions become single-choice with a 30 second timer, since
