@@ -19,5 +19,9 @@ namespace TelreTor.Devices
         Contest = 6,
         Report = 7,
         OK = 2,
+        /// <summary>
+        /// The handset key that shows or hides the correct answer on the graph (007 BarPieView).
+        /// </summary>
+        Answer = 8,
     }
 }
