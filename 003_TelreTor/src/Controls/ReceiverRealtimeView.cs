@@ -655,7 +655,7 @@ namespace TelreTor.Controls
 
                 if (qaRegisterList != null && qaRegisterList.Count > 0)
                 {
-                    if (ops == ConfirmOperation.ROLE_ClearAnswers)
+                    if (ops == ConfirmOperation.ResetAnswer)
                     {
                         // With no current slide, -1 is passed as the answer-times value.
                         if (QAModel.Instance.CurrentSlide != null)
@@ -663,11 +663,11 @@ namespace TelreTor.Controls
                         else
                             DataBroker.Instance.ClearAnswers(qaRegisterList.ToArray(), -1);
                     }
-                    else if (ops == ConfirmOperation.ROLE_DeleteSenders)
+                    else if (ops == ConfirmOperation.DeleteSender)
                     {
                         DataBroker.Instance.DeleteSenders(qaRegisterList.ToArray());
                     }
-                    else if (ops == ConfirmOperation.ROLE_Unregisters)
+                    else if (ops == ConfirmOperation.ResetSender)
                     {
                         if (QAModel.Instance.CurrentSlide != null)
                             DataBroker.Instance.Unregisters(qaRegisterList.ToArray(), QAModel.Instance.CurrentSlide.CurrentAnswerTimes);
@@ -858,16 +858,16 @@ namespace TelreTor.Controls
 
         private void unregisterToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DoOperations(ConfirmOperation.ROLE_Unregisters);
+            DoOperations(ConfirmOperation.ResetSender);
         }
         private void deleteSenderToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DoOperations(ConfirmOperation.ROLE_DeleteSenders);
+            DoOperations(ConfirmOperation.DeleteSender);
         }
 
         private void resetAnswerToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            DoOperations(ConfirmOperation.ROLE_ClearAnswers);
+            DoOperations(ConfirmOperation.ResetAnswer);
         }
 
 

@@ -541,7 +541,7 @@ namespace TelreTor.Services
 				SysLib.Reflection.DelegateInvoker.Invoke(PasswordChanged, this, EventArgs.Empty);
         }
         
-        private DataCacheMode _cacheMode = DataCacheMode.None;
+        private DataCacheMode _cacheMode = DataCacheMode.Immediate;
         /// <summary>
         /// Gets/sets the register caching mode.
         /// </summary>
@@ -833,7 +833,7 @@ namespace TelreTor.Services
         	// Inserting counts toward collection changes and Updating counts toward property
         	// changes. Queue mode defers both to the tick flush, and other modes raise the event
         	// at once.
-        	if (mode == ItemUpdateMode.Inserting)
+        	if (mode == ItemUpdateMode.Added)
         	{
 				lock (this)
 				{
@@ -855,7 +855,7 @@ namespace TelreTor.Services
 	        		PumpMessage();
 				}
         	}
-        	else if (mode == ItemUpdateMode.Updating)
+        	else if (mode == ItemUpdateMode.Updated)
         	{
 				lock (this)
 				{
@@ -897,7 +897,7 @@ namespace TelreTor.Services
         	// The slide's play start time is passed with each answer, so the register can relate
         	// the answer's arrival to the moment the question opened.
         	QARegister reg = QAModel.Instance.Registers.Update(e.Group, e.Address, e.Answer, e.ArrivedDateTime, start, out mode);
-        	if (mode == ItemUpdateMode.Inserting)
+        	if (mode == ItemUpdateMode.Added)
         	{
 				lock (this)
 				{
@@ -921,7 +921,7 @@ namespace TelreTor.Services
 	        		PumpMessage();
 				}
         	}
-        	else if (mode == ItemUpdateMode.Updating)
+        	else if (mode == ItemUpdateMode.Updated)
         	{
 				lock (this)
 				{
