@@ -9,6 +9,10 @@ using NPOI.HSSF.Util;
 using NPOI.POIFS.FileSystem;
 using NPOI.HPSF;
 using NPOI.HSSF.Model;
+using Sheet = NPOI.SS.UserModel.ISheet;
+using Row = NPOI.SS.UserModel.IRow;
+using Cell = NPOI.SS.UserModel.ICell;
+using CellStyle = NPOI.SS.UserModel.ICellStyle;
 
 using TelreTor.Domains;
 using SysLib.Maths;
@@ -59,7 +63,7 @@ namespace TelreTor.Services
                 }
                 cell = row.CreateCell(1); cell.SetCellValue(qView.DisplayText);
                 cell = row.CreateCell(2); cell.SetCellValue(qView.AText);
-                if(qView.QuestionType == (int)QuestionTypes.MultipleChoice)
+                if(qView.QuestionType == (int)QuestionType.Single)
                 {
                     // QSubID 0 marks the question header row. It writes the column captions in
                     // place of values and takes the total used for the percentages below.
@@ -175,7 +179,7 @@ namespace TelreTor.Services
             {
                 // Because of this filter, the type check and the reset of totalChoice further down
                 // never apply here. The total comes only from the latest header row.
-                if (qView.QuestionType != (int)QuestionTypes.MultipleChoice) continue;
+                if (qView.QuestionType != (int)QuestionType.Single) continue;
 
                 row = sheet.CreateRow(beginRow);
 
@@ -190,7 +194,7 @@ namespace TelreTor.Services
                 }
                 cell = row.CreateCell(1); cell.SetCellValue(qView.DisplayText);
                 cell = row.CreateCell(2); cell.SetCellValue(qView.AText);
-                if (qView.QuestionType == (int)QuestionTypes.MultipleChoice)
+                if (qView.QuestionType == (int)QuestionType.Single)
                 {
                     if (qView.QSubID == 0)
                     {
@@ -286,36 +290,36 @@ namespace TelreTor.Services
             ReportModel model = new ReportModel();
             model.Setup(mode, questions, items, registers);
 
-            NPOI.SS.UserModel.Font font = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font = workbook.CreateFont();
             font.FontName = "Arial";
             font.FontHeightInPoints = 10;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
 
             // cell style
             CellStyle style = workbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             CellStyle titleStyle = workbook.CreateCellStyle();
-            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
-            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            titleStyle.FillForegroundColor = HSSFColor.YELLOW.index;
-            titleStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            titleStyle.BorderBottom = CellBorderType.THIN;
-            titleStyle.BorderLeft = CellBorderType.THIN;
-            titleStyle.BorderRight = CellBorderType.THIN;
-            titleStyle.BorderTop = CellBorderType.THIN;
+            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            titleStyle.FillForegroundColor = HSSFColor.Yellow.Index;
+            titleStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            titleStyle.BorderBottom = BorderStyle.Thin;
+            titleStyle.BorderLeft = BorderStyle.Thin;
+            titleStyle.BorderRight = BorderStyle.Thin;
+            titleStyle.BorderTop = BorderStyle.Thin;
             titleStyle.SetFont(font);
 
             CellStyle headerStyle = workbook.CreateCellStyle();
-            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-            headerStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle.BorderBottom = CellBorderType.THIN;
-            headerStyle.BorderLeft = CellBorderType.THIN;
-            headerStyle.BorderRight = CellBorderType.THIN;
-            headerStyle.BorderTop = CellBorderType.THIN;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+            headerStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle.BorderBottom = BorderStyle.Thin;
+            headerStyle.BorderLeft = BorderStyle.Thin;
+            headerStyle.BorderRight = BorderStyle.Thin;
+            headerStyle.BorderTop = BorderStyle.Thin;
             headerStyle.SetFont(font);
 
             // Rows 0 to 2 are the header: title row, question number row, and a row with the
@@ -561,45 +565,45 @@ namespace TelreTor.Services
             Sheet sheet = workbook.CreateSheet("Question_OpenedMode");
             if (sheet == null) return;
 
-            NPOI.SS.UserModel.Font font = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font = workbook.CreateFont();
             font.FontName = "Arial";
             font.FontHeightInPoints = 10;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
 
             // cell style
             CellStyle style = workbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             CellStyle titleStyle = workbook.CreateCellStyle();
-            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
-            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            titleStyle.FillForegroundColor = HSSFColor.YELLOW.index;
-            titleStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            titleStyle.BorderBottom = CellBorderType.THIN;
-            titleStyle.BorderLeft = CellBorderType.THIN;
-            titleStyle.BorderRight = CellBorderType.THIN;
-            titleStyle.BorderTop = CellBorderType.THIN;
+            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            titleStyle.FillForegroundColor = HSSFColor.Yellow.Index;
+            titleStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            titleStyle.BorderBottom = BorderStyle.Thin;
+            titleStyle.BorderLeft = BorderStyle.Thin;
+            titleStyle.BorderRight = BorderStyle.Thin;
+            titleStyle.BorderTop = BorderStyle.Thin;
             titleStyle.SetFont(font);
 
             CellStyle headerStyle = workbook.CreateCellStyle();
-            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-            headerStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle.BorderBottom = CellBorderType.THIN;
-            headerStyle.BorderLeft = CellBorderType.THIN;
-            headerStyle.BorderRight = CellBorderType.THIN;
-            headerStyle.BorderTop = CellBorderType.THIN;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+            headerStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle.BorderBottom = BorderStyle.Thin;
+            headerStyle.BorderLeft = BorderStyle.Thin;
+            headerStyle.BorderRight = BorderStyle.Thin;
+            headerStyle.BorderTop = BorderStyle.Thin;
             headerStyle.SetFont(font);
 
             CellStyle style2 = workbook.CreateCellStyle();
-            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style2.BorderBottom = CellBorderType.THIN;
-            style2.BorderLeft = CellBorderType.THIN;
-            style2.BorderRight = CellBorderType.THIN;
-            style2.BorderTop = CellBorderType.THIN;
+            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style2.BorderBottom = BorderStyle.Thin;
+            style2.BorderLeft = BorderStyle.Thin;
+            style2.BorderRight = BorderStyle.Thin;
+            style2.BorderTop = BorderStyle.Thin;
 
             Row row = null;
             Cell cell = null;
@@ -662,7 +666,7 @@ namespace TelreTor.Services
             foreach (QuestionView qView in qViews)
             {
                 // not question type Opened mode.
-                if (qView.QuestionType != (int)QuestionTypes.OpenedModeAnswer) continue;
+                if (qView.QuestionType != (int)ModeType.Statistic) continue;
                 model = new StatisticModel();
                 question = TelreTorDatabase.Instance.GetQuestion(qView.QuestionRowID);
                 option = TelreTorDatabase.Instance.GetStatisticParameters(qView.QuestionRowID);
@@ -708,7 +712,7 @@ namespace TelreTor.Services
                                 continue;
                             }
                             // Values are rounded to 4 decimals: 2.123456 becomes 2.1235.
-                            answerValue = Decimal.Round(value.AnswerValue, model.FrequencyDistribution.Parameters.Decimals);
+                            answerValue = decimal.Round(value.AnswerValue, model.FrequencyDistribution.Parameters.Decimals);
                         }
                         model.Samples.Add(answerValue);
                     }
@@ -853,36 +857,36 @@ namespace TelreTor.Services
             ReportModel model = new ReportModel();
             model.Setup(mode, questions, items, registers);
 
-            NPOI.SS.UserModel.Font font = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font = workbook.CreateFont();
             font.FontName = "Arial";
             font.FontHeightInPoints = 10;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
 
             // cell style
             CellStyle style = workbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             CellStyle titleStyle = workbook.CreateCellStyle();
-            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
-            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            titleStyle.FillForegroundColor = HSSFColor.YELLOW.index;
-            titleStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            titleStyle.BorderBottom = CellBorderType.THIN;
-            titleStyle.BorderLeft = CellBorderType.THIN;
-            titleStyle.BorderRight = CellBorderType.THIN;
-            titleStyle.BorderTop = CellBorderType.THIN;
+            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            titleStyle.FillForegroundColor = HSSFColor.Yellow.Index;
+            titleStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            titleStyle.BorderBottom = BorderStyle.Thin;
+            titleStyle.BorderLeft = BorderStyle.Thin;
+            titleStyle.BorderRight = BorderStyle.Thin;
+            titleStyle.BorderTop = BorderStyle.Thin;
             titleStyle.SetFont(font);
 
             CellStyle headerStyle = workbook.CreateCellStyle();
-            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-            headerStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle.BorderBottom = CellBorderType.THIN;
-            headerStyle.BorderLeft = CellBorderType.THIN;
-            headerStyle.BorderRight = CellBorderType.THIN;
-            headerStyle.BorderTop = CellBorderType.THIN;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+            headerStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle.BorderBottom = BorderStyle.Thin;
+            headerStyle.BorderLeft = BorderStyle.Thin;
+            headerStyle.BorderRight = BorderStyle.Thin;
+            headerStyle.BorderTop = BorderStyle.Thin;
             headerStyle.SetFont(font);
 
             Row row0 = null, row1 = null, rowAnswer = null;
@@ -1023,45 +1027,45 @@ namespace TelreTor.Services
             // stays in the workbook and null is returned.
             if (sheet == null || qViews == null || options == null || questions == null || items == null || registers == null) return null;
 
-            NPOI.SS.UserModel.Font font = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font = workbook.CreateFont();
             font.FontName = "Arial";
             font.FontHeightInPoints = 10;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
 
             // cell style
             CellStyle style = workbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             CellStyle titleStyle = workbook.CreateCellStyle();
-            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
-            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            titleStyle.FillForegroundColor = HSSFColor.YELLOW.index;
-            titleStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            titleStyle.BorderBottom = CellBorderType.THIN;
-            titleStyle.BorderLeft = CellBorderType.THIN;
-            titleStyle.BorderRight = CellBorderType.THIN;
-            titleStyle.BorderTop = CellBorderType.THIN;
+            titleStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            titleStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            titleStyle.FillForegroundColor = HSSFColor.Yellow.Index;
+            titleStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            titleStyle.BorderBottom = BorderStyle.Thin;
+            titleStyle.BorderLeft = BorderStyle.Thin;
+            titleStyle.BorderRight = BorderStyle.Thin;
+            titleStyle.BorderTop = BorderStyle.Thin;
             titleStyle.SetFont(font);
 
             CellStyle headerStyle = workbook.CreateCellStyle();
-            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-            headerStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle.BorderBottom = CellBorderType.THIN;
-            headerStyle.BorderLeft = CellBorderType.THIN;
-            headerStyle.BorderRight = CellBorderType.THIN;
-            headerStyle.BorderTop = CellBorderType.THIN;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+            headerStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle.BorderBottom = BorderStyle.Thin;
+            headerStyle.BorderLeft = BorderStyle.Thin;
+            headerStyle.BorderRight = BorderStyle.Thin;
+            headerStyle.BorderTop = BorderStyle.Thin;
             headerStyle.SetFont(font);
 
             CellStyle style2 = workbook.CreateCellStyle();
-            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style2.BorderBottom = CellBorderType.THIN;
-            style2.BorderLeft = CellBorderType.THIN;
-            style2.BorderRight = CellBorderType.THIN;
-            style2.BorderTop = CellBorderType.THIN;
+            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style2.BorderBottom = BorderStyle.Thin;
+            style2.BorderLeft = BorderStyle.Thin;
+            style2.BorderRight = BorderStyle.Thin;
+            style2.BorderTop = BorderStyle.Thin;
 
             Row row = null;
             Cell cell = null;
@@ -1141,7 +1145,7 @@ namespace TelreTor.Services
                             {
                                 // Title rows carry no counts. Skipping them keeps rowIndex on the
                                 // next choice row, one below the header row.
-                                if (view.ItemType != (int)QuestionItemTypes.Title)
+                                if (view.ItemType != (int)QuestionItemType.Question)
                                 {
                                     int total = 0;
                                     row = sheet.GetRow(rowIndex);
@@ -1248,7 +1252,7 @@ namespace TelreTor.Services
                         {
                             foreach (QuestionView view in values)
                             {
-                                if (view.ItemType != (int)QuestionItemTypes.Title)
+                                if (view.ItemType != (int)QuestionItemType.Question)
                                 {
                                     int total = 0;
                                     row = sheet.GetRow(rowIndex);
@@ -1330,97 +1334,97 @@ namespace TelreTor.Services
             Sheet sheet = workbook.CreateSheet("Answer_PiorityMode");
             if (sheet == null) return;
 
-            NPOI.SS.UserModel.Font font = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font = workbook.CreateFont();
             font.FontName = "Arial";
             font.FontHeightInPoints = 10;
-            font.Boldweight = (short)FontBoldWeight.BOLD;
+            font.Boldweight = (short)FontBoldWeight.Bold;
 
-            NPOI.SS.UserModel.Font font4 = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font4 = workbook.CreateFont();
             font4.FontName = "Arial";
             font4.FontHeightInPoints = 10;
-            font4.Color = HSSFColor.BLACK.index;
+            font4.Color = HSSFColor.Black.Index;
 
-            NPOI.SS.UserModel.Font font5 = workbook.CreateFont();
+            NPOI.SS.UserModel.IFont font5 = workbook.CreateFont();
             font5.FontName = "Arial";
             font5.FontHeightInPoints = 10;
-            font5.Color = HSSFColor.RED.index;
+            font5.Color = HSSFColor.Red.Index;
 
             // cell style
             CellStyle style = workbook.CreateCellStyle();
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
 
             // Styles without a border. The "strike" variants only differ by fill and mark the Y
             // columns.
-            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style.FillForegroundColor = HSSFColor.WHITE.index;
-            style.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            style.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style.FillForegroundColor = HSSFColor.White.Index;
+            style.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
 
             CellStyle strikeStyle = workbook.CreateCellStyle();
-            strikeStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle.FillForegroundColor = HSSFColor.LEMON_CHIFFON.index;
-            strikeStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            strikeStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle.FillForegroundColor = HSSFColor.LemonChiffon.Index;
+            strikeStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
 
             CellStyle style2 = workbook.CreateCellStyle();
-            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style2.FillForegroundColor = HSSFColor.WHITE.index;
-            style2.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style2.FillForegroundColor = HSSFColor.White.Index;
+            style2.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
             style2.SetFont(font4);
 
             CellStyle strikeStyle2 = workbook.CreateCellStyle();
-            strikeStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle2.FillForegroundColor = HSSFColor.LEMON_CHIFFON.index;
-            strikeStyle2.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            strikeStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle2.FillForegroundColor = HSSFColor.LemonChiffon.Index;
+            strikeStyle2.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
             strikeStyle2.SetFont(font4);
 
             CellStyle style3 = workbook.CreateCellStyle();
-            style3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            style3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            style3.FillForegroundColor = HSSFColor.WHITE.index;
-            style3.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            style3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            style3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            style3.FillForegroundColor = HSSFColor.White.Index;
+            style3.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
             style3.SetFont(font5);
 
             CellStyle strikeStyle3 = workbook.CreateCellStyle();
-            strikeStyle3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            strikeStyle3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            strikeStyle3.FillForegroundColor = HSSFColor.LEMON_CHIFFON.index;
-            strikeStyle3.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
+            strikeStyle3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle3.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            strikeStyle3.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            strikeStyle3.FillForegroundColor = HSSFColor.LemonChiffon.Index;
+            strikeStyle3.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
             strikeStyle3.SetFont(font5);
 
             CellStyle headerStyle = workbook.CreateCellStyle();
-            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.CENTER;
-            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle.FillForegroundColor = HSSFColor.YELLOW.index;
-            headerStyle.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle.BorderBottom = CellBorderType.THIN;
-            headerStyle.BorderLeft = CellBorderType.THIN;
-            headerStyle.BorderRight = CellBorderType.THIN;
-            headerStyle.BorderTop = CellBorderType.THIN;
+            headerStyle.Alignment = NPOI.SS.UserModel.HorizontalAlignment.Center;
+            headerStyle.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle.FillForegroundColor = HSSFColor.Yellow.Index;
+            headerStyle.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle.BorderBottom = BorderStyle.Thin;
+            headerStyle.BorderLeft = BorderStyle.Thin;
+            headerStyle.BorderRight = BorderStyle.Thin;
+            headerStyle.BorderTop = BorderStyle.Thin;
             headerStyle.SetFont(font);
 
             CellStyle headerStyle2 = workbook.CreateCellStyle();
-            headerStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.GENERAL;
-            headerStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.CENTER;
-            headerStyle2.FillForegroundColor = HSSFColor.GREY_25_PERCENT.index;
-            headerStyle2.FillPattern = NPOI.SS.UserModel.FillPatternType.SOLID_FOREGROUND;
-            headerStyle2.BorderBottom = CellBorderType.THIN;
-            headerStyle2.BorderLeft = CellBorderType.THIN;
-            headerStyle2.BorderRight = CellBorderType.THIN;
-            headerStyle2.BorderTop = CellBorderType.THIN;
+            headerStyle2.Alignment = NPOI.SS.UserModel.HorizontalAlignment.General;
+            headerStyle2.VerticalAlignment = NPOI.SS.UserModel.VerticalAlignment.Center;
+            headerStyle2.FillForegroundColor = HSSFColor.Grey25Percent.Index;
+            headerStyle2.FillPattern = NPOI.SS.UserModel.FillPattern.SolidForeground;
+            headerStyle2.BorderBottom = BorderStyle.Thin;
+            headerStyle2.BorderLeft = BorderStyle.Thin;
+            headerStyle2.BorderRight = BorderStyle.Thin;
+            headerStyle2.BorderTop = BorderStyle.Thin;
             headerStyle2.SetFont(font);
 
             Row row0 = null, row1 = null, row2 = null, row3 = null, rowAnswer = null;
@@ -1785,7 +1789,7 @@ namespace TelreTor.Services
                 {
                     // Rows of other question types are skipped without closing the open header, so
                     // a question's choices are still gathered if other types sit between them.
-                    if (qView.QuestionType != (int)QuestionTypes.MultipleChoice) continue;
+                    if (qView.QuestionType != (int)QuestionType.Single) continue;
                     if (qView.QSubID == 0)
                     {
                         // A new header closes the previous question, so its average is written
