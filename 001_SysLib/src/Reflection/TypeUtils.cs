@@ -35,11 +35,18 @@ namespace SysLib.Reflection
 					return types;
 				}
 				List<Type> found = new List<Type>();
+				string baseAssemblyName = baseType.Assembly.GetName().Name;
 				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 				{
 					Type[] assemblyTypes;
 					try
 					{
+						// A derived class lives in the base class's assembly or in one that references it;
+						// the others are not searched (Mono overflows its stack on some of their types).
+						if (assembly != baseType.Assembly && !Array.Exists(assembly.GetReferencedAssemblies(), delegate(AssemblyName n) { return n.Name == baseAssemblyName; }))
+						{
+							continue;
+						}
 						assemblyTypes = assembly.GetTypes();
 					}
 					catch (ReflectionTypeLoadException e)
