@@ -146,20 +146,22 @@ namespace TelreTor.Tests
             Assert.Equal(deck, SysLib.Office.PowerPoint.PPTApplication.Instance.MonitorFileName);
 
             ProjectService.Instance.ChangePresentation(other);
+            // Another project opened and this one opened again: the changed link was stored.
+            ProjectService.Instance.NewDatabaseFile(Path.Combine(_p.Root, "another.mcdb2"));
+            Assert.Null(ProjectService.Instance.CurrentPresentation);
             bool isSupport;
-            string copy = Path.Combine(_p.Root, "linked-copy.mcdb2");
-            ProjectService.Instance.SaveDatabaseFileAs(copy);
-            Assert.Equal(copy, ProjectService.Instance.DatabaseFileName);
             Assert.Equal(file, ProjectService.Instance.OpenDatabaseFile(file, out isSupport));
             Assert.True(isSupport);
             Assert.Equal(other, ProjectService.Instance.CurrentPresentation.PPTFullFileName);
+            Assert.Equal(other, SysLib.Office.PowerPoint.PPTApplication.Instance.MonitorFileName);
 
             ProjectFunctions.Instance.RemovePPT(null);
             Assert.Null(ProjectService.Instance.CurrentPresentation);
             Assert.Null(TelreTorDatabase.Instance.GetPresentation());
-            // The copy saved before the removal keeps its deck.
-            ProjectService.Instance.OpenDatabaseFile(copy, out isSupport);
-            Assert.Equal(other, ProjectService.Instance.CurrentPresentation.PPTFullFileName);
+            ProjectService.Instance.NewDatabaseFile(Path.Combine(_p.Root, "third.mcdb2"));
+            ProjectService.Instance.OpenDatabaseFile(file, out isSupport);
+            Assert.True(isSupport);
+            Assert.Null(ProjectService.Instance.CurrentPresentation);
         }
 
         [Fact]
@@ -188,6 +190,131 @@ namespace TelreTor.Tests
                 finally
                 {
                     view.Release();
+                }
+            }
+        }
+
+        private static QuestionSlideItem Row(DataListView list, string text)
+        {
+            foreach (ListViewItem item in list.Items)
+            {
+                QuestionSlideItem row = (QuestionSlideItem)((OLVListItem)item).RowObject;
+                if (row.PPTDisplayText == text)
+                    return row;
+            }
+            return null;
+        }
+
+        private static void Click(ToolStrip bar, string text, DataListView list, params string[] rows)
+        {
+            List<QuestionSlideItem> selected = new List<QuestionSlideItem>();
+            foreach (string row in rows)
+                selected.Add(Row(list, row));
+            list.SelectObjects(selected);
+            foreach (ToolStripItem item in bar.Items)
+            {
+                if (item.Text == text)
+                    item.PerformClick();
+            }
+        }
+
+        [Fact]
+        public void SlideMarkedAsMultipleChoiceQuestionIsStoredAndReadBack()
+        {
+            string deck = _p.OpenProject("designed", 2);
+            using (Form form = new Form())
+            {
+                QADesignView view = new QADesignView();
+                view.Dock = DockStyle.Fill;
+                form.Controls.Add(view);
+                form.Size = new System.Drawing.Size(640, 700);
+                form.Show();
+                view.Init();
+                try
+                {
+                    PPTShapeView shapes = DesignProject.Find<PPTShapeView>(view);
+                    DataListView list = DesignProject.Find<DataListView>(shapes);
+                    ToolStrip bar = DesignProject.Find<ToolStrip>(shapes);
+                    DesignProject.WaitFor(() => DesignProject.Texts(list).Count == 3 && DesignProject.Find<QADesignerSettingControl>(view) != null, "the slide and the mode's designer");
+
+                    // The design view's "Set as question" button, through the standard mode's designer.
+                    DesignProject.Find<QADesignerSettingControl>(view).MarkAsQuestionSlide();
+                    DesignProject.WaitFor(() => bar.Enabled, "the slide marked");
+                    Click(bar, "Set As Question", list, "Which colour is warm?");
+                    DesignProject.WaitFor(() => Row(list, "Which colour is warm?").MarkStatus == "Q", "the question shape");
+                    Click(bar, "Set As Choice", list, "1. Blue", "2. Red");
+                    DesignProject.WaitFor(() => Row(list, "1. Blue").MarkStatus == "C" && Row(list, "2. Red").MarkStatus == "C", "the choices");
+                    Click(bar, "Set As Answer", list, "2. Red");
+                    DesignProject.WaitFor(() => Row(list, "2. Red").MarkStatus == "A", "the answer");
+
+                    QuestionSlide model = QAService.Instance.LoadDbModel(deck, "Colours");
+                    Assert.True(model.IsQuestionSlide);
+                    Assert.Equal(1, model.QuestionType);
+                    Dictionary<string, short> types = new Dictionary<string, short>();
+                    foreach (QuestionSlideItem item in model.Items)
+                        types[item.ControlName + ":" + item.ParagraphLineIndex] = item.ItemType;
+                    Assert.Equal(3, types.Count);
+                    Assert.Equal(QAItemType.Question, types["Title 1:0"]);
+                    Assert.Equal(QAItemType.ChoiceList, types["Content 2:0"]);
+                    Assert.Equal(QAItemType.Answer, types["Content 2:1"]);
+
+                    DesignProject.Find<QADesignerSettingControl>(view).UnmarkQuestionSlide();
+                    Assert.False(QAService.Instance.LoadDbModel(deck, "Colours").IsQuestionSlide);
+                    Assert.Null(TelreTorDatabase.Instance.GetQuestion(ProjectService.Instance.CurrentPresentation, "Colours"));
+                }
+                finally
+                {
+                    view.Release();
+                }
+            }
+        }
+
+        [Fact]
+        public void ReviewTabListsTheMarkedQuestions()
+        {
+            string deck = _p.OpenProject("reviewed", 2);
+
+            // The slide shown in PowerPoint, as the design views get it.
+            QuestionSlide model = null;
+            QAModelEventHandler updated = delegate(object sender, QAModelEventArgs e) { model = e.Current; };
+            QAService.Instance.DesignTimeModelUpdated += updated;
+            try
+            {
+                DesignProject.WaitFor(() => model != null && model.Items.Count == 3, "the slide's shapes");
+                QAService.Instance.MarkAsQuestionSlide(model, 0, string.Empty);
+                DesignProject.WaitFor(() => model.IsQuestionSlide, "the slide marked");
+                QAService.Instance.SetAsQuestionItem(model, model.Items.Find("Title 1", 0));
+                QAService.Instance.SetAsChoiceItems(model, new[] { model.Items.Find("Content 2", 0), model.Items.Find("Content 2", 1) });
+            }
+            finally
+            {
+                QAService.Instance.DesignTimeModelUpdated -= updated;
+            }
+
+            // The Review tab.
+            using (Form form = new Form())
+            {
+                ProjectView view = new ProjectView();
+                view.Dock = DockStyle.Fill;
+                form.Controls.Add(view);
+                form.Size = new System.Drawing.Size(640, 700);
+                form.Show();
+                view.Init();
+                try
+                {
+                    SysLib.Controls.Tabs.TabStrip tabs = DesignProject.Find<SysLib.Controls.Tabs.TabStrip>(view);
+                    TreeViewAdv tree = DesignProject.Find<TreeViewAdv>(view);
+                    tabs.SelectedTab = (SysLib.Controls.Tabs.TabStripButton)tabs.Items[1];
+                    Assert.Equal(DesignerView.Review, ProjectFunctions.Instance.View);
+                    Node question = Assert.Single(((TreeModel)tree.Model).Nodes);
+                    Assert.Equal("Which colour is warm?", question.Text);
+                    // A paragraph's text keeps PowerPoint's paragraph break, as the designer stores it.
+                    Assert.Equal(new[] { "Blue", "Red" }, new[] { question.Nodes[0].Text.TrimEnd('\r'), question.Nodes[1].Text });
+                }
+                finally
+                {
+                    view.Release();
+                    ProjectFunctions.Instance.SwitchToDesignMode();
                 }
             }
         }

@@ -176,6 +176,7 @@ namespace TelreTor.Models
             this.BulletType = source.BulletType;
             this.StartNumber = source.StartNumber;
             this.CurrentNumber = source.CurrentNumber;
+            this.Verified = source.Verified;
         }
 
         /// <summary>

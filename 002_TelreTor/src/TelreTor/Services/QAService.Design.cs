@@ -144,6 +144,8 @@ namespace TelreTor.Services
                 if (item == null)
                 {
                     item = new QuestionSlideItem();
+                    // A shape not yet in the database is marked with its own text.
+                    item.DisplayText = shape.Text;
                     model.Items.Add(item);
                 }
                 item.Clone(shape, shape.ShapeName != string.Empty);
