@@ -46,6 +46,22 @@ namespace SysLib.Collections
 		}
 
 		/// <summary>
+		/// Index of the element with the name, or -1.
+		/// </summary>
+		public int IndexOf(string name)
+		{
+			for (int i = 0; i < InnerList.Count; i++)
+			{
+				ObjectElement element = InnerList[i] as ObjectElement;
+				if (element != null && element.Name == name)
+				{
+					return i;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>
 		/// Whether an element has the name.
 		/// </summary>
 		public bool Contains(string name)

@@ -14,7 +14,7 @@ namespace SysLib.DataAccess {
 			// only ever get null.
 			try {
 				Assembly assem = Assembly.GetAssembly(typeof(DataAccessResourceImage));
-				return Utils.ResourceUtils.GetImage(assem, resourceName);
+				return SysLib.Utils.ResourceUtils.GetImage(assem, resourceName);
 			}
 			catch (Exception) {
 				return null;
