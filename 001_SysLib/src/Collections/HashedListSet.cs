@@ -11,6 +11,7 @@ namespace SysLib.Collections
 		public HashedListSet(): base()
 		{
 			_set = new Hashlist();
+			InternalDictionary = _set;
 		}
 		
 		/// <summary>
