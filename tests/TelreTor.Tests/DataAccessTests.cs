@@ -111,6 +111,29 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void Script_RunsSectionBySection_AndReportsEachOutcome()
+        {
+            CreateAnswerTable();
+            List<SqlScriptSection> sections = _manager.RunScript(
+                "INSERT INTO Answer (QuestionRowID, AnswerValue) VALUES ('Q1', 1)\nGO\n" +
+                "INSERT INTO NoSuchTable (X) VALUES (1)\nGO\n" +
+                "SELECT AnswerValue FROM Answer\nGO\n");
+            Assert.Equal(3, sections.Count);
+            Assert.True(sections[0].IsSuccess);
+            Assert.Equal(1, sections[0].Result);
+            Assert.False(sections[1].IsSuccess);
+            Assert.Equal(SqlScriptType.Query, sections[2].ScriptType);
+            Assert.Equal(1, sections[2].As<DataTable>().Rows.Count);
+        }
+
+        [Fact]
+        public void String_CompressesAndDecompresses()
+        {
+            string text = "TelreTor TelreTor TelreTor audience response";
+            Assert.Equal(text, StringCompressor.Decompress(StringCompressor.Compress(text)));
+        }
+
+        [Fact]
         public void SevenZipArchive_Decompresses_NextToItself()
         {
             string archive = Path.Combine(_dir, "sample.7z");
