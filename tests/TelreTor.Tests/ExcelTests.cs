@@ -4,6 +4,7 @@ using System.IO;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SysLib;
+using TelreTor.Configs;
 using TelreTor.Domains;
 using TelreTor.Services;
 using Xunit;
@@ -21,6 +22,7 @@ namespace TelreTor.Tests
         public ExcelTests()
         {
             Directory.CreateDirectory(_dir);
+            TelreTorConfigManager.Instance.LoadSettings();
         }
 
         public void Dispose()
