@@ -1,33 +1,33 @@
 using System;
 
-namespace SysLib.Controls
+namespace SysLib.Controls.Tabs
 {
-    public class SelectedTabBarButtonChangedEventArgs : EventArgs
+    public class SelectedTabChangedEventArgs : EventArgs
     {
         /// <summary>
         /// Holds the button passed at construction; it may be null, since the constructor does no
         /// check.
         /// </summary>
-        TabBarButton _selectedTab;
+        TabStripButton _selectedTab;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="SelectedTabBarButtonChangedEventArgs"/> class.
+        /// Initializes a new instance of the <see cref="SelectedTabChangedEventArgs"/> class.
         /// </summary>
         /// <param name="tab"></param>
-        public SelectedTabBarButtonChangedEventArgs(TabBarButton tab)
+        public SelectedTabChangedEventArgs(TabStripButton tab)
         {
             _selectedTab = tab;
         }
         /// <summary>
         /// destructor
         /// </summary>
-        ~SelectedTabBarButtonChangedEventArgs()
+        ~SelectedTabChangedEventArgs()
         {
             // Only clears this object's own field when the finalizer runs; it does nothing to the
             // button itself.
             _selectedTab = null;
         }
-        public TabBarButton SelectedTab
+        public TabStripButton SelectedTab
         {
             get
             {
