@@ -83,8 +83,8 @@ namespace TelreTor.Tests
         {
             TelreTorDatabase db = TelreTorDatabase.Instance;
             string file = NewFile("project.mcdb2");
-            db.CreateNewDatabase(file);
-            db.Connect(file);
+            ProjectService.Instance.NewDatabaseFile(file);
+            Assert.Equal(file, db.DatabaseFullFileName);
             Assert.True(db.IsConnected);
             Assert.True(db.IsSupportVersion());
 
@@ -136,16 +136,18 @@ namespace TelreTor.Tests
         {
             TelreTorDatabase db = TelreTorDatabase.Instance;
             string file = NewFile("first.mcdb2");
-            db.CreateNewDatabase(file);
-            db.Connect(file);
+            ProjectService.Instance.NewDatabaseFile(file);
             db.AddPresentation(@"C:\Decks\Saved.ppt");
-            db.Disconnect();
 
             string copy = NewFile("second.mcdb2");
-            File.Copy(file, copy);
-            db.Connect(copy);
-            Assert.Equal(copy, db.DatabaseFullFileName);
-            Assert.True(db.IsSupportVersion());
+            ProjectService.Instance.SaveDatabaseFileAs(copy);
+            Assert.Equal(copy, ProjectService.Instance.DatabaseFileName);
+            Assert.Equal(@"C:\Decks\Saved.ppt", db.GetPresentation().PPTFullFileName);
+
+            bool isSupport;
+            Assert.Equal(file, ProjectService.Instance.OpenDatabaseFile(file, out isSupport));
+            Assert.True(isSupport);
+            Assert.Equal(file, db.DatabaseFullFileName);
             Assert.Equal(@"C:\Decks\Saved.ppt", db.GetPresentation().PPTFullFileName);
             db.Disconnect(true);
         }
@@ -159,10 +161,12 @@ namespace TelreTor.Tests
             ConnectionManager manager = Open(file);
             manager.ExecuteNonQuery("DELETE FROM Constants WHERE ConstID = 1002");
             manager.Disconnect();
-
-            db.Connect(file);
-            Assert.False(db.IsSupportVersion());
             db.Disconnect(true);
+
+            bool isSupport;
+            Assert.Equal(string.Empty, ProjectService.Instance.OpenDatabaseFile(file, out isSupport));
+            Assert.False(isSupport);
+            Assert.False(db.IsConnected);
         }
 
         [Fact]
@@ -242,6 +246,7 @@ namespace TelreTor.Tests
         public void Version17ProjectFileConverts()
         {
             string v1 = NewFile("old.mcdb");
+            File.WriteAllBytes(v1, new byte[0]);
             ConnectionManager manager = Open(v1);
             foreach (string sql in new string[] {
                 "CREATE TABLE Presentation (PresentationID COUNTER PRIMARY KEY, PPTFullFileName TEXT, PresentationRowID VARCHAR(50), SortOrder SMALLINT)",
@@ -260,12 +265,13 @@ namespace TelreTor.Tests
             }
             manager.Disconnect();
 
-            string converted = TelreTorDatabase.Instance.ConvertFrom(v1);
+            bool isSupport;
+            string converted = ProjectService.Instance.OpenDatabaseFile(v1, out isSupport);
 
             Assert.Equal(Path.ChangeExtension(v1, ".mcdb2"), converted);
+            Assert.True(isSupport);
             TelreTorDatabase db = TelreTorDatabase.Instance;
-            db.Connect(converted);
-            Assert.True(db.IsSupportVersion());
+            Assert.Equal(converted, db.DatabaseFullFileName);
             Assert.Equal(@"C:\Decks\Old.ppt", db.GetPresentation().PPTFullFileName);
             Question question = Assert.Single(db.GetQuestions("P1"));
             Assert.Equal(30, question.TimeInSecond);
