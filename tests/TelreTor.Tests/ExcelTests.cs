@@ -46,11 +46,13 @@ namespace TelreTor.Tests
             db.MarkChoiceItem(pres, "Slide1", "Text 2", "Blue", 1, 0, 1, 2);
             db.MarkChoiceItem(pres, "Slide1", "Text 2", "Green", 2, 0, 1, 3);
             db.MarkAnswerItem(pres, "Slide1", "Text 2", "Blue", 1, 0, 1, 2);
+            // The question was played for 20 seconds.
+            db.UpdateQt("20", question.QuestionRowID);
             QuestionItem answerItem = db.GetQuestionItems(question).Find(i => i.ItemType == (byte)QuestionItemType.Answer);
 
             // Two registered participants: Ann picks the answer (Blue), Ben picks Green.
-            AddParticipant(question, "A-01", "Ann", 2);
-            AddParticipant(question, "A-02", "Ben", 3);
+            AddParticipant(question, "A-01", "Ann", 2, "4.5");
+            AddParticipant(question, "A-02", "Ben", 3, "12");
 
             string xls = Path.Combine(_dir, "project.xls");
             new ExcelExporter().Export(xls);
@@ -78,9 +80,11 @@ namespace TelreTor.Tests
             Assert.Equal((double)answerItem.ChoiceValue, rows["Ann"].GetCell(3).NumericCellValue);
             Assert.Equal("A-02", rows["Ben"].GetCell(1).StringCellValue);
             Assert.Equal(3.0, rows["Ben"].GetCell(4).NumericCellValue);
+            Assert.Equal(4.5, rows["Ann"].GetCell(5).NumericCellValue);
+            Assert.Equal(12.0, rows["Ben"].GetCell(5).NumericCellValue);
         }
 
-        private static void AddParticipant(Question question, string cardID, string name, decimal answerValue)
+        private static void AddParticipant(Question question, string cardID, string name, decimal answerValue, string difftime)
         {
             Register reg = ObjectFactory.Create<Register>();
             reg.RegisterRowID = Guid.NewGuid().ToString();
@@ -98,7 +102,7 @@ namespace TelreTor.Tests
             ans.AnswerNo = 1;
             ans.AnswerValue = answerValue;
             ans.AnswerDateTime = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff");
-            ans.Difftime = string.Empty;
+            ans.Difftime = difftime;
             ans.LastUpdated = DateTime.Now;
             TelreTorDatabase.Instance.AddAnswer(ans);
         }
