@@ -479,9 +479,9 @@ namespace TelreTor.Services
                             }
 
 
-                            // Questions without a time limit get a blank time cell even when the
-                            // respondent answered.
-                            if (column.Question.QuestionTime == null)
+                            // Questions without a time limit, or not played yet, get a blank time
+                            // cell even when the respondent answered.
+                            if (string.IsNullOrEmpty(column.Question.QuestionTime))
                             {
                                 cell = rowAnswer.CreateCell((int)ReportPosition.REPORT_PERSON + 4 + numCells + 1); cell.CellStyle = style;
                                 cell.SetCellValue(string.Empty);
