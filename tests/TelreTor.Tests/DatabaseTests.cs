@@ -234,7 +234,7 @@ namespace TelreTor.Tests
             manager.ExecuteNonQuery("INSERT INTO pwd (building, floor, classnumber, room, passwords) VALUES ('B1', '3', '301', '301', '77')");
             manager.Disconnect();
 
-            Assert.Equal(new[] { "B1" }, passwords.GetBuildings().ToArray());
+            Assert.Equal(new[] { "A", "B1" }, passwords.GetBuildings().ToArray());
             Assert.Equal(new[] { "2", "3" }, passwords.GetFloors("B1").ToArray());
             Assert.Equal(new[] { "201" }, passwords.GetClassess("B1", "2").ToArray());
             Assert.Equal(new[] { "12", "345" }, passwords.GetPasswords("B1", "2", "201").ToArray());
