@@ -106,7 +106,16 @@ namespace AccessDb
 
 		public override object GetValue(int ordinal)
 		{
-			return ToJet(_inner.GetValue(ordinal), GetJetType(ordinal));
+			return ToJet(_inner.GetValue(ordinal), GetJetType(ordinal) ?? ExpressionType(ordinal));
+		}
+
+		/// <summary>
+		/// A column without a declared type is an expression (COUNT, MAX ...): Jet has no 64-bit
+		/// integers, so its whole numbers come back as Long (Int32).
+		/// </summary>
+		private Type ExpressionType(int ordinal)
+		{
+			return _inner.GetFieldType(ordinal) == typeof(long) ? typeof(int) : null;
 		}
 
 		public override int GetValues(object[] values)
@@ -121,7 +130,7 @@ namespace AccessDb
 
 		public override Type GetFieldType(int ordinal)
 		{
-			return GetJetType(ordinal) ?? _inner.GetFieldType(ordinal);
+			return GetJetType(ordinal) ?? ExpressionType(ordinal) ?? _inner.GetFieldType(ordinal);
 		}
 
 		public override DataTable GetSchemaTable()

@@ -91,7 +91,8 @@ namespace TelreTor.Tests
 
             _manager.Disconnect();
             Assert.True(_manager.Connect());
-            Assert.Equal(2, Convert.ToInt32(_manager.ExecuteScalar("SELECT COUNT(A.AnswerValue) As Amount FROM Answer A").Result));
+            // Jet counts as Long (Int32): TelreTorDatabase.HasQuestions tests the type.
+            Assert.Equal((object)2, _manager.ExecuteScalar("SELECT COUNT(A.AnswerValue) As Amount FROM Answer A").Result);
             DataTable table = _manager.Query("SELECT AnswerValue, EditDate FROM [Answer] WHERE QuestionRowID = 'Q1'");
             Assert.Equal(5, Convert.ToInt32(table.Rows[0]["AnswerValue"]));
             Assert.Equal(new DateTime(2024, 3, 5, 14, 3, 9), Convert.ToDateTime(table.Rows[0]["EditDate"]));
