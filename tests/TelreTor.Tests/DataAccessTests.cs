@@ -91,7 +91,8 @@ namespace TelreTor.Tests
 
             _manager.Disconnect();
             Assert.True(_manager.Connect());
-            Assert.Equal(2, Convert.ToInt32(_manager.ExecuteScalar("SELECT COUNT(A.AnswerValue) As Amount FROM Answer A").Result));
+            // Jet counts as Long (Int32): TelreTorDatabase.HasQuestions tests the type.
+            Assert.Equal((object)2, _manager.ExecuteScalar("SELECT COUNT(A.AnswerValue) As Amount FROM Answer A").Result);
             DataTable table = _manager.Query("SELECT AnswerValue, EditDate FROM [Answer] WHERE QuestionRowID = 'Q1'");
             Assert.Equal(5, Convert.ToInt32(table.Rows[0]["AnswerValue"]));
             Assert.Equal(new DateTime(2024, 3, 5, 14, 3, 9), Convert.ToDateTime(table.Rows[0]["EditDate"]));
@@ -108,6 +109,29 @@ namespace TelreTor.Tests
             ExecuteResult<int> result = _manager.ExecuteNonQuery("UPDATE NoSuchTable SET X = 1");
             Assert.True(result.HasException);
             Assert.False(new ConnectionManager { Config = new MsAccessConfig { FileName = Path.Combine(_dir, "missing.mdb") } }.Connect());
+        }
+
+        [Fact]
+        public void Script_RunsSectionBySection_AndReportsEachOutcome()
+        {
+            CreateAnswerTable();
+            List<SqlScriptSection> sections = _manager.RunScript(
+                "INSERT INTO Answer (QuestionRowID, AnswerValue) VALUES ('Q1', 1)\nGO\n" +
+                "INSERT INTO NoSuchTable (X) VALUES (1)\nGO\n" +
+                "SELECT AnswerValue FROM Answer\nGO\n");
+            Assert.Equal(3, sections.Count);
+            Assert.True(sections[0].IsSuccess);
+            Assert.Equal(1, sections[0].Result);
+            Assert.False(sections[1].IsSuccess);
+            Assert.Equal(SqlScriptType.Query, sections[2].ScriptType);
+            Assert.Equal(1, sections[2].As<DataTable>().Rows.Count);
+        }
+
+        [Fact]
+        public void String_CompressesAndDecompresses()
+        {
+            string text = "TelreTor TelreTor TelreTor audience response";
+            Assert.Equal(text, StringCompressor.Decompress(StringCompressor.Compress(text)));
         }
 
         [Fact]
