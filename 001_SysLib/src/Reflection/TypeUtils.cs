@@ -37,6 +37,13 @@ namespace SysLib.Reflection
 				List<Type> found = new List<Type>();
 				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 				{
+					// Only assemblies that can hold a derived class are read: the base class's own and
+					// those referencing it. Mono crashes reading the types of some others (generated
+					// proxy assemblies still being built, ZstdSharp under SharpCompress).
+					if (assembly.IsDynamic || !CanDeriveFrom(assembly, baseType))
+					{
+						continue;
+					}
 					Type[] assemblyTypes;
 					try
 					{
@@ -62,6 +69,23 @@ namespace SysLib.Reflection
 				_inheritedTypes[baseType] = types;
 				return types;
 			}
+		}
+
+		private static bool CanDeriveFrom(Assembly assembly, Type baseType)
+		{
+			string baseName = baseType.Assembly.GetName().Name;
+			if (assembly == baseType.Assembly)
+			{
+				return true;
+			}
+			foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
+			{
+				if (reference.Name == baseName)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
