@@ -754,7 +754,8 @@ namespace SysLib.Maths
                 get { return _maxDigitAllow; }
                 set
                 {
-                    if (_maxDigitAllow != value)
+                    // The margin is set on every assignment, also when the digit count is
+                    // unchanged: callers zero BoundMargin first and then set the digits.
                     {
                         _maxDigitAllow = value;
 
