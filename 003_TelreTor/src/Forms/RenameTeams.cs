@@ -51,17 +51,20 @@ namespace TelreTor.Forms
                 txt.Location = new Point(78, 12 + i * 26);
                 txt.Size = new Size(160, 20);
                 txt.MaxLength = 50;
+                txt.Name = string.Format("txtTeam{0}", i + 1);
                 this.txtTeams[i] = txt;
 
                 this.Controls.Add(lbl);
                 this.Controls.Add(txt);
             }
 
+            this.btnOK.Name = "btnOK";
             this.btnOK.Location = new Point(82, 12 + TeamCount * 26 + 6);
             this.btnOK.Size = new Size(75, 25);
             this.btnOK.Text = "OK";
             this.btnOK.Click += new EventHandler(this.btnOK_Click);
 
+            this.btnCancel.Name = "btnCancel";
             this.btnCancel.Location = new Point(163, 12 + TeamCount * 26 + 6);
             this.btnCancel.Size = new Size(75, 25);
             this.btnCancel.Text = "Cancel";
