@@ -117,10 +117,6 @@ namespace SysLib.License
 
             foreach (Assembly ass in assemblys)
             {
-                // Modules and their attributes are SysLib types, so only SysLib and the assemblies that
-                // reference it can hold them (Mono overflows its stack on some other types, e.g. ZstdSharp's).
-                if (ass != typeof(LicenseModule).Assembly && !Array.Exists(ass.GetReferencedAssemblies(), delegate(AssemblyName n) { return n.Name == typeof(LicenseModule).Assembly.GetName().Name; }))
-                    continue;
                 // GetTypes throws ReflectionTypeLoadException if any type in an assembly cannot
                 // load, which aborts the whole scan.
                 Type[] types = ass.GetTypes();

@@ -35,25 +35,11 @@ namespace SysLib.Reflection
 					return types;
 				}
 				List<Type> found = new List<Type>();
-				string baseAssemblyName = baseType.Assembly.GetName().Name;
 				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 				{
-					// Only assemblies that can hold a derived class are read: the base class's own and
-					// those referencing it. Mono crashes reading the types of some others (generated
-					// proxy assemblies still being built, ZstdSharp under SharpCompress).
-					if (assembly.IsDynamic || !CanDeriveFrom(assembly, baseType))
-					{
-						continue;
-					}
 					Type[] assemblyTypes;
 					try
 					{
-						// A derived class lives in the base class's assembly or in one that references it;
-						// the others are not searched (Mono overflows its stack on some of their types).
-						if (assembly != baseType.Assembly && !Array.Exists(assembly.GetReferencedAssemblies(), delegate(AssemblyName n) { return n.Name == baseAssemblyName; }))
-						{
-							continue;
-						}
 						assemblyTypes = assembly.GetTypes();
 					}
 					catch (ReflectionTypeLoadException e)
@@ -76,23 +62,6 @@ namespace SysLib.Reflection
 				_inheritedTypes[baseType] = types;
 				return types;
 			}
-		}
-
-		private static bool CanDeriveFrom(Assembly assembly, Type baseType)
-		{
-			string baseName = baseType.Assembly.GetName().Name;
-			if (assembly == baseType.Assembly)
-			{
-				return true;
-			}
-			foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
-			{
-				if (reference.Name == baseName)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		/// <summary>
