@@ -307,8 +307,6 @@ namespace TelreTor.Tests
                 Assert.Equal(0, QAModel.Instance.Statistics.Blocks);
 
                 // Add to team "C" (the third team), then take Bob out again.
-                list.ContextMenuStrip.Show(form, new Point(10, 10));
-                list.ContextMenuStrip.Close();
                 Select(list, ann, bob);
                 ToolStripMenuItem addTeam = MenuItem(list, "addTeam");
                 addTeam.DropDownItems[2].PerformClick();
@@ -328,7 +326,8 @@ namespace TelreTor.Tests
                 Assert.Equal("3", TelreTorDatabase.Instance.GetBonus(2));
                 teams.SelectedIndex = 0;
 
-                // Reset answers (no question shown: every answer of the project is cleared).
+                // Reset answers with no question shown: every answer of the project is cleared.
+                QAModel.Instance.AssignQA(null);
                 Select(list, ann);
                 MenuItem(list, "resetAnswerToolStripMenuItem").PerformClick();
                 Assert.Equal(0, _session.StoredAnswers());
