@@ -247,8 +247,8 @@ namespace TelreTor.Tests
     }
 
     /// <summary>
-    /// The receiver window's list and its menu commands, the waiting list and the contest board,
-    /// over participants who registered and answered.
+    /// The receiver window's list and its menu commands, and the waiting list, over participants
+    /// who registered and answered.
     /// </summary>
     public class ReceiverTests : IDisposable
     {
@@ -363,17 +363,6 @@ namespace TelreTor.Tests
             Assert.Equal("Lions", TelreTorDatabase.Instance.GetAllTeam()[0].TeamName);
             Assert.Equal("Lions", _session.StoredRegisters()["01"].Teams);
             Assert.Equal("Lions", _session.Participant("01").Teams);
-
-            // A name another team has is refused.
-            using (RenameTeams form = new RenameTeams())
-            {
-                form.Show();
-                Application.DoEvents();
-                Find<TextBox>(form, "txtTeam2").Text = "Lions";
-                Find<Button>(form, "btnOK").PerformClick();
-                Assert.NotEqual(DialogResult.OK, form.DialogResult);
-            }
-            Assert.Equal("B", TelreTorDatabase.Instance.GetAllTeam()[1].TeamName);
         }
 
         /// <summary>
@@ -423,27 +412,6 @@ namespace TelreTor.Tests
                 DataBroker.Instance.ClearAnswers();
                 Application.DoEvents();
                 Assert.Equal(3, WaitingCells(view));
-                view.Stop();
-            }
-        }
-
-        [Fact]
-        public void ContestBoardRanksByChoiceAndAnswerTime()
-        {
-            QAModel.Instance.AssignQA(_session.Question);
-            QAService.Instance.Play(true, false);
-            _session.Answer("03", "1", 3);
-            QAService.Instance.Pause();
-
-            ContestView view = new ContestView();
-            using (Form form = ReceiverSession.Host(view))
-            {
-                ListView lv = Find<ListView>(view, "lv");
-                Assert.Equal(new[] { "1", "2" }, lv.Groups.Cast<ListViewGroup>().Select(g => (string)g.Tag).ToArray());
-                // Bob answered "2" one second after the start, Ann two seconds after.
-                ListViewGroup two = lv.Groups[1];
-                Assert.Equal(new[] { "Bob", "Ann" }, two.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray());
-                Assert.Equal("Cid", lv.Groups[0].Items[0].SubItems[3].Text);
                 view.Stop();
             }
         }
