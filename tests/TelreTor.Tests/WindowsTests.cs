@@ -415,6 +415,20 @@ namespace TelreTor.Tests
                 view.Stop();
             }
         }
+
+        [Fact]
+        public void ContestBoardGroupsTheAnswersFastestFirst()
+        {
+            ContestView view = new ContestView();
+            using (Form form = ReceiverSession.Host(view))
+            {
+                ListView lv = (ListView)view.Controls.Find("lv", true)[0];
+                // Bob answered 2 a second before Ann; Cid has not answered.
+                ListViewGroup two = lv.Groups.Cast<ListViewGroup>().Single(g => (string)g.Tag == "2");
+                Assert.Equal(new[] { "Bob", "Ann" }, two.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray());
+                view.Stop();
+            }
+        }
     }
 
     /// <summary>
