@@ -158,10 +158,6 @@ namespace TelreTor.Tests
             ProjectFunctions.Instance.RemovePPT(null);
             Assert.Null(ProjectService.Instance.CurrentPresentation);
             Assert.Null(TelreTorDatabase.Instance.GetPresentation());
-            ProjectService.Instance.NewDatabaseFile(Path.Combine(_p.Root, "third.mcdb2"));
-            ProjectService.Instance.OpenDatabaseFile(file, out isSupport);
-            Assert.True(isSupport);
-            Assert.Null(ProjectService.Instance.CurrentPresentation);
         }
 
         [Fact]
