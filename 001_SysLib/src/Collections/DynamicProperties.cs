@@ -68,7 +68,7 @@ namespace SysLib.Collections
             // An empty default means there is nothing to reset to.
             if (item.DefaultValue == null || item.DefaultValue.Length <= 0)
                 return false;
-            return !GetValue(component).Equals(item.DefaultValue);
+            return !object.Equals(GetValue(component), item.GetDefaultValue());
         }
 
         /// <summary>

@@ -77,10 +77,10 @@ namespace SysLib.Controls
 				double Wh = height * _Value / (_Maximum - _Minimum) ;				
 				int Wi = (int)Math.Ceiling(Wh);
 				
-				// Vertically the filled part is below offset Wi and recB covers the rest of the
+				// Vertically the filled part is the bottom Wi pixels and recB covers the rest of the
 				// height.
-				recF = new Rectangle(0,Wi,width,height - Wi);
-				recB = new Rectangle(0,0,this.Width,recF.Height);	
+				recF = new Rectangle(0,height - Wi,width,Wi);
+				recB = new Rectangle(0,0,this.Width,height - Wi);	
 			}
 
 			if(this.BackgroundImage!=null)

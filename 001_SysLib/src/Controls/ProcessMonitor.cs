@@ -17,7 +17,7 @@ namespace SysLib.Controls
         public ProcessMonitor()
         {
             InitializeComponent();
-            UpdateButtons();
+            UpdateButtons(false);
         }
 
         #region Properties
@@ -83,8 +83,17 @@ namespace SysLib.Controls
             }
             processRedirect.ExecutableName = txtCommand.Text.Trim();
             processRedirect.Arguments = txtArguments.Text.Trim();
-            processRedirect.Start();
-            // A process that ended by itself leaves the redirect holding it; release it.
+            try
+            {
+                processRedirect.Start();
+            }
+            catch (Exception ex)
+            {
+                // A program that cannot be started is reported in the output.
+                txtOutput.AppendText(ex.Message + Environment.NewLine);
+            }
+            // A process that ended by itself (or never started) leaves the redirect holding it;
+            // release it.
             if (processRedirect.IsRunning)
             {
                 processRedirect.Shutdown();
@@ -114,9 +123,8 @@ namespace SysLib.Controls
         }
         #endregion
 
-        private void UpdateButtons()
+        private void UpdateButtons(bool running)
         {
-            bool running = processRedirect.IsRunning;
             btnStart.Enabled = !running;
             btnStop.Enabled = running;
             btnSend.Enabled = running;
@@ -128,6 +136,7 @@ namespace SysLib.Controls
         private void processRedirect_OnStart(object sender, EventArgs e)
         {
             txtOutput.Clear();
+            UpdateButtons(true);
         }
 
         private void processRedirect_OnReceived(object sender, ProcessReceivedEventArgs e)
@@ -142,14 +151,12 @@ namespace SysLib.Controls
 
         private void processRedirect_OnStopped(object sender, EventArgs e)
         {
-            UpdateButtons();
+            UpdateButtons(false);
         }
 
         private void btnStart_Click(object sender, EventArgs e)
         {
-            btnStart.Enabled = false;
             Start();
-            UpdateButtons();
         }
 
         private void btnStop_Click(object sender, EventArgs e)

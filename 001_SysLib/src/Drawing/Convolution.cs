@@ -142,8 +142,9 @@ namespace SysLib.Drawing
                 byte* pSrc = (byte*)(void*)SrcScan0;
 
                 // Each row is padded to a multiple of 4 bytes. For example, a width of 10 has 30
-                // data bytes and a stride of 32, which leaves an nOffset of 2.
-                int nOffset = stride - b.Width * 3;
+                // data bytes and a stride of 32, which leaves 2 bytes of padding; the row loop
+                // stops 2 pixels (6 bytes) short of the row end, so both are skipped.
+                int nOffset = stride - b.Width * 3 + 6;
                 // The 3×3 window needs one pixel on every side, so the outermost one-pixel frame
                 // is never written and keeps its original values.
                 int nWidth = b.Width - 2;

@@ -174,6 +174,7 @@ namespace SysLib.Services
 						try
 						{
 							_serviceInst.Init();
+							_status = ServiceStatus.Loaded;
 						}
 						catch (Exception e)
 						{
