@@ -37,13 +37,6 @@ namespace SysLib.Reflection
 				List<Type> found = new List<Type>();
 				foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
 				{
-					// A derived class lives in the base class's assembly or in one that references it;
-					// the others are not searched (Mono crashes on some types of unrelated libraries,
-					// e.g. ZstdSharp's, when asked for their base classes).
-					if (!assembly.IsDynamic && assembly != baseType.Assembly && !References(assembly, baseType.Assembly))
-					{
-						continue;
-					}
 					Type[] assemblyTypes;
 					try
 					{
@@ -69,19 +62,6 @@ namespace SysLib.Reflection
 				_inheritedTypes[baseType] = types;
 				return types;
 			}
-		}
-
-		private static bool References(Assembly assembly, Assembly target)
-		{
-			string name = target.GetName().Name;
-			foreach (AssemblyName reference in assembly.GetReferencedAssemblies())
-			{
-				if (reference.Name == name)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		/// <summary>
