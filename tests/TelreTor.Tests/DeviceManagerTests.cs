@@ -4,11 +4,17 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Reflection;
 using System.Windows.Forms;
+using SysLib.Components;
+using SysLib.DataAccess;
+using SysLib.IO;
 using TelreTor.Configs;
 using TelreTor.Devices;
 using TelreTor.Domains;
+using TelreTor.Forms;
 using TelreTor.Models;
+using TelreTor.Networks;
 using TelreTor.Services;
 using Xunit;
 
@@ -113,20 +119,20 @@ namespace TelreTor.Tests
             try
             {
                 dm.Start();
-                Assert.True(WaitFor(() => db.GetRegisters().Count == 2));
+                Assert.True(WaitFor(() => db.GetRegisters().Count == 2), "chk1");
                 Assert.Equal(new[] { "Ann", "Bob" }, db.GetRegisters().ConvertAll(r => r.FullName).OrderBy(n => n).ToArray());
 
                 // Not playing: an answer is passed on, but not stored.
                 Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x04));
-                Assert.True(WaitFor(() => { lock (events) return events.Contains("answer 01 4"); }));
+                Assert.True(WaitFor(() => { lock (events) return events.Contains("answer 01 4"); }), "chk2");
                 Assert.False(db.HasAnswers(question.QuestionRowID, 1));
 
                 QAService.Instance.Play(true, false);
                 Assert.Equal(EnableMode.All, dm.Mode);
                 Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x03), Frame(0xDC, "A", 0x00, 0x02, 0x00, 0x02));
                 Append(buttons, Frame(0xDC, "002", 0x04));
-                Assert.True(WaitFor(() => { lock (events) return events.Contains("button 002 4"); }));
-                Assert.True(WaitFor(() => db.GetAnswers(question.QuestionRowID, 1).Count == 2));
+                Assert.True(WaitFor(() => { lock (events) return events.Contains("button 002 4"); }), "chk3");
+                Assert.True(WaitFor(() => db.GetAnswers(question.QuestionRowID, 1).Count == 2), "chk4");
                 Assert.Equal(new[] { 2m, 3m }, db.GetAnswers(question.QuestionRowID, 1).ConvertAll(a => a.AnswerValue).OrderBy(v => v).ToArray());
                 QAService.Instance.Pause();
                 Assert.Equal(EnableMode.Register, dm.Mode);
@@ -147,6 +153,188 @@ namespace TelreTor.Tests
                 Assert.Contains("register 01 Ann", events);
                 Assert.Contains("register 02 Bob", events);
                 Assert.Contains("answer 02 2", events);
+            }
+        }
+        [Fact]
+        public void NetworkStudentsRegisterAndAnswerThroughDeviceManager()
+        {
+            // The room server on this machine (the setting points at localhost) takes the room
+            // password DeviceManager registers at its start; the Phase-2 server gets it from there.
+            TelreTorClassServer room = new TelreTorClassServer();
+            room.PortNumber = TelreTorNetworkConsts.RoomServerPortNumber;
+            room.Start();
+            List<string> events = new List<string>();
+            RegisterAckEventHandler onRegister = (s, e) => { lock (events) events.Add(e.DeviceSerialNumber + " register " + e.Address + " " + e.Name); };
+            AnswerAckEventHandler onAnswer = (s, e) => { lock (events) events.Add(e.DeviceSerialNumber + " answer " + e.Address + " " + e.Answer); };
+            DeviceManager dm = DeviceManager.Instance;
+            dm.OnRegisterAck += onRegister;
+            dm.OnAnswerAck += onAnswer;
+            TelreTorPhase2Client ann = new TelreTorPhase2Client();
+            TelreTorPhase2Client bob = new TelreTorPhase2Client();
+            try
+            {
+                dm.Start();
+                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess), "chk5");
+                Assert.True(dm.IsRegisterSuccess, "chk12");
+                foreach (TelreTorPhase2Client c in new[] { ann, bob })
+                {
+                    c.HostName = "localhost";
+                    c.PortNumber = TelreTorNetworkConsts.Phase2ServerPortNumber;
+                    Assert.Equal(ConnectStatus.Success, c.Connect().Status);
+                }
+                Phase2RegisterResult r1 = ann.Register("42", "", "C-1", "1", "Ann", "Lee", 1);
+                Phase2RegisterResult r2 = bob.Register("42", "", "C-2", "2", "Bob", "Kim", 2);
+                Assert.Equal(Phase2RegisterStatus.RegistrationOk, r1.Status);
+                Assert.Equal(Phase2RegisterStatus.RegistrationOk, r2.Status);
+
+                // Answering opens with play.
+                Assert.NotEqual(Phase2AnswerStatus.AnswerOk, ann.Answer("42", r1.Address.ToString(), "1", 1).Status);
+                dm.Play();
+                Assert.Equal(Phase2AnswerStatus.AnswerOk, ann.Answer("42", r1.Address.ToString(), "2", 1).Status);
+                Assert.Equal(Phase2AnswerStatus.AnswerOk, bob.Answer("42", r2.Address.ToString(), "4", 2).Status);
+                // The wrong room password is dropped.
+                Assert.NotEqual(Phase2AnswerStatus.AnswerOk, bob.Answer("7", r2.Address.ToString(), "3", 2).Status);
+                dm.Pause();
+                Assert.True(WaitFor(() => { lock (events) return events.Count >= 4; }), "chk6");
+            }
+            finally
+            {
+                ann.Disconnect();
+                bob.Disconnect();
+                dm.OnRegisterAck -= onRegister;
+                dm.OnAnswerAck -= onAnswer;
+                dm.Shutdown();
+                room.Shutdown();
+            }
+            lock (events)
+            {
+                Assert.Equal(new[] { "register Ann Lee", "register Bob Kim", "answer 2", "answer 4" },
+                    events.Select(e => System.Text.RegularExpressions.Regex.Replace(e, @"^MCP20SVR (\w+) \d{3} ", "$1 ")).ToArray());
+            }
+        }
+
+        [Fact]
+        public void LocalRoomServerRunsOnlyWhenTheSettingAllowsIt()
+        {
+            LocalRoomServer local = LocalRoomServer.Instance;
+            local.IsUsedLocalRoomServer = false;
+            local.Start();
+            Assert.False(local.Started);
+
+            local.IsUsedLocalRoomServer = true;
+            local.Start();
+            TelreTorClassClient client = new TelreTorClassClient();
+            try
+            {
+                Assert.True(local.Started);
+                client.HostName = "localhost";
+                client.PortNumber = TelreTorNetworkConsts.RoomServerPortNumber;
+                Assert.Equal(ConnectStatus.Success, client.Connect().Status);
+                Assert.True(client.Register("042", "teacher-pc", "127.0.0.1", "A101"));
+                Assert.Equal("127.0.0.1", client.Query("042", "A101"));
+            }
+            finally
+            {
+                client.Disconnect();
+                local.Shutdown();
+                local.IsUsedLocalRoomServer = false;
+            }
+            Assert.False(local.Started);
+            Assert.Equal(ConnectStatus.ServerNotAvailable, client.Connect().Status);
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        [Fact]
+        public void RoomPasswordPickedInPwdGenFormIsSetOnTheReceiverAndRegisteredWithTheLocalRoomServer()
+        {
+            // The room list (classes.mdb) has one room with two passwords.
+            string building = "B" + Guid.NewGuid().ToString("N").Substring(0, 6);
+            PasswordManager.Instance.Connect();
+            string file = Paths.Apps.LocalApplicationDataDirectory + @"\" + Paths.Assemblies.ApplicationFileName + @"\Configurations\classes.mdb";
+            ConnectionManager rooms = new ConnectionManager();
+            rooms.Config = new MsAccessConfig(file);
+            Assert.True(rooms.Connect());
+            rooms.ExecuteNonQuery("INSERT INTO pwd (building, floor, classnumber, room, passwords) VALUES ('" + building + "', '1', '101', '101', '456|77')");
+            rooms.Disconnect();
+            TelreTorConfigManager.Instance.SavePasswordConfig(new PasswordConfig(building, "1", "101", "42"));
+
+            // A receiver model 3.0, which takes the password in its enable command; it answers the
+            // program's calls with group acks.
+            Append(Path.Combine(_dir, "FC30C001A.rx"), Enumerable.Repeat(Frame(0xFE), 40).ToArray());
+            DeviceManager dm = DeviceManager.Instance;
+            LocalRoomServer local = LocalRoomServer.Instance;
+            System.Windows.Forms.Timer pick = new System.Windows.Forms.Timer();
+            pick.Interval = 200;
+            pick.Tick += delegate
+            {
+                foreach (Form form in Application.OpenForms)
+                {
+                    PwdGenForm dialog = form as PwdGenForm;
+                    if (dialog == null) continue;
+                    pick.Stop();
+                    Assert.Equal(building, dialog.Building);
+                    Assert.Equal("101", dialog.RoomNumber);
+                    Field<ComboBox>(dialog, "cboPassword").SelectedIndex = 0;
+                    Field<Button>(dialog, "btnOK").PerformClick();
+                    return;
+                }
+            };
+            try
+            {
+                dm.Start();
+                Assert.True(WaitFor(() => dm.Devices.Any(d => d.DeviceSerialNumber == "FC30C001")), "chk7");
+                // As the device monitor does: start the local room server, then set the password.
+                local.IsUsedLocalRoomServer = true;
+                local.Start();
+                pick.Start();
+                Assert.True(dm.ChangePassword(null, false, "localhost"));
+                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess), "chk8");
+                Assert.True(dm.IsRegisterSuccess, "chk13");
+                Assert.Equal("456", DataShareProvider.Instance.CurrentPwd);
+                Assert.Equal("456", TelreTorConfigManager.Instance.GetPasswordConfig().Password);
+                Assert.Equal(TelreTorNetworkClassBase.GetLocalAddress() == null ? "-" : TelreTorNetworkClassBase.GetLocalAddress().ToString(),
+                    Phase2DataService.Instance.Server.Query("localhost", "101", "456"));
+                // The receiver got the enable command carrying 4321.
+                string tx = Path.Combine(_dir, "FC30C001A.tx");
+                Assert.True(WaitFor(() => File.Exists(tx) && BitConverter.ToString(File.ReadAllBytes(tx)).Contains("FC-11-04-56-DE")), "chk9");
+            }
+            finally
+            {
+                pick.Dispose();
+                dm.Shutdown();
+                local.Shutdown();
+                local.IsUsedLocalRoomServer = false;
+                PasswordManager.Instance.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DeviceMonitorListsReceiversAndRawData()
+        {
+            Append(Path.Combine(_dir, "FC10D001A.rx"),
+                Frame(0xFE, "D", 0x00, 0x01),
+                Frame(0xDB, "D", 0x00, 0x01, 0x01, "Cy        ", 0x00, 0x00, 0x00, 0x00, 0x07));
+            using (TelreTorDeviceMonitor monitor = new TelreTorDeviceMonitor())
+            {
+                monitor.Show();
+                TelreTor.Controls.TelreTorDeviceListView devices = Field<TelreTor.Controls.TelreTorDeviceListView>(monitor, "deviceView");
+                TelreTor.Controls.TelreTorRawListView raw = Field<TelreTor.Controls.TelreTorRawListView>(monitor, "rawView");
+                Assert.True(WaitFor(() => Field<ListView>(devices, "lvDevices").Items.Count == 2), "chk10");
+                Assert.True(WaitFor(() => Field<ListView>(raw, "lvRawView").Items.Count >= 2), "chk11");
+                Assert.True(DeviceManager.Instance.Started);
+
+                ToolStripItem play = Field<ToolStripItem>(monitor, "tsPlay");
+                play.PerformClick();
+                Assert.Equal(EnableMode.All, DeviceManager.Instance.Mode);
+                Field<ToolStripItem>(monitor, "tsPause").PerformClick();
+                Assert.Equal(EnableMode.Register, DeviceManager.Instance.Mode);
+                Field<ToolStripItem>(monitor, "tsShutdown").PerformClick();
+                Assert.False(DeviceManager.Instance.Started);
+                monitor.Close();
             }
         }
     }
