@@ -119,20 +119,20 @@ namespace TelreTor.Tests
             try
             {
                 dm.Start();
-                Assert.True(WaitFor(() => db.GetRegisters().Count == 2), "chk1");
+                Assert.True(WaitFor(() => db.GetRegisters().Count == 2));
                 Assert.Equal(new[] { "Ann", "Bob" }, db.GetRegisters().ConvertAll(r => r.FullName).OrderBy(n => n).ToArray());
 
                 // Not playing: an answer is passed on, but not stored.
                 Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x04));
-                Assert.True(WaitFor(() => { lock (events) return events.Contains("answer 01 4"); }), "chk2");
+                Assert.True(WaitFor(() => { lock (events) return events.Contains("answer 01 4"); }));
                 Assert.False(db.HasAnswers(question.QuestionRowID, 1));
 
                 QAService.Instance.Play(true, false);
                 Assert.Equal(EnableMode.All, dm.Mode);
                 Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x03), Frame(0xDC, "A", 0x00, 0x02, 0x00, 0x02));
                 Append(buttons, Frame(0xDC, "002", 0x04));
-                Assert.True(WaitFor(() => { lock (events) return events.Contains("button 002 4"); }), "chk3");
-                Assert.True(WaitFor(() => db.GetAnswers(question.QuestionRowID, 1).Count == 2), "chk4");
+                Assert.True(WaitFor(() => { lock (events) return events.Contains("button 002 4"); }));
+                Assert.True(WaitFor(() => db.GetAnswers(question.QuestionRowID, 1).Count == 2));
                 Assert.Equal(new[] { 2m, 3m }, db.GetAnswers(question.QuestionRowID, 1).ConvertAll(a => a.AnswerValue).OrderBy(v => v).ToArray());
                 QAService.Instance.Pause();
                 Assert.Equal(EnableMode.Register, dm.Mode);
@@ -155,6 +155,7 @@ namespace TelreTor.Tests
                 Assert.Contains("answer 02 2", events);
             }
         }
+
         [Fact]
         public void NetworkStudentsRegisterAndAnswerThroughDeviceManager()
         {
@@ -174,8 +175,8 @@ namespace TelreTor.Tests
             try
             {
                 dm.Start();
-                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess), "chk5");
-                Assert.True(dm.IsRegisterSuccess, "chk12");
+                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess));
+                Assert.True(dm.IsRegisterSuccess);
                 foreach (TelreTorPhase2Client c in new[] { ann, bob })
                 {
                     c.HostName = "localhost";
@@ -195,7 +196,7 @@ namespace TelreTor.Tests
                 // The wrong room password is dropped.
                 Assert.NotEqual(Phase2AnswerStatus.AnswerOk, bob.Answer("7", r2.Address.ToString(), "3", 2).Status);
                 dm.Pause();
-                Assert.True(WaitFor(() => { lock (events) return events.Count >= 4; }), "chk6");
+                Assert.True(WaitFor(() => { lock (events) return events.Count >= 4; }));
             }
             finally
             {
@@ -286,21 +287,21 @@ namespace TelreTor.Tests
             try
             {
                 dm.Start();
-                Assert.True(WaitFor(() => dm.Devices.Any(d => d.DeviceSerialNumber == "FC30C001")), "chk7");
+                Assert.True(WaitFor(() => dm.Devices.Any(d => d.DeviceSerialNumber == "FC30C001")));
                 // As the device monitor does: start the local room server, then set the password.
                 local.IsUsedLocalRoomServer = true;
                 local.Start();
                 pick.Start();
                 Assert.True(dm.ChangePassword(null, false, "localhost"));
-                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess), "chk8");
-                Assert.True(dm.IsRegisterSuccess, "chk13");
+                Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess));
+                Assert.True(dm.IsRegisterSuccess);
                 Assert.Equal("456", DataShareProvider.Instance.CurrentPwd);
                 Assert.Equal("456", TelreTorConfigManager.Instance.GetPasswordConfig().Password);
                 Assert.Equal(TelreTorNetworkClassBase.GetLocalAddress() == null ? "-" : TelreTorNetworkClassBase.GetLocalAddress().ToString(),
                     Phase2DataService.Instance.Server.Query("localhost", "101", "456"));
                 // The receiver got the enable command carrying 4321.
                 string tx = Path.Combine(_dir, "FC30C001A.tx");
-                Assert.True(WaitFor(() => File.Exists(tx) && BitConverter.ToString(File.ReadAllBytes(tx)).Contains("FC-11-04-56-DE")), "chk9");
+                Assert.True(WaitFor(() => File.Exists(tx) && BitConverter.ToString(File.ReadAllBytes(tx)).Contains("FC-11-04-56-DE")));
             }
             finally
             {
@@ -323,8 +324,8 @@ namespace TelreTor.Tests
                 monitor.Show();
                 TelreTor.Controls.TelreTorDeviceListView devices = Field<TelreTor.Controls.TelreTorDeviceListView>(monitor, "deviceView");
                 TelreTor.Controls.TelreTorRawListView raw = Field<TelreTor.Controls.TelreTorRawListView>(monitor, "rawView");
-                Assert.True(WaitFor(() => Field<ListView>(devices, "lvDevices").Items.Count == 2), "chk10");
-                Assert.True(WaitFor(() => Field<ListView>(raw, "lvRawView").Items.Count >= 2), "chk11");
+                Assert.True(WaitFor(() => Field<ListView>(devices, "lvDevices").Items.Count == 2));
+                Assert.True(WaitFor(() => Field<ListView>(raw, "lvRawView").Items.Count >= 2));
                 Assert.True(DeviceManager.Instance.Started);
 
                 ToolStripItem play = Field<ToolStripItem>(monitor, "tsPlay");
