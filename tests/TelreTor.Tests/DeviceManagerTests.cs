@@ -69,6 +69,15 @@ namespace TelreTor.Tests
             }
         }
 
+        private static int FreePort()
+        {
+            System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
         /// <summary>Pumps this (UI) thread's messages until the condition holds or 20 s pass.</summary>
         private static bool WaitFor(Func<bool> condition)
         {
@@ -177,10 +186,16 @@ namespace TelreTor.Tests
                 dm.Start();
                 Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess));
                 Assert.True(dm.IsRegisterSuccess);
+                // The server Phase2DataService started is moved to a free port, so that another
+                // test run on this machine cannot answer in its place.
+                IPhase2ServerManager server = Phase2DataService.Instance.Server;
+                server.Shutdown();
+                server.PortNumber = FreePort();
+                server.Start();
                 foreach (TelreTorPhase2Client c in new[] { ann, bob })
                 {
                     c.HostName = "localhost";
-                    c.PortNumber = TelreTorNetworkConsts.Phase2ServerPortNumber;
+                    c.PortNumber = server.PortNumber;
                     Assert.Equal(ConnectStatus.Success, c.Connect().Status);
                 }
                 Phase2RegisterResult r1 = ann.Register("42", "", "C-1", "1", "Ann", "Lee", 1);
