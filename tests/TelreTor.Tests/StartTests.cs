@@ -69,7 +69,8 @@ namespace TelreTor.Tests
                 timer.Stop();
                 result[1] = ApplicationManager.Instance.MainForm == null ? "" : ApplicationManager.Instance.MainForm.GetType().Name;
                 List<string> texts = new List<string>();
-                foreach (ToolStripItem item in ApplicationManager.Instance.SystemTray.ContextMenuStrip.Items)
+                ContextMenuStrip tray = ApplicationManager.Instance.SystemTray.ContextMenuStrip;
+                foreach (ToolStripItem item in tray == null ? new ToolStripItem[0] : (System.Collections.IEnumerable)tray.Items)
                 {
                     texts.Add(item.Text);
                     ToolStripMenuItem menu = item as ToolStripMenuItem;
