@@ -69,10 +69,13 @@ namespace TelreTor.Tests
                 timer.Stop();
                 result[1] = ApplicationManager.Instance.MainForm == null ? "" : ApplicationManager.Instance.MainForm.GetType().Name;
                 List<string> texts = new List<string>();
+                ToolStripItem exit = null;
                 ContextMenuStrip tray = ApplicationManager.Instance.SystemTray.ContextMenuStrip;
                 foreach (ToolStripItem item in tray == null ? new ToolStripItem[0] : (System.Collections.IEnumerable)tray.Items)
                 {
                     texts.Add(item.Text);
+                    if (item.Text == "Exit")
+                        exit = item;
                     ToolStripMenuItem menu = item as ToolStripMenuItem;
                     if (menu != null)
                         foreach (ToolStripItem child in menu.DropDownItems)
@@ -80,7 +83,11 @@ namespace TelreTor.Tests
                 }
                 result[2] = string.Join("|", texts.ToArray());
                 result[3] = WindowService.Instance.IsVisible(WindowType.CommandBar).ToString();
-                SystemMenuService.Instance.Execute("Exit");
+                // Exit as the user does: a click on the tray menu's item.
+                if (exit != null)
+                    exit.PerformClick();
+                else
+                    ApplicationManager.Instance.Exit();
             };
             timer.Start();
 
