@@ -7,6 +7,9 @@ using SysLib.IO;
 using TelreTor.Forms;
 using TelreTor.Services;
 using Xunit;
+using Xunit.Abstractions;
+
+[assembly: TestCollectionOrderer("TelreTor.Tests.StartTestsLast", "TelreTor.Tests")]
 
 namespace TelreTor.Tests
 {
@@ -98,6 +101,25 @@ namespace TelreTor.Tests
             result[0] = string.Join("|", steps.ToArray());
             result[4] = Paths.Apps.LocalApplicationDataDirectory + "/" + Paths.Assemblies.ApplicationFileName + "/Configurations/TelreTor.Forms.Settings.xml";
             return result;
+        }
+    }
+
+    /// <summary>
+    /// The start's exit shuts the services and the modes' windows down for the whole process, as
+    /// it does in the program, so its test runs after all the others.
+    /// </summary>
+    public class StartTestsLast : ITestCollectionOrderer
+    {
+        public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> testCollections)
+        {
+            List<ITestCollection> ordered = new List<ITestCollection>(testCollections);
+            ITestCollection start = ordered.Find(c => c.DisplayName.EndsWith(typeof(StartTests).FullName));
+            if (start != null)
+            {
+                ordered.Remove(start);
+                ordered.Add(start);
+            }
+            return ordered;
         }
     }
 }
