@@ -13,14 +13,14 @@ namespace SysLib
         public static event EventHandler OnOutOfMemory;
 
         /// <summary>
-        /// Collects all generations and waits for pending finalizers.
+        /// Collects all generations. It does not wait for pending finalizers: finalizers of the
+        /// library call it too, and the finalizer thread cannot wait for itself.
         /// </summary>
         public static void FreeGC()
         {
             try
             {
                 GC.Collect();
-                GC.WaitForPendingFinalizers();
             }
             catch (OutOfMemoryException)
             {
