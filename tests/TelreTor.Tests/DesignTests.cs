@@ -232,6 +232,9 @@ namespace TelreTor.Tests
                     DataListView list = DesignProject.Find<DataListView>(shapes);
                     ToolStrip bar = DesignProject.Find<ToolStrip>(shapes);
                     DesignProject.WaitFor(() => DesignProject.Texts(list).Count == 3 && DesignProject.Find<QADesignerSettingControl>(view) != null, "the slide and the mode's designer");
+                    // The designer says so once it holds the slide.
+                    Label state = DesignProject.Find<Label>(DesignProject.Find<QADesignerSettingControl>(view));
+                    DesignProject.WaitFor(() => state.Text == "This slide is not marked as question slide.", "the slide in the designer");
 
                     // The design view's "Set as question" button, through the standard mode's designer.
                     DesignProject.Find<QADesignerSettingControl>(view).MarkAsQuestionSlide();
