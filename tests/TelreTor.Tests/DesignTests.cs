@@ -233,7 +233,9 @@ namespace TelreTor.Tests
                     ToolStrip bar = DesignProject.Find<ToolStrip>(shapes);
                     DesignProject.WaitFor(() => DesignProject.Texts(list).Count == 3 && DesignProject.Find<QADesignerSettingControl>(view) != null, "the slide and the mode's designer");
                     // The designer says so once it holds the slide.
-                    Label state = DesignProject.Find<Label>(DesignProject.Find<QADesignerSettingControl>(view));
+                    QADesignerSettingControl designer = DesignProject.Find<QADesignerSettingControl>(view);
+                    Assert.False(designer.IsDisposed, "the mode's designer was disposed by an earlier run of the program in this process");
+                    Label state = DesignProject.Find<Label>(designer);
                     DesignProject.WaitFor(() => state.Text == "This slide is not marked as question slide.", "the slide in the designer");
 
                     // The design view's "Set as question" button, through the standard mode's designer.
