@@ -22,6 +22,10 @@ namespace TelreTor.Tests
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Init()
         {
+            // A second application domain of this run (the start test's) keeps the run's folder.
+            DataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            if (DataHome != null && Path.GetFileName(DataHome).StartsWith("telretor-tests-"))
+                return;
             DataHome = Path.Combine(Path.GetTempPath(), "telretor-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataHome);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", DataHome);
