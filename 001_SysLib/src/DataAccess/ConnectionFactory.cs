@@ -163,6 +163,14 @@ namespace SysLib.DataAccess
 		public abstract List<DbTable> GetTables(DbConnection connection, string owner);
 
 		/// <summary>
+		/// The provider's data types, as its "DataTypes" schema collection lists them.
+		/// </summary>
+		public virtual DataTable GetDataTypes(DbConnection connection)
+		{
+			return connection.GetSchema("DataTypes");
+		}
+
+		/// <summary>
 		/// Prefix of parameter names.
 		/// </summary>
 		public virtual string GetParameterPrefix()

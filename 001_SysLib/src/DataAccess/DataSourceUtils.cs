@@ -1,33 +1,75 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 using Microsoft.Win32;
 
 namespace SysLib.DataAccess
 {
 	/// <summary>
-	/// The ODBC drivers and data source names registered on this machine (from the registry, as
-	/// the ODBC administrator keeps them).
+	/// The ODBC drivers and data source names registered on this machine, as the ODBC driver
+	/// manager lists them (odbc32.dll; unixODBC's libodbc under Mono); file DSNs from the registry.
 	/// </summary>
 	public static class DataSourceUtils
 	{
-		private const string DriversKey = @"SOFTWARE\ODBC\ODBCINST.INI\ODBC Drivers";
-		private const string DataSourcesKey = @"SOFTWARE\ODBC\ODBC.INI\ODBC Data Sources";
 		private const string FileDsnKey = @"SOFTWARE\ODBC\ODBC.INI\ODBC File DSN";
 
-		private static string[] GetValueNames(RegistryKey root, string path)
+		private const short SQL_HANDLE_ENV = 1;
+		private const int SQL_ATTR_ODBC_VERSION = 200;
+		private const ushort SQL_FETCH_NEXT = 1, SQL_FETCH_FIRST = 2, SQL_FETCH_FIRST_USER = 31, SQL_FETCH_FIRST_SYSTEM = 32;
+
+		[DllImport("odbc32.dll")]
+		private static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLSetEnvAttr(IntPtr environment, int attribute, IntPtr value, int length);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLFreeHandle(short handleType, IntPtr handle);
+		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
+		private static extern short SQLDrivers(IntPtr environment, ushort direction, StringBuilder description, short descriptionMax, out short descriptionLength, StringBuilder attributes, short attributesMax, out short attributesLength);
+		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
+		private static extern short SQLDataSources(IntPtr environment, ushort direction, StringBuilder serverName, short serverNameMax, out short serverNameLength, StringBuilder description, short descriptionMax, out short descriptionLength);
+
+		/// <summary>
+		/// The first column of each entry the driver manager lists, from the first-fetch
+		/// direction on; empty when there is no driver manager.
+		/// </summary>
+		private static string[] List(bool drivers, ushort first)
 		{
+			List<string> names = new List<string>();
+			IntPtr env = IntPtr.Zero;
 			try
 			{
-				using (RegistryKey key = root.OpenSubKey(path))
+				if (SQLAllocHandle(SQL_HANDLE_ENV, IntPtr.Zero, out env) != 0
+					|| SQLSetEnvAttr(env, SQL_ATTR_ODBC_VERSION, (IntPtr)3, 0) != 0)
 				{
-					return key == null ? new string[0] : key.GetValueNames();
+					return names.ToArray();
+				}
+				StringBuilder name = new StringBuilder(1024), other = new StringBuilder(4096);
+				short nameLength, otherLength;
+				for (ushort direction = first; ; direction = SQL_FETCH_NEXT)
+				{
+					short ret = drivers
+						? SQLDrivers(env, direction, name, (short)name.Capacity, out nameLength, other, (short)other.Capacity, out otherLength)
+						: SQLDataSources(env, direction, name, (short)name.Capacity, out nameLength, other, (short)other.Capacity, out otherLength);
+					if (ret != 0 && ret != 1)
+					{
+						break;
+					}
+					names.Add(name.ToString());
 				}
 			}
-			catch
+			catch (DllNotFoundException)
 			{
-				return new string[0];
 			}
+			finally
+			{
+				if (env != IntPtr.Zero)
+				{
+					SQLFreeHandle(SQL_HANDLE_ENV, env);
+				}
+			}
+			return names.ToArray();
 		}
 
 		/// <summary>
@@ -35,7 +77,7 @@ namespace SysLib.DataAccess
 		/// </summary>
 		public static string[] GetDrivers()
 		{
-			return GetValueNames(Registry.LocalMachine, DriversKey);
+			return List(true, SQL_FETCH_FIRST);
 		}
 
 		/// <summary>
@@ -43,7 +85,7 @@ namespace SysLib.DataAccess
 		/// </summary>
 		public static string[] GetSystemDSNs()
 		{
-			return GetValueNames(Registry.LocalMachine, DataSourcesKey);
+			return List(false, SQL_FETCH_FIRST_SYSTEM);
 		}
 
 		/// <summary>
@@ -51,7 +93,7 @@ namespace SysLib.DataAccess
 		/// </summary>
 		public static string[] GetUserDSNs()
 		{
-			return GetValueNames(Registry.CurrentUser, DataSourcesKey);
+			return List(false, SQL_FETCH_FIRST_USER);
 		}
 
 		/// <summary>

@@ -1,5 +1,9 @@
 using System;
+using System.Data;
+using System.Data.Common;
 using System.Data.Odbc;
+using System.Runtime.InteropServices;
+using System.Text;
 
 namespace SysLib.DataAccess
 {
@@ -29,5 +33,128 @@ namespace SysLib.DataAccess
 		/// ODBC binds parameters by position ("?").
 		/// </summary>
 		public override string GetParameterPrefix() { return "?"; }
+
+		/// <summary>
+		/// The driver's data types. Mono's System.Data lacks the ODBC metadata that GetSchema
+		/// needs (ArgumentNullException "xmlStream"); then they are read from the driver itself
+		/// with SQLGetTypeInfo, into the columns GetSchema("DataTypes") has.
+		/// </summary>
+		public override DataTable GetDataTypes(DbConnection connection)
+		{
+			try
+			{
+				return base.GetDataTypes(connection);
+			}
+			catch (ArgumentNullException)
+			{
+				return ReadTypeInfo(Config.GetConnectionString());
+			}
+		}
+
+		#region SQLGetTypeInfo
+		private const short SQL_HANDLE_ENV = 1, SQL_HANDLE_DBC = 2, SQL_HANDLE_STMT = 3;
+		private const int SQL_ATTR_ODBC_VERSION = 200;
+		private const short SQL_C_CHAR = 1, SQL_ALL_TYPES = 0, SQL_NO_DATA = 100;
+
+		[DllImport("odbc32.dll")]
+		private static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLSetEnvAttr(IntPtr environment, int attribute, IntPtr value, int length);
+		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
+		private static extern short SQLDriverConnect(IntPtr connection, IntPtr window, string inConnectionString, short inLength, StringBuilder outConnectionString, short outMax, out short outLength, ushort completion);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLGetTypeInfo(IntPtr statement, short dataType);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLFetch(IntPtr statement);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLGetData(IntPtr statement, ushort column, short targetType, byte[] value, IntPtr bufferLength, out IntPtr lengthOrIndicator);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLDisconnect(IntPtr connection);
+		[DllImport("odbc32.dll")]
+		private static extern short SQLFreeHandle(short handleType, IntPtr handle);
+
+		private static bool Succeeded(short ret)
+		{
+			return ret == 0 || ret == 1;
+		}
+
+		/// <summary>
+		/// A column of the current row as text; null for SQL NULL.
+		/// </summary>
+		private static string GetText(IntPtr statement, ushort column)
+		{
+			byte[] buffer = new byte[1024];
+			IntPtr length;
+			if (!Succeeded(SQLGetData(statement, column, SQL_C_CHAR, buffer, (IntPtr)buffer.Length, out length)) || (long)length < 0)
+			{
+				return null;
+			}
+			return Encoding.UTF8.GetString(buffer, 0, (int)Math.Min((long)length, buffer.Length - 1));
+		}
+
+		private static DataTable ReadTypeInfo(string connectionString)
+		{
+			DataTable table = new DataTable("DataTypes");
+			table.Columns.Add("TypeName", typeof(string));
+			table.Columns.Add("ColumnSize", typeof(long));
+			table.Columns.Add("CreateParameters", typeof(string));
+			table.Columns.Add("IsNullable", typeof(bool));
+			table.Columns.Add("IsAutoIncrementable", typeof(bool));
+
+			IntPtr env = IntPtr.Zero, dbc = IntPtr.Zero, stmt = IntPtr.Zero;
+			try
+			{
+				if (!Succeeded(SQLAllocHandle(SQL_HANDLE_ENV, IntPtr.Zero, out env))
+					|| !Succeeded(SQLSetEnvAttr(env, SQL_ATTR_ODBC_VERSION, (IntPtr)3, 0))
+					|| !Succeeded(SQLAllocHandle(SQL_HANDLE_DBC, env, out dbc)))
+				{
+					throw new DataAccessException("Cannot allocate ODBC handles.");
+				}
+				short outLength;
+				if (!Succeeded(SQLDriverConnect(dbc, IntPtr.Zero, connectionString, (short)connectionString.Length, new StringBuilder(1024), 1024, out outLength, 0)))
+				{
+					throw new DataAccessException("Cannot connect to read the ODBC data types.");
+				}
+				if (!Succeeded(SQLAllocHandle(SQL_HANDLE_STMT, dbc, out stmt)) || !Succeeded(SQLGetTypeInfo(stmt, SQL_ALL_TYPES)))
+				{
+					throw new DataAccessException("Cannot read the ODBC data types.");
+				}
+				short ret;
+				while ((ret = SQLFetch(stmt)) != SQL_NO_DATA && Succeeded(ret))
+				{
+					// Result columns of SQLGetTypeInfo: 1 TYPE_NAME, 3 COLUMN_SIZE, 6 CREATE_PARAMS,
+					// 7 NULLABLE (0 no, 1 yes, 2 unknown), 12 AUTO_UNIQUE_VALUE.
+					DataRow row = table.NewRow();
+					row["TypeName"] = GetText(stmt, 1);
+					string size = GetText(stmt, 3);
+					row["ColumnSize"] = size == null ? (object)DBNull.Value : long.Parse(size);
+					row["CreateParameters"] = GetText(stmt, 6) ?? string.Empty;
+					string nullable = GetText(stmt, 7);
+					row["IsNullable"] = nullable == "1" ? (object)true : nullable == "0" ? (object)false : DBNull.Value;
+					row["IsAutoIncrementable"] = GetText(stmt, 12) == "1";
+					table.Rows.Add(row);
+				}
+			}
+			finally
+			{
+				FreeHandle(SQL_HANDLE_STMT, stmt);
+				if (dbc != IntPtr.Zero)
+				{
+					SQLDisconnect(dbc);
+				}
+				FreeHandle(SQL_HANDLE_DBC, dbc);
+				FreeHandle(SQL_HANDLE_ENV, env);
+			}
+			return table;
+		}
+
+		private static void FreeHandle(short handleType, IntPtr handle)
+		{
+			if (handle != IntPtr.Zero)
+			{
+				SQLFreeHandle(handleType, handle);
+			}
+		}
+		#endregion
 	}
 }

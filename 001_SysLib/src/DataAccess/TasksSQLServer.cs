@@ -166,8 +166,13 @@ namespace SysLib.DataAccess
                 manager.Connect();
             }
 
-            // Reached when the caller's connection was closed and Connect did not succeed.
-            if (!manager.IsConnected) return new DbTaskResult("Connection is not connected.");
+            // Reached when the caller's connection was closed and Connect did not succeed; the
+            // config gets its own database name back.
+            if (!manager.IsConnected)
+            {
+                (manager.Config as SqlServerConfig).DatabaseName = currentDatabaseName;
+                return new DbTaskResult("Connection is not connected.");
+            }
 
             SqlServerAttachDatabaseParameter param = (parameter as SqlServerAttachDatabaseParameter);
 

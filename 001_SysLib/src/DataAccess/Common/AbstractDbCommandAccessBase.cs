@@ -540,7 +540,7 @@ namespace SysLib.DataAccess.Common {
                 lock (this) {
                     bool opened = this.OpenForCommand(null);
                     try {
-                        DataTable schema = _connection.GetSchema("DataTypes");
+                        DataTable schema = _config.ConnectionFactory.GetDataTypes(_connection);
                         List<DbProviderDataType> types = new List<DbProviderDataType>();
                         foreach (DataRow row in schema.Rows) {
                             DbProviderDataType type = new DbProviderDataType();

@@ -52,9 +52,7 @@ namespace SysLib.DataAccess.Models.Sql
         /// <returns></returns>
         protected override SqlDDLFormatter CreateDDLFormatter()
         {
-            // The DDL formatter returned here is the OleDb one, so the OracleDDLFormatter nested
-            // below is not what this model hands out.
-            return new OleDbDDLFormatter();
+            return new OracleDDLFormatter();
         }
 
         #endregion Class's Private , Protected Methods

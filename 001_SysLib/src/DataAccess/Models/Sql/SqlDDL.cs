@@ -498,12 +498,12 @@ namespace SysLib.DataAccess.Models.Sql
             }
 
             /// <summary>
-            /// Each call starts a new table definition with operation Add. Calling it twice for the
+            /// Each call starts a new table definition with operation Create. Calling it twice for the
             /// same name creates two independent definitions.
             /// </summary>
             public SqlDDL.TableDef Table(string tableName)
             {
-                return new SqlDDL.TableDef(_ddl, tableName, SqlDDLDefOps.Add);
+                return new SqlDDL.TableDef(_ddl, tableName, SqlDDLDefOps.Create);
             }
         }
 

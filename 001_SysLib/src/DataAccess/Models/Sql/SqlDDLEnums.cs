@@ -6,11 +6,8 @@ namespace SysLib.DataAccess.Models.Sql
 	public enum SqlDDLDefOps
 	{
 		/// <summary>
-		/// Nothing.
-		/// </summary>
-		None,
-		/// <summary>
-		/// Creates the object.
+		/// Creates the object (a column: adds it). First, so a definition nothing sets, such as
+		/// the columns of the fluent builder, is created.
 		/// </summary>
 		Create,
 		/// <summary>
@@ -20,7 +17,11 @@ namespace SysLib.DataAccess.Models.Sql
 		/// <summary>
 		/// Adds to the object.
 		/// </summary>
-		Add
+		Add,
+		/// <summary>
+		/// Nothing set; like every value but Create and Alter, the formatters write a DROP for it.
+		/// </summary>
+		None
 	}
 
 	/// <summary>
