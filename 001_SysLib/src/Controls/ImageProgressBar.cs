@@ -65,7 +65,7 @@ namespace SysLib.Controls
 				// Integer arithmetic: the product is computed and divided as int before conversion
 				// to double, so Math.Ceiling does not round; e.g. width 150, Value 1, range 0..100
 				// gives 1, not 1.5. The product can overflow for large values.
-				double Wh = width * _Value / (_Maximum - _Minimum) ;	
+				double Wh = width * (_Value - _Minimum) / (_Maximum - _Minimum) ;	
 				int Wi = (int)Math.Ceiling(Wh);
 
 				recF = new Rectangle(0,0,Wi,height);
@@ -74,7 +74,7 @@ namespace SysLib.Controls
 			}
 			else
 			{				
-				double Wh = height * _Value / (_Maximum - _Minimum) ;				
+				double Wh = height * (_Value - _Minimum) / (_Maximum - _Minimum) ;				
 				int Wi = (int)Math.Ceiling(Wh);
 				
 				// Vertically the filled part is the bottom Wi pixels and recB covers the rest of the
@@ -119,7 +119,7 @@ namespace SysLib.Controls
 					SolidBrush b2 = new SolidBrush(TextColor);
 					// The text rectangle uses the filled width, so the text centres within the
 					// filled portion and is hidden when the value is zero.
-					RectangleF r = new RectangleF(recF.Left,recB.Height,recF.Width,Height - recB.Height);
+					RectangleF r = new RectangleF(recF.Left,recF.Top,recF.Width,recF.Height);
 					StringFormat format = new StringFormat(StringFormatFlags.NoWrap);
 					format.Alignment = StringAlignment.Center;
 					format.LineAlignment=StringAlignment.Center;

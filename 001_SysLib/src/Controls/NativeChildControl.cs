@@ -244,6 +244,12 @@ namespace SysLib.Controls {
     [DllImport("User32.Dll", EntryPoint = "SetParent")]
     private static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
 
+    /// <summary>
+    /// Off Windows (Mono) there is no user32 window API; there WinForms' own child windows do
+    /// the same work: the form stops being top-level and is placed in the host.
+    /// </summary>
+    private static readonly bool IsWin32 = Environment.OSVersion.Platform == PlatformID.Win32NT;
+
     private Control fParent;
     private Control fActive;
     private Boolean bIsParentCreated = false;
@@ -274,6 +280,12 @@ namespace SysLib.Controls {
 
     private void SetWindowRect(Control control, Rectangle rect) {
       if (control == null || control.Disposing || control.IsDisposed) {
+        return;
+      }
+
+      if (!IsWin32) {
+        control.Bounds = rect;
+        control.Visible = true;
         return;
       }
 
@@ -349,9 +361,18 @@ namespace SysLib.Controls {
         return;
       }
 
-      SetChildWindowStyle(control);
+      if (!IsWin32) {
+        Form form = control as Form;
+        if (form != null) {
+          form.TopLevel = false;
+        }
+        control.Parent = Parent;
+      }
+      else {
+        SetChildWindowStyle(control);
 
-      SetParentWindow(control, Parent);
+        SetParentWindow(control, Parent);
+      }
 
       // The WinForms Dock is set after the native reparent. The position actually used still comes
       // from UpdateLayout through SetWindowPos.

@@ -64,10 +64,10 @@ namespace SysLib.Controls
 		{
 			base.OnPaint(e);
 			
-			// Integer division happens before the cast, so the angle is truncated; the 360 *
-			// _Value product overflows once Value exceeds about 5.9 million. E.g. Value 1 of 0..7
-			// gives 51 degrees.
-			int a = (int)Math.Ceiling((double)(360 * _Value / (_Maximum - _Minimum)));						
+			// The sweep is the share of the range above Minimum. Integer division happens before
+			// the cast, so the angle is truncated; the product overflows once Value - Minimum
+			// exceeds about 5.9 million. E.g. Value 1 of 0..7 gives 51 degrees.
+			int a = (int)Math.Ceiling((double)(360 * (_Value - _Minimum) / (_Maximum - _Minimum)));						
 			Color c = Color.FromArgb(alpha,(byte) ForeColor.R/2,(byte) ForeColor.G/2,(byte) ForeColor.B/2);
 						
 			if(this.BackgroundImage == null)
