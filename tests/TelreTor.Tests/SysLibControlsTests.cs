@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using SysLib.Design;
 using SysLib.Controls;
 using SysLib.Drawing.Themes;
 using SysLib.Forms;
@@ -250,6 +253,40 @@ namespace TelreTor.Tests
                 drawing.DrawRectangle(g, new Rectangle(0, 0, 60, 24), state, Color.White, theme, false);
             }
             return bmp;
+        }
+
+        /// <summary>
+        /// The property grid's side of a drop-down edit: the user unchecks Top and checks Right.
+        /// </summary>
+        private class FlagPicker : ITypeDescriptorContext, IWindowsFormsEditorService
+        {
+            public string Offered;
+
+            public void DropDownControl(Control control)
+            {
+                CheckedListBox box = (CheckedListBox)control;
+                Offered = string.Join(",", box.Items.Cast<object>().Select((item, i) => item + (box.GetItemChecked(i) ? "+" : "")));
+                box.SetItemChecked(box.Items.IndexOf(AnchorStyles.Top), false);
+                box.SetItemChecked(box.Items.IndexOf(AnchorStyles.Right), true);
+            }
+
+            public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
+            public IContainer Container { get { return null; } }
+            public object Instance { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public bool OnComponentChanging() { return true; }
+            public void OnComponentChanged() { }
+        }
+
+        [Fact]
+        public void FlagEditorOffersEachFlagCheckedAsSetAndReturnsThoseLeftChecked()
+        {
+            FlagPicker picker = new FlagPicker();
+            object edited = new EnumFlagsEditor().EditValue(picker, picker, AnchorStyles.Top | AnchorStyles.Left);
+            Assert.Equal("Top+,Bottom,Left+,Right", picker.Offered); // None has no bit to offer
+            Assert.Equal(AnchorStyles.Left | AnchorStyles.Right, edited);
         }
     }
 }

@@ -215,12 +215,14 @@ namespace TelreTor.Tests
             using (Form form = new Form { ClientSize = new Size(600, 400) })
             {
                 HexView hex = new HexView { Bounds = new Rectangle(0, 0, 300, 100) };
-                ImageProgressBar across = new ImageProgressBar { Bounds = new Rectangle(0, 100, 100, 20), Maximum = 100, Value = 30, ForeColor = Color.Red, BackColor = Color.White };
+                ImageProgressBar across = new ImageProgressBar { Bounds = new Rectangle(0, 100, 100, 20), Maximum = 100, Value = 30, ForeColor = Color.Red, BackColor = Color.White, Text = "|", TextColor = Color.Blue };
                 ImageProgressBar upward = new ImageProgressBar { Bounds = new Rectangle(100, 100, 20, 100), Maximum = 100, Value = 30, ForeColor = Color.Red, BackColor = Color.White, Direction = ProgressDirection.Vertical };
                 ReportListView report = new ReportListView { Bounds = new Rectangle(300, 0, 300, 200) };
                 TableView tables = new TableView { Bounds = new Rectangle(0, 200, 300, 200) };
                 ColumnView columns = new ColumnView { Bounds = new Rectangle(300, 200, 300, 200), TableView = tables };
-                form.Controls.AddRange(new Control[] { hex, across, upward, report, tables, columns });
+                PieProgressBar pie = new PieProgressBar { Bounds = new Rectangle(120, 100, 80, 80), Minimum = 50, Maximum = 100, Value = 75, ForeColor = Color.Red };
+                Indicator meter = new Indicator { Bounds = new Rectangle(200, 100, 60, 100), Maximum = 100, Value = 50 };
+                form.Controls.AddRange(new Control[] { hex, across, upward, pie, meter, report, tables, columns });
                 form.Show();
                 try
                 {
@@ -235,14 +237,43 @@ namespace TelreTor.Tests
                     // 30 % of each bar is filled: the left part across, the bottom part upward.
                     using (Bitmap shot = Shot(across))
                     {
-                        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(15, 10).ToArgb());
+                        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(3, 10).ToArgb());
                         Assert.Equal(Color.White.ToArgb(), shot.GetPixel(70, 10).ToArgb());
+                        // The text is centred in the filled part.
+                        Assert.Contains(Enumerable.Range(0, 30).Select(x => shot.GetPixel(x, 8)), c => c.B > 128 && c.R < 128);
                     }
                     using (Bitmap shot = Shot(upward))
                     {
                         Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(10, 85).ToArgb());
                         Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(10, 75).ToArgb());
                         Assert.NotEqual(Color.Red.ToArgb(), shot.GetPixel(10, 30).ToArgb());
+                    }
+
+                    // The pie sweeps clockwise from the top over the share of Minimum..Maximum:
+                    // 75 of 50..100 is the right half, over a disc of half-bright ForeColor.
+                    List<string> changes = new List<string>();
+                    pie.ValueChanged += (s, e) => changes.Add("pie " + pie.Value);
+                    Color dim = Color.FromArgb(127, 0, 0);
+                    using (Bitmap shot = Shot(pie))
+                    {
+                        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(60, 40).ToArgb());
+                        Assert.Equal(dim.ToArgb(), shot.GetPixel(20, 40).ToArgb());
+                    }
+                    pie.Value = 50;
+                    using (Bitmap shot = Shot(pie))
+                        Assert.Equal(dim.ToArgb(), shot.GetPixel(60, 40).ToArgb());
+                    pie.Value = 100;
+                    using (Bitmap shot = Shot(pie))
+                        Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(20, 40).ToArgb());
+                    Assert.Equal(new[] { "pie 50", "pie 100" }, changes);
+
+                    // The meter lights the same share of its 2-pixel bars (rounded up); the rest
+                    // are dotted in half-bright ForeColor.
+                    int bars = (meter.ClientSize.Height - 6 - 4 - meter.Font.Height - 4 + 1) / 3;
+                    using (Bitmap shot = Shot(meter))
+                    {
+                        int litRows = Enumerable.Range(0, shot.Height).Count(y => Enumerable.Range(0, shot.Width).Any(x => shot.GetPixel(x, y).ToArgb() == Color.Lime.ToArgb()));
+                        Assert.Equal(2 * (int)Math.Ceiling(bars / 2.0), litRows);
                     }
 
                     // The report list keeps one row per key within its group and updates it.
