@@ -22,7 +22,7 @@ namespace TelreTor.Tests
         {
             public readonly List<string> Seen = new List<string>();
 
-            public void Watch()
+            public void Watch(bool moveDesigner)
             {
                 DialogOptionManager.Instance.LoadDialogOptions();
                 DialogOptionManager.Instance.Options.LicenseDialig.ShowOnStartUp = false;
@@ -38,14 +38,24 @@ namespace TelreTor.Tests
                     Form main = ApplicationManager.Instance.MainForm;
                     main.Invoke((MethodInvoker)delegate
                     {
-                        lock (Seen) Seen.Add("main: " + main.GetType().Name);
-                        ToolStripItem exit = null;
+                        Dictionary<string, ToolStripItem> tray = new Dictionary<string, ToolStripItem>();
                         foreach (ToolStripItem item in ApplicationManager.Instance.SystemTray.ContextMenuStrip.Items)
+                            tray[item.Text] = item;
+                        lock (Seen)
                         {
-                            lock (Seen) Seen.Add("tray: " + item.Text);
-                            if (item.Text == "Exit") exit = item;
+                            Seen.Add("main: " + main.GetType().Name + " at " + main.Location);
+                            Seen.Add("tray: " + string.Join(", ", new List<string>(tray.Keys).ToArray()));
                         }
-                        exit.PerformClick();
+                        tray["Receiver"].PerformClick();
+                        lock (Seen) Seen.Add("receiver shown: " + WindowService.Instance.IsVisible(WindowType.Receiver));
+                        if (moveDesigner)
+                            main.Location = new System.Drawing.Point(40, 30);
+                        for (int i = 0; i < 10; i++) // lets the window system take the move
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(50);
+                        }
+                        tray["Exit"].PerformClick();
                     });
                 });
                 watcher.IsBackground = true;
@@ -63,18 +73,15 @@ namespace TelreTor.Tests
             }
         }
 
-        [Fact]
-        public void ProgramLoadsShowsTheDesignerAndExitsFromTheTray()
+        private static string[] Run(bool moveDesigner)
         {
             string folder = Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath);
-            string layout = Path.Combine(Path.Combine(Path.Combine(TestEnvironment.DataHome, "TelreTor"), "Configurations"), "TelreTor.Forms.Settings.xml");
-            File.Delete(layout);
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = folder;
             setup.ShadowCopyFiles = "false";
             AppDomain domain = AppDomain.CreateDomain("TelreTor", null, setup);
             TrayDriver driver = (TrayDriver)domain.CreateInstanceFromAndUnwrap(Path.Combine(folder, "TelreTor.Tests.dll"), typeof(TrayDriver).FullName);
-            driver.Watch();
+            driver.Watch(moveDesigner);
             Exception failure = null;
             Thread program = new Thread(delegate()
             {
@@ -85,12 +92,26 @@ namespace TelreTor.Tests
             program.Start();
             Assert.True(program.Join(90000), "the program did not end through its tray's Exit: " + string.Join(" | ", driver.Report()));
             Assert.Null(failure);
-            string[] seen = driver.Report();
+            return driver.Report();
+        }
+
+        [Fact]
+        public void ProgramLoadsShowsTheDesignerAndExitsFromTheTrayKeepingItsLayout()
+        {
+            string layout = Path.Combine(Path.Combine(Path.Combine(TestEnvironment.DataHome, "TelreTor"), "Configurations"), "TelreTor.Forms.Settings.xml");
+            File.Delete(layout);
+
+            string[] seen = Run(true);
             Assert.Equal(new[] { "Licence and settings", "Timer", "Windows", "PowerPoint", "Project and question modes",
                 "Devices and local room server", "Data broker", "Finished" }, Array.FindAll(seen, s => !s.Contains(":")));
-            Assert.Contains("main: DesignerWindow", seen);
-            Assert.Contains("tray: Receiver", seen);
+            Assert.Contains("receiver shown: True", seen);
+            string tray = Array.Find(seen, s => s.StartsWith("tray: "));
+            foreach (string command in new[] { "Designer", "Receiver", "Graph", "Contest", "Properties", "License", "Help", "About", "Exit" })
+                Assert.Contains(command, tray);
             Assert.True(File.Exists(layout), "the window layout was not saved at exit");
+
+            seen = Run(false);
+            Assert.Contains("main: DesignerWindow at {X=40,Y=30}", seen);
         }
     }
 }

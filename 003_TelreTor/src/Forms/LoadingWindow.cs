@@ -58,9 +58,10 @@ namespace TelreTor.Forms
                     form.ShowDialog(this);
             }
 
+            // Shown through WindowService first, so the window counts as shown and keeps its layout.
             DesignerWindow designer = WindowService.Instance[WindowType.Designer] as DesignerWindow;
-            ApplicationManager.Instance.SwitchForm(designer);
             WindowService.Instance.ShowWindow(WindowType.Designer);
+            ApplicationManager.Instance.SwitchForm(designer);
             WindowService.Instance.ShowWindow(WindowType.CommandBar);
         }
     }

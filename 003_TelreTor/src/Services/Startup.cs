@@ -91,6 +91,9 @@ namespace TelreTor.Services
             LicenseService.Instance.Shutdown();
             ApplicationManager.Instance.Exit();
             ApplicationManager.Instance.Shutdown();
+            // Closing the Designer, the main form, already asked the loop to end; under Mono a
+            // DoEvents call made since then may have taken that request, so it is made again.
+            Application.ExitThread();
         }
 
         private static void Step(ModuleType module, string text, MethodInvoker action)
