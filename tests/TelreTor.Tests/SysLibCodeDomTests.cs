@@ -26,13 +26,20 @@ namespace TelreTor.Tests
             ns.Namespace = "Generated.Shop";
             ns.Imports.Add(new NETCodeImport("System"));
             ns.Imports.Add(new NETCodeImport("System.ComponentModel"));
-            ns.Enums.Add(new NETEnum("Colour", TypeAccess.Public, "System.Int32", "Colours",
+            ns.Enums.Add(new NETEnum("Colour", TypeAccess.Public, "System.Int64", "Colours",
                 new NETEnumValue[] { new NETEnumValue("Red", "red", "1"), new NETEnumValue("Blue", "blue", "") }));
-            NETClass item = new NETClass("Item", null, TypeAccess.Public, ClassModifier.Default, "", null, "An item", null,
-                null,
+            NETParameter message = new NETParameter("message", "System.String", "why", false);
+            NETClass item = new NETClass("Item", null, TypeAccess.Public, ClassModifier.Default, "System.Exception", null, "An item",
+                new NETConstructor[] {
+                    new NETConstructor("Item", MemberAccess.Public, MemberModifier.None, "empty", null, ConstructorInitMode.None, null),
+                    new NETConstructor("Item", MemberAccess.Public, MemberModifier.None, "with a message", new[] { message }, ConstructorInitMode.Base, new[] { message }) },
+                new NETField[] { new NETField("stock", "System.Int32", MemberAccess.Private, MemberModifier.None, "3", "in stock") },
                 new NETProperty[] { new NETProperty("Price", null, "System.Int32", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "price", "Data", null) },
-                new NETMethod[] { new NETMethod("Twice", "System.Int32", MemberAccess.Public, MemberModifier.None, "twice the price",
-                    new NETParameter[] { new NETParameter("extra", "System.Int32", "added", false) }) { Body = "return Price * 2 + extra;" } });
+                new NETMethod[] {
+                    new NETMethod("Twice", "System.Int32", MemberAccess.Public, MemberModifier.None, "twice the price",
+                        new NETParameter[] { new NETParameter("extra", "System.Int32", "added", false) }) { Body = "return Price * 2 + extra + stock;" },
+                    new NETMethod("Sell", "System.Void", MemberAccess.Public, MemberModifier.None, "sells", null) { Body = "if (Sold != null) Sold(this, EventArgs.Empty);" } });
+            item.Events.Add(new NETEvent("Sold", "System.EventHandler", MemberAccess.Public, MemberModifier.None, "sold", "Data"));
             ns.Classes.Add(item);
             NETCodeDOM dom = new NETCodeDOM();
             dom.Projects.Add(new NETCodeProject("Shop", new NETCodeNameSpace[] { ns }));
@@ -43,14 +50,20 @@ namespace TelreTor.Tests
             string[] sources = loaded.Generate(NETCodeProvider.CSharp);
 
             Assert.Single(sources);
-            Assert.Contains("enum Colour : int", sources[0]);
             CodeGeneratorOutput output = loaded.CompileCode("", null, new[] { "System.dll" }, sources[0]);
             Assert.False(output.HasError, output.Error + sources[0]);
             Type itemType = output.OutputAssembly.GetType("Generated.Shop.Item");
-            object instance = Activator.CreateInstance(itemType);
+            object instance = Activator.CreateInstance(itemType, "sold out");
+            Assert.Equal("sold out", ((Exception)instance).Message);
             itemType.GetProperty("Price").SetValue(instance, 21);
-            Assert.Equal(45, itemType.GetMethod("Twice").Invoke(instance, new object[] { 3 }));
-            Assert.Equal(1, (int)Enum.Parse(output.OutputAssembly.GetType("Generated.Shop.Colour"), "Red"));
+            Assert.Equal(48, itemType.GetMethod("Twice").Invoke(instance, new object[] { 3 }));
+            int sold = 0;
+            itemType.GetEvent("Sold").AddEventHandler(instance, new EventHandler((s, e) => sold++));
+            itemType.GetMethod("Sell").Invoke(instance, null);
+            Assert.Equal(1, sold);
+            Type colour = output.OutputAssembly.GetType("Generated.Shop.Colour");
+            Assert.Equal(typeof(long), Enum.GetUnderlyingType(colour));
+            Assert.Equal(1L, Convert.ToInt64(Enum.Parse(colour, "Red")));
         }
     }
 }

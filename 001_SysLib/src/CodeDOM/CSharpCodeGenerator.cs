@@ -193,7 +193,8 @@ namespace SysLib.CodeDOM
 
 
         /// <summary>
-        /// Only Int32 and UInt32 map to a C# keyword; every other base type name returns "".
+        /// Int32 and UInt32 map to a C# keyword; every other base type name is written as given
+        /// ("System.Byte").
         /// </summary>
         private string GetEnumType(string typeName)
         {
@@ -203,7 +204,7 @@ namespace SysLib.CodeDOM
             if (typeName == "System.UInt32")
                 return "uint";
 
-            return "";
+            return typeName;
         }
 
 
@@ -553,9 +554,10 @@ namespace SysLib.CodeDOM
                     if (_class.Classes.Count > 0)
                         data += CreateClasses(_class.Classes);
 
-                    // Class members follow the nested types in the order fields, constructors,
-                    // methods, properties.
+                    // Class members follow the nested types in the order fields, events,
+                    // constructors, methods, properties.
                     data += CreateFields(_class.Fields, true);
+                    data += CreateEvents(_class.Events);
                     data += CreateConstructors(_class.Name, _class.Constructors, true);
                     data += CreateMethods(_class.Methods, false);
                     data += CreateProperties(_class.Properties, false, true);
@@ -633,6 +635,23 @@ namespace SysLib.CodeDOM
                     }
 
                     data += ")\n";
+
+                    // Base or This calls that constructor with the init parameters' names as
+                    // arguments, e.g. ": base(message)".
+                    if (con.InitMode != ConstructorInitMode.None)
+                    {
+                        data += Indent + IndentText + ": " + (con.InitMode == ConstructorInitMode.Base ? "base" : "this") + "(";
+                        i = 0;
+                        foreach (NETParameter para in con.InitParameters)
+                        {
+                            data += para.Name;
+                            if (i < (con.InitParameters.Count - 1))
+                                data += ", ";
+                            i++;
+                        }
+                        data += ")\n";
+                    }
+
                     data += Indent + "{\n";
                     IndentLevel++;
 
@@ -682,7 +701,9 @@ namespace SysLib.CodeDOM
 
                 if (isClass)
                 {
-                    String returnStr = GetReturnValue(field.DataType);
+                    // A given InitValue is the initializer; else the type's default.
+                    String returnStr = (field.InitValue != null && field.InitValue.Length > 0) ?
+                        field.InitValue : GetReturnValue(field.DataType);
                     // An empty result, which only void produces, means no " = ..." initializer is
                     // written.
                     if (returnStr.Length > 0)
@@ -696,6 +717,34 @@ namespace SysLib.CodeDOM
                 data += "\n";
 
             data += Indent + "#endregion\n";
+            return data;
+        }
+
+        private String CreateEvents(NETEventCollection events)
+        {
+            String data = "";
+            if (events.Count <= 0) return data;
+
+            data += "\n" + Indent + "#region Events\n\n";
+
+            foreach (NETEvent _event in events)
+            {
+                data += Indent + "/// <summary>\n";
+                data += Indent + "/// " + _event.Description + "\n";
+                data += Indent + "/// </summary>\n";
+
+                data += Indent + "[Category(\"" + _event.Category + "\")]\n";
+                data += Indent + "[Description(\"" + _event.Description + "\")]\n";
+
+                data += Indent + GetMemberAccess(_event.Scope) + " ";
+
+                if (_event.Modifier != MemberModifier.None)
+                    data += GetModifier(_event.Modifier) + " ";
+
+                data += "event " + _event.DelegateType + " " + _event.Name + ";\n";
+            }
+
+            data += "\n" + Indent + "#endregion\n";
             return data;
         }
 
@@ -944,7 +993,11 @@ namespace SysLib.CodeDOM
                         methodData += GetModifier(method.Modifier) + " ";
                 }
 
-                methodData += method.ReturnType + " ";
+                // "System.Void" is written as "void", as for delegates.
+                if (method.ReturnType == "System.Void")
+                    methodData += "void ";
+                else
+                    methodData += method.ReturnType + " ";
                 methodData += method.Name;
 
                 methodData += "(";

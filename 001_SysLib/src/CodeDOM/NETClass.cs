@@ -23,6 +23,7 @@ namespace SysLib.CodeDOM
 		private NETFieldCollection _fields = new NETFieldCollection(); 
 		private NETPropertyCollection _properties = new NETPropertyCollection(); 
 		private NETMethodCollection _methods = new NETMethodCollection();
+		private NETEventCollection _events = new NETEventCollection();
 		private NETDelegateCollection _delegates = new NETDelegateCollection();
 		private NETEnumCollection _enums = new NETEnumCollection();
 		private NETInterfaceCollection _interfaces = new NETInterfaceCollection();
@@ -188,6 +189,15 @@ namespace SysLib.CodeDOM
 		public NETMethodCollection Methods{
 			get{
 				return _methods;
+			}
+		}
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		[Category("Members")]
+		[Description("Access Events Member")]
+		public NETEventCollection Events{
+			get{
+				return _events;
 			}
 		}
 
