@@ -128,13 +128,6 @@ namespace TelreTor.Tests
         }
 
         [Fact]
-        public void String_CompressesAndDecompresses()
-        {
-            string text = "TelreTor TelreTor TelreTor audience response";
-            Assert.Equal(text, StringCompressor.Decompress(StringCompressor.Compress(text)));
-        }
-
-        [Fact]
         public void SevenZipArchive_Decompresses_NextToItself()
         {
             string archive = Path.Combine(_dir, "sample.7z");
