@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using SysLib;
 using SysLib.IO;
 using SysLib.Services;
@@ -74,24 +75,55 @@ namespace TelreTor.Tests
         }
 
         [Fact]
-        public void DebugMessagesReachTheRollingLogFile()
+        public void DebugMessagesReachTheConsoleAndTheRollingLogFileOfSwitchedOnTypes()
         {
+            TextWriter stdout = Console.Out;
+            StringWriter console = new StringWriter();
+            Console.SetOut(console);
+            try
+            {
+                new SysLib.Logs.LogConsoleWriter().WriteLine("to the console");
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Equal("to the console" + Environment.NewLine, console.ToString());
+
+            // The first start saves these options as the config and reads them back: types seen for
+            // the first time are switched on, and the file rolls past 100 bytes.
+            SysLib.Logs.LogOptions options = SysLib.Logs.LogManager.Options;
+            options.FileOptions.AutoEnable = true;
+            options.FileOptions.MaxFileSize = 100;
+            options.FileOptions.MaxFileLimit = 2;
             SysLib.Logs.LogManager.Start();
             try
             {
                 DebugManager.Instance.Info("first entry", typeof(CoreTests), "Method");
                 DebugManager.Instance.Error(new InvalidOperationException("broken"), typeof(CoreTests), "Method");
+                SysLib.Logs.LogManager.Options.Settings.GetByKey("CoreTests").Enable = false;
+                DebugManager.Instance.Info("switched off", typeof(CoreTests), "Method");
             }
             finally
             {
-                SysLib.Logs.LogManager.Shutdown();
+                SysLib.Logs.LogManager.Shutdown(true);
             }
-            string log = Path.Combine(Path.Combine(Path.Combine(Paths.Apps.LocalApplicationDataDirectory, Paths.Assemblies.ApplicationFileName), "Logs"), Paths.Assemblies.ApplicationFileName + ".log");
-            string[] lines = File.ReadAllLines(log);
-            Assert.Contains(lines, l => l.Contains("|[INFO]|") && l.EndsWith("|<CoreTests.Method>|[+]|first entry"));
-            Assert.Contains(lines, l => l.Contains("|[ERR]|") && l.EndsWith("InvalidOperationException: broken"));
+            string app = Paths.Assemblies.ApplicationFileName;
+            string log = Path.Combine(Path.Combine(Path.Combine(Paths.Apps.LocalApplicationDataDirectory, app), "Logs"), app + ".log");
+            Func<string[]> lines = () => new[] { log + ".2", log + ".1", log }.Where(File.Exists).SelectMany(File.ReadAllLines).ToArray();
+            Assert.True(File.Exists(log + ".1"));
+            Assert.Contains(lines(), l => l.Contains("|[INFO]|") && l.EndsWith("|<CoreTests.Method>|[+]|first entry"));
+            Assert.Contains(lines(), l => l.Contains("|[ERR]|") && l.EndsWith("InvalidOperationException: broken"));
+            Assert.DoesNotContain(lines(), l => l.EndsWith("switched off"));
             DebugManager.Instance.Info("after shutdown", typeof(CoreTests), "Method");
-            Assert.DoesNotContain(File.ReadAllLines(log), l => l.EndsWith("after shutdown"));
+            Assert.DoesNotContain(lines(), l => l.EndsWith("after shutdown"));
+
+            // The switches were saved with the options.
+            string config = Path.Combine(Path.Combine(Path.Combine(Paths.Apps.LocalApplicationDataDirectory, app), "Configurations"), app + ".log.config.xml");
+            SysLib.Logs.LogOptions saved = SysLib.Xml.XmlManager.LoadFromFile<SysLib.Logs.LogOptions>(config);
+            Assert.Equal(100, saved.FileOptions.MaxFileSize);
+            Assert.False(saved.Settings.IsEnable("CoreTests"));
+            Assert.True(saved.Settings.IsEnable("LogManager"));
         }
 
         [Fact]
@@ -109,6 +141,12 @@ namespace TelreTor.Tests
             Assert.Same(first, second);
             Assert.Equal(1, factory.Created);
             Assert.Equal("b", second.UserObject);
+
+            // A block of code runs on a pool thread and can be waited for.
+            int result = 0;
+            SysLib.Threads.IOCP.waitableasync block = new SysLib.Threads.IOCP.waitableasync(() => result = 42);
+            Assert.True(block.Wait(5000));
+            Assert.Equal(42, result);
         }
 
         private class EchoTask : SysLib.Threads.IOCP.GenericTask

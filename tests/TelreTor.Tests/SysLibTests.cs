@@ -63,22 +63,49 @@ namespace TelreTor.Tests
         }
 
         [Fact]
-        public void DynamicPropertiesShowInTheTypeDescriptorAndResetToTheirDefault()
+        public void DynamicPropertiesShowAndEditInAPropertyGridAndResetToTheirDefault()
         {
             Settings settings = new Settings();
             settings.Properties.Add(new DynamicProperty("Port", typeof(int).FullName, "Network", "TCP port", "8080"));
             settings.Properties.Add(new DynamicProperty("Host", typeof(string)));
             Assert.Equal(-1, settings.Properties.Add(new DynamicProperty("Port", typeof(string))));
+            settings["Host"] = "localhost";
 
             // A property grid reads the object through its type descriptor.
             PropertyDescriptorCollection props = TypeDescriptor.GetProperties(settings);
             Assert.Equal(new[] { "Port", "Host" }, props.Cast<PropertyDescriptor>().Select(p => p.Name));
             PropertyDescriptor port = props["Port"];
             Assert.Equal(typeof(int), port.PropertyType);
-            Assert.Equal("Network", port.Category);
-
             Assert.True(port.CanResetValue(settings)); // unset, the default can be applied
-            port.SetValue(settings, 9000);
+
+            using (Form form = new Form { ClientSize = new Size(300, 300) })
+            {
+                PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                form.Show();
+                grid.SelectedObject = settings;
+                Application.DoEvents();
+
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null)
+                    root = root.Parent;
+                GridItem[] items = root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).ToArray();
+                Assert.Equal("localhost", items.Single(i => i.Label == "Host").Value);
+                GridItem portItem = items.Single(i => i.Label == "Port");
+                Assert.Equal("Network", portItem.Parent.Label);
+
+                // Typing a value into the grid and pressing Enter stores it, converted to the property's type.
+                grid.SelectedGridItem = portItem;
+                Application.DoEvents();
+                Func<Control, IEnumerable<Control>> all = null;
+                all = c => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(all(k)));
+                TextBox editor = all(grid).OfType<TextBox>().Single();
+                editor.Focus();
+                editor.Text = "9000";
+                Message enter = Message.Create(editor.Handle, 0x100 /* WM_KEYDOWN */, (IntPtr)Keys.Enter, IntPtr.Zero);
+                editor.PreProcessMessage(ref enter);
+                Application.DoEvents();
+            }
             Assert.Equal(9000, settings["Port"]);
             Assert.True(port.CanResetValue(settings));
             port.ResetValue(settings);
@@ -99,9 +126,15 @@ namespace TelreTor.Tests
             // In place, by Group then Name (ignoring case); a missing Group sorts first.
             SortedManager.Sort(people, new[] { "Group", "Name" });
             Assert.Equal(new object[] { cid, bob, ann, dan }, people.ToArray());
-            // A Descending property puts its missing values last.
+            // A Descending property sorts from high to low and puts its missing values last.
             SortedManager.Sort(people, new[] { "Group", "Name" }, new[] { "Group" });
-            Assert.Equal(new object[] { bob, ann, dan, cid }, people.ToArray());
+            Assert.Equal(new object[] { ann, dan, bob, cid }, people.ToArray());
+            // Given the element type, a sorted copy comes back (here through the emitted property access).
+            IList copies = SortedManager.Sort(people, typeof(Person), new[] { "Name" }, new[] { "Name" }, true);
+            Assert.Equal(new[] { "Dan", "cid", "Bob", "ann" }, copies.Cast<Person>().Select(p => p.Name));
+            Assert.Equal(new int?[] { 2, null, 1, 2 }, copies.Cast<Person>().Select(p => p.Group));
+            Assert.Equal(new object[] { ann, dan, bob, cid }, people.ToArray());
+            Assert.DoesNotContain(ann, copies.Cast<Person>());
 
             // The same rules through DynamicAccess; case-sensitive names put capitals first.
             EnhanceMultiPropertyComparer comparer = new EnhanceMultiPropertyComparer
@@ -146,6 +179,30 @@ namespace TelreTor.Tests
             Assert.Equal("two", found[1].Value);
             MatchExCollection tags = text.Search(TagsSearch.NewSearch("<b>", "</b>", true, true));
             Assert.Equal(new[] { "<b>three</b>" }, tags.ToArray().Select(m => m.Value));
+            // The end marker is looked for after the start marker, the next start after the end marker.
+            StringEx quoted = new StringEx("say \"hi\" and \"bye\" <a>x</a><b>y</b>");
+            Assert.Equal(new[] { "hi", "bye" }, quoted.Search(TagsSearch.NewSearch("\"", "\"")).ToArray().Select(m => m.Value));
+            Assert.Equal(new[] { "a>x", "b>y" }, quoted.Search(TagsSearch.NewSearch("<", "</")).ToArray().Select(m => m.Value));
+
+            // Query by example: the sample's properties that differ from a new object must match.
+            Person ann = new Person { Name = "ann", Group = 2 }, bob = new Person { Name = "Bob", Group = 1 }, dan = new Person { Name = "Dan", Group = 2 };
+            List<Person> people = new List<Person> { ann, bob, dan };
+            Person sample = new Person { Group = 2 };
+            Assert.Equal(new[] { ann, dan }, people.FindAll(Searcher<Person>.Match(sample)));
+            sample.Name = "Dan";
+            Assert.Equal(new[] { dan }, people.FindAll(Searcher<Person>.Match(sample)));
+            Searcher<Person>.Reset(sample);
+            Assert.Equal(people, people.FindAll(Searcher<Person>.Match(sample)));
+
+            // Thai text (code page 874) is laid out in three printer rows: marks above, base characters, marks below.
+            // "ปู่สิทธิ์": the tone mark of ปู่ goes above its consonant; sara i with thanthakhat is one combined code (154).
+            Type thai = typeof(EscapeCommandPrinter).Assembly.GetType("SysLib.Components.ThaiText");
+            byte[] word = { 187, 217, 232, 202, 212, 183, 184, 212, 236 };
+            // The printer's form drops the last byte (the printer adds a space for it) and separates the rows by 10.
+            byte[] printed = (byte[])thai.GetMethod("Format3Line", new[] { typeof(byte[]) }).Invoke(null, new object[] { word.Concat(new byte[] { 32 }).ToArray() });
+            Assert.Equal(new byte[] { 27, 51, 16, 232, 212, 32, 154, 10, 187, 202, 183, 184, 10, 217, 32, 32, 32, 13, 27, 51, 6, 16 }, printed);
+            byte[] rows = (byte[])thai.GetMethod("Format3Line", new[] { typeof(byte[]), typeof(int) }).Invoke(null, new object[] { word, 0 });
+            Assert.Equal(new byte[] { 27, 51, 16, 232, 212, 32, 154, 16, 187, 202, 183, 184, 16, 217, 19, 27, 51, 6, 16 }, rows);
 
             Assert.Equal(new uint[] { 1, 0, 1, 0 }, Radix.ChangeBase(10, 2));
             Assert.Equal(new uint[] { 1, 0, 0, 0 }, Radix.ChangeBase(4096, 16));
@@ -457,7 +514,7 @@ namespace TelreTor.Tests
         }
 
         [Fact]
-        public void AddInConfigRoundTripsAndKeepsWin32LibrariesShared()
+        public void AddInConfigRoundTripsKeepsWin32LibrariesSharedAndLoadsItsService()
         {
             ServiceConfig config = new ServiceConfig { ServiceName = "Standard", LibraryFileName = "StandardMode.dll" };
             ReferenceLibraryInfo native = new ReferenceLibraryInfo { LibraryFileName = "ftd2xx.dll", LibraryMode = LibraryMode.Individual };
@@ -478,6 +535,37 @@ namespace TelreTor.Tests
             Assert.Equal(LibraryType.Win32, loaded.References[0].LibraryType);
             Assert.Equal(LibraryMode.Share, loaded.References[0].LibraryMode);
             Assert.Equal(LibraryMode.Individual, loaded.References[1].LibraryMode);
+
+            // A descriptor made from a config loads the plug-in after its references; a reference
+            // that cannot load fails the whole library.
+            Func<ServiceConfig, ServiceDescriptor> describe = c =>
+            {
+                ServiceDescriptor d = new ServiceDescriptor { RootDirectoryName = Paths.Assemblies.ApplicationDirectory, ServiceName = c.ServiceName };
+                d.Library.FileName = c.LibraryFileName;
+                foreach (ReferenceLibraryInfo reference in c.References)
+                {
+                    if (reference.LibraryType == LibraryType.Managed)
+                        d.Library.AddReference(reference.LibraryFileName);
+                    else
+                        d.Library.AddLibrary(reference.LibraryFileName);
+                }
+                return d;
+            };
+            ServiceConfig phase2 = new ServiceConfig { ServiceName = "Phase2", LibraryFileName = "Phase2Service.dll" };
+            phase2.References.Add(new ReferenceLibraryInfo { LibraryFileName = "TelreTorNetworks.dll" });
+            Assert.True(XmlManager.SaveToFile(file, phase2));
+            using (ServiceDescriptor descriptor = describe(XmlManager.LoadFromFile<ServiceConfig>(file)))
+            {
+                Assert.IsAssignableFrom<TelreTor.Networks.IPhase2ServerFactory>(descriptor.GetService());
+                Assert.True(descriptor.Library.References.Single().Loaded);
+            }
+            phase2.References.Add(new ReferenceLibraryInfo { LibraryFileName = "Missing.dll" });
+            using (ServiceDescriptor descriptor = describe(phase2))
+            {
+                Assert.Null(descriptor.GetService());
+                Assert.False(descriptor.Library.Loaded);
+                Assert.Equal(LibraryStatus.Failed, descriptor.LoadStatus);
+            }
         }
         #endregion
     }

@@ -16,8 +16,8 @@ namespace SysLib.Collections
 		private bool bUsedDynamicAccess;
 		private string[] properties = new string[] {};		//排序所依據的屬性集合
 		/// <summary>
-		/// Entries must match names in properties exactly, case included. A listed property only
-		/// moves null values after non-null ones; non-null values still compare ascending.
+		/// Entries must match names in properties exactly, case included. A listed property sorts
+		/// from high to low, with its null values last.
 		/// </summary>
 		private string[] desc = new string[] {};			//以遞減方式排序的屬性集合
 
@@ -95,7 +95,7 @@ namespace SysLib.Collections
 							else
 							{
 								intCompareResult = PropertyCompare (objAV, objBV);
-								if (intCompareResult != 0) return intCompareResult;
+								if (intCompareResult != 0) return DescList.Contains(properties[i]) ? -intCompareResult : intCompareResult;
 							}
 						}
 					}
@@ -144,7 +144,7 @@ namespace SysLib.Collections
 								else
 								{
 									intCompareResult = PropertyCompare (objAV, objBV);
-									if (intCompareResult != 0) return intCompareResult;
+									if (intCompareResult != 0) return DescList.Contains(properties[i]) ? -intCompareResult : intCompareResult;
 								}
 							}
 						}

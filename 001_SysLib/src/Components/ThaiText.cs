@@ -67,10 +67,10 @@ namespace SysLib.Components
             byte checkInput;
             byte next;
 
-            int i = 0;
-            foreach (byte b in bytes)
+            // A for loop, so that "i = i + 1" skips the byte a combined code has taken.
+            for (int i = 0; i < bytes.Length; i++)
             {
-                checkInput = b;
+                checkInput = bytes[i];
                 check = ConvertThaiL(checkInput);
                 switch (check)
                 {
@@ -103,17 +103,17 @@ namespace SysLib.Components
                             {
                                 textL += Space(textC.Length - textL.Length - 1) + (char)checkInput;
                             }
-                            else if (ConvertThaiL(check) >= 140 && ConvertThaiL(check) <= 143)
+                            else if (check >= 140 && check <= 143)
                             {
                                 if (next == 211)
                                 {
-                                    textL += Space(textC.Length - textL.Length - 1) + ConvertThaiL(check);
-                                    textC += (byte)210;
+                                    textL += Space(textC.Length - textL.Length - 1) + (char)check;
+                                    textC += (char)210;
                                     i = i + 1;
                                 }
                                 else
                                 {
-                                    textL += Space(textC.Length - textL.Length - 1) + check;
+                                    textL += Space(textC.Length - textL.Length - 1) + (char)check;
                                 }
                             }
                             else
@@ -121,29 +121,29 @@ namespace SysLib.Components
                                 switch (next)
                                 {
                                     case 232:
-                                        textL += Space(textC.Length - textL.Length - 1) + ConvertThaiL(check);
+                                        textL += Space(textC.Length - textL.Length - 1) + (char)check;
                                         i = i + 1;
                                         break;
                                     case 233:
-                                        textL += Space(textC.Length - textL.Length - 1) + (ConvertThaiL(check) + 1);
+                                        textL += Space(textC.Length - textL.Length - 1) + (char)(check + 1);
                                         i = i + 1;
                                         break;
                                     case 234:
-                                        textL += Space(textC.Length - textL.Length - 1) + (ConvertThaiL(check) + 2);
+                                        textL += Space(textC.Length - textL.Length - 1) + (char)(check + 2);
                                         i = i + 1;
                                         break;
                                     case 235:
-                                        textL += Space(textC.Length - textL.Length - 1) + (ConvertThaiL(check) + 3);
+                                        textL += Space(textC.Length - textL.Length - 1) + (char)(check + 3);
                                         i = i + 1;
                                         break;
                                     case 236:
-                                        if (ConvertThaiL(check) == 150)
+                                        if (check == 150)
                                         {
-                                            textL += Space(textC.Length - textL.Length - 1) + (ConvertThaiL(check) + 4);
+                                            textL += Space(textC.Length - textL.Length - 1) + (char)(check + 4);
                                         }
                                         else
                                         {
-                                            textL += Space(textC.Length - textL.Length - 1) + (ConvertThaiL(check) + 3);
+                                            textL += Space(textC.Length - textL.Length - 1) + (char)(check + 3);
                                         }
                                         i = i + 1;
                                         break;
@@ -152,7 +152,6 @@ namespace SysLib.Components
                         }
                         break;
                 }
-                i++;
             }
             int startLength = 3;
             int endLength = 5;
@@ -280,7 +279,9 @@ namespace SysLib.Components
                                 textL[strLength - 1] = 153;
                                 i = i + 1;
                             }
-                            else if (in2 == 231)
+                            // Sara i with thanthakhat (236) has its own combined code, as in
+                            // the other overload.
+                            else if (in2 == 236)
                             {
                                 textL[strLength - 1] = 154;
                                 i = i + 1;
@@ -418,6 +419,18 @@ namespace SysLib.Components
                             checkL = true;
                             textL[strLength-1] = 237;
                         }break;
+                    // A tone mark with no vowel above it goes to the first row over its base
+                    // char, as in the other overload.
+                    case 232:
+                    case 233:
+                    case 234:
+                    case 235:
+                        {
+                        if (!checkL)
+                            strLength = strLength + 1;
+                        checkL = true;
+                            textL[strLength-1] = in1;
+                        } break;
                     // Every main-row byte takes a new column, and the other two rows keep a space
                     // there unless a mark is written.
                     default:

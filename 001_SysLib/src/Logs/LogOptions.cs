@@ -5,16 +5,16 @@ using System.Xml.Serialization;
 namespace SysLib.Logs
 {
     /// <summary>
-    /// The log system's settings as saved to its config file: the file options and a switch per
-    /// type that has logged.
+    /// The log system's settings as saved to its config file: the file options (FileOptions, in
+    /// LogManager.cs) and a switch per type that has logged.
     /// </summary>
     [Serializable]
     public class LogOptions
     {
-        private LogFileOptions _fileOptions = new LogFileOptions();
+        private FileOptions _fileOptions = new FileOptions();
         private LogSettingCollection _settings = new LogSettingCollection();
 
-        public LogFileOptions FileOptions
+        public FileOptions FileOptions
         {
             get { return _fileOptions; }
             set { _fileOptions = value; }
@@ -25,25 +25,6 @@ namespace SysLib.Logs
             get { return _settings; }
             set { _settings = value; }
         }
-    }
-
-    /// <summary>
-    /// Options of the log file: size before it rolls, copies kept, and whether a type that logs
-    /// for the first time is switched on.
-    /// </summary>
-    [Serializable]
-    public class LogFileOptions
-    {
-        public LogFileOptions()
-        {
-            AutoEnable = true;
-            MaxFileSize = 1024 * 1024;
-            MaxFileLimit = 10;
-        }
-
-        public bool AutoEnable { get; set; }
-        public long MaxFileSize { get; set; }
-        public uint MaxFileLimit { get; set; }
     }
 
     /// <summary>

@@ -372,9 +372,8 @@ namespace SysLib.Services
                 // calls start with no native dependencies registered.
                 ReleaseLibraries();
                 _currentAssembly = null;
-                // needClear is true at this point, so Loaded ends up true even though the load
-                // failed.
-                _loaded = needClear;
+                // The load failed, so Loaded stays false.
+                _loaded = !needClear;
                 return;
             }
             ManagedLibraryInfo[] cs = null;
@@ -411,8 +410,8 @@ namespace SysLib.Services
                 // failing reference stay loaded.
                 ReleaseReferences();
                 _currentAssembly = null;
-                // As with the unmanaged libraries, this leaves Loaded true after the failure.
-                _loaded = needClear;
+                // As with the unmanaged libraries, Loaded stays false after the failure.
+                _loaded = !needClear;
                 return;
             }
             needClear = !LoadCurrentAssembly();

@@ -64,15 +64,16 @@ namespace SysLib.Text
 			string beSearchedText = stringEx.Source;		// string for search
 			int start = 0;									// start of search
 			int to = 0;										// to of search
-			// Matches never overlap: after each match the next start marker is looked for from
-			// where the end marker was found.
+			// Matches never overlap: the end marker is looked for after the start marker, and the
+			// next start marker after the end marker, so a marker is never read twice (as with
+			// quotes, where both markers are the same).
 			int searchIndex = bmsStart.Search(beSearchedText, start);	// search result index
 			// A start marker with no end marker after it ends the whole search, so the results
 			// hold only the complete pairs found before it.
 			while (searchIndex != -1) 
 			{
 				// getting the end search...
-				int searchIndexM = bmsEnd.Search(beSearchedText, searchIndex);
+				int searchIndexM = bmsEnd.Search(beSearchedText, searchIndex + startWith.Length);
 
 				// given up this loop...
 				if (searchIndexM == -1) { break;	}
@@ -110,7 +111,7 @@ namespace SysLib.Text
 				//--------------------------------
 				//  Next Serach with NEXT...
 				//--------------------------------
-				searchIndex = bmsStart.Search(beSearchedText, searchIndexM);
+				searchIndex = bmsStart.Search(beSearchedText, searchIndexM + endWith.Length);
 
 			}
 			

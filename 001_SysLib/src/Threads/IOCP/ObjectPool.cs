@@ -68,7 +68,7 @@ namespace SysLib.Threads.IOCP
     }
 
     /// <summary>
-    /// A pooled task bound to a context, which it locks while it runs.
+    /// A pooled task bound to a context; Execute locks and unlocks the context where it needs to.
     /// </summary>
     public abstract class ContextBoundGenericTask : Task
     {
