@@ -37,5 +37,24 @@ namespace TelreTor.Tests
             lock (lines)
                 Assert.Equal(new[] { "first", "second", "done" }, lines);
         }
+
+        [Fact]
+        public void CommandThatEndsByItselfReturnsAllItsOutputAndIsReleased()
+        {
+            List<string> lines = new List<string>();
+            int stopped = 0;
+            ProcessRedirect redirect = new ProcessRedirect();
+            redirect.ExecutableName = "/bin/sh";
+            redirect.Arguments = "-c \"sleep 0.2; echo one; echo two\"";
+            redirect.OnReceived += (s, e) => { lock (lines) lines.Add(e.ReceivedText); };
+            redirect.OnStopped += (s, e) => stopped++;
+
+            redirect.Start();
+
+            Assert.False(redirect.IsRunning);
+            Assert.Equal(1, stopped);
+            lock (lines)
+                Assert.Equal(new[] { "one", "two" }, lines);
+        }
     }
 }

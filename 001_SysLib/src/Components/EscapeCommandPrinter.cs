@@ -35,7 +35,8 @@ namespace SysLib.Components
         public void InitPrinter()
         {
             string o=""; 
-            o += 91;
+            // ESC '@' resets the printer before the settings below.
+            o = o + (char)27 + "@";
             o = o + (char)27 + "=" + (char)0x02;
             o = o + (char)27 + "t" + (char)0x00;
             o = o + (char)27 + "R" + (char)0x00;
@@ -99,11 +100,12 @@ namespace SysLib.Components
         public void KickDrawer(KickDrawerPin Pin)
         {
             // ESC 'p' is followed by the drawer selector (0 for Pin2, 1 for any other pin) and
-            // then two pulse timing bytes.
+            // then two pulse timing bytes, 0x19 and 0xfa. Print encodes in code page 874, where
+            // the byte 0xfa is the character 0x0e5a.
             if (Pin == KickDrawerPin.Pin2)
-                Print((char)0x1b + "p" + (char)0x00 + (char)0x19 + (char)0xfa);
+                Print((char)0x1b + "p" + (char)0x00 + (char)0x19 + (char)0x0e5a);
             else
-                Print((char)0x1b + "p" + (char)0x01 + (char)0x19 + (char)0xfa);
+                Print((char)0x1b + "p" + (char)0x01 + (char)0x19 + (char)0x0e5a);
         }
 
         /// <summary>

@@ -125,6 +125,14 @@ namespace SysLib.Components
 					break;
 				}
 			}
+
+			// A process that ended by itself is released as the exit command releases it, once
+			// its last output lines have been passed on.
+			if ( p != null && p.HasExited )
+			{
+				p.WaitForExit();
+				CleanUp();
+			}
 		}
 		/// <summary>
 		/// OnStopping is raised while the process is still alive. p is cleared and OnStopped is
@@ -137,7 +145,7 @@ namespace SysLib.Components
 				DoCleanupProcess();
 
 				_exit = true;
-				p.Kill();
+				if ( !p.HasExited ) p.Kill();
 				p.Dispose();
 			}
 			catch (Exception ex)

@@ -92,8 +92,7 @@ namespace SysLib.Controls
                 // A program that cannot be started is reported in the output.
                 txtOutput.AppendText(ex.Message + Environment.NewLine);
             }
-            // A process that ended by itself (or never started) leaves the redirect holding it;
-            // release it.
+            // A program that could not be started leaves the redirect holding it; release it.
             if (processRedirect.IsRunning)
             {
                 processRedirect.Shutdown();

@@ -43,10 +43,9 @@ namespace SysLib.IO
             // failure.
             if (_reader == null && options != null && baseStream != null &&
                 options.StorageAccessMode == StorageAccessMode.Read)
-                _reader = new BinaryReader(baseStream);
-            // The writer uses options.Encoding for chars and strings. The reader is built without
-            // it and so uses BinaryReader's default UTF-8. A non-UTF-8 encoding written here will
-            // not read back the same way through this class.
+                _reader = new BinaryReader(baseStream, options.Encoding);
+            // The reader and the writer both use options.Encoding for chars and strings, so text
+            // written in one encoding reads back through this class with the same options.
             if (_writer == null && options != null && baseStream != null &&
                 options.StorageAccessMode == StorageAccessMode.Write)
                 _writer = new BinaryWriter(baseStream, options.Encoding);

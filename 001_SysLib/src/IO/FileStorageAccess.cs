@@ -39,7 +39,8 @@ namespace SysLib.IO
             }
             else
             {
-                mode = FileMode.OpenOrCreate;
+                // Write replaces what the file held, so a shorter content leaves no old tail.
+                mode = FileMode.Create;
                 access = FileAccess.ReadWrite;
                 share = FileShare.ReadWrite;
             }

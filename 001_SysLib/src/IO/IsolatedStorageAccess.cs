@@ -24,8 +24,8 @@ namespace SysLib.IO
             _storageFile = IsolatedStorageFile.GetStore(IsolatedStorageScope.Assembly | IsolatedStorageScope.Machine, null, null);
 
             // Unlike the plain file, a Read mode still opens read-write and creates the file when
-            // missing.
-            FileMode    mode    = options.AppendOnly ? FileMode.Append      : FileMode.OpenOrCreate;
+            // missing; Write replaces what the file held.
+            FileMode    mode    = options.AppendOnly ? FileMode.Append      : options.StorageAccessMode == StorageAccessMode.Write ? FileMode.Create : FileMode.OpenOrCreate;
             FileAccess  access  = options.AppendOnly ? FileAccess.Write     : FileAccess.ReadWrite;
             FileShare   share   = options.AppendOnly ? FileShare.Write      : FileShare.ReadWrite;
 

@@ -24,12 +24,12 @@ namespace SysLib.IO
             // A null options or stream leaves both null; later calls then record a null failure
             // instead of throwing.
             if(_reader==null&&options!=null&&baseStream!=null&&options.StorageAccessMode == StorageAccessMode.Read  )
-                _reader = new StreamReader(baseStream);
+                _reader = new StreamReader(baseStream, options.Encoding);
 
             if(_writer==null&&options!=null&&baseStream!=null&&options.StorageAccessMode == StorageAccessMode.Write)
             {
-                // Writer uses the encoding from the options; the reader detects it from the
-                // stream.
+                // Writer and reader use the encoding from the options; the reader still follows a
+                // byte order mark found in the stream.
                 _writer             = new StreamWriter(baseStream, options.Encoding);
                 // Each write reaches the stream at once, so nothing is lost if the caller never
                 // flushes.
