@@ -106,11 +106,18 @@ namespace TelreTor.Tests
         [Fact]
         public void TabStripSelectsTheClickedTab()
         {
+            using (Form form = new Form())
             using (TabStrip strip = new TabStrip())
             {
                 TabStripButton design = new TabStripButton(), review = new TabStripButton();
+                design.Text = "Design";
+                review.Text = "Review";
                 strip.Items.AddRange(new ToolStripItem[] { design, review });
                 strip.SelectedTab = design;
+                form.Controls.Add(strip);
+                form.Show();
+                Application.DoEvents();
+                Assert.True(review.Bounds.Left >= design.Bounds.Right, "the tabs are laid out side by side");
                 TabStripButton raised = null;
                 strip.SelectedTabChanged += (s, e) => raised = e.SelectedTab;
                 review.PerformClick();
