@@ -124,7 +124,8 @@ namespace SysLib.Services
 					RaiseEventHandler(Tick);
 				}
 
-				System.Windows.Forms.Application.DoEvents();
+				// No Application.DoEvents here: this thread has no windows, and under Mono a call from
+				// it reads the UI thread's X events and can crash the process.
 				System.Threading.Thread.Sleep(50);
 			}
 		}
