@@ -124,8 +124,7 @@ namespace SysLib.Services
 					RaiseEventHandler(Tick);
 				}
 
-				// No Application.DoEvents here: this thread has no windows, and under Mono a call from
-				// it reads the UI thread's X events and can crash the process.
+				System.Windows.Forms.Application.DoEvents();
 				System.Threading.Thread.Sleep(50);
 			}
 		}
