@@ -180,6 +180,10 @@ namespace SysLib.Services
                 FreeThread();
             }
 
+            // A scan cut short by the last shutdown's abort leaves the busy flags set, and every
+            // later scan would return at once; they are cleared before the new thread starts.
+            FTDIDeviceManager.Instance.ResetScan();
+
             // Create a monitor for checking all ports plugged
             usbScanThread             = new Thread(this.ScanProcess);
             usbScanThread.Name        = "FTDI Device scanning thread";
