@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Reflection;
 using System.Windows.Forms;
@@ -47,18 +46,6 @@ namespace TelreTor.Tests
             Environment.SetEnvironmentVariable("TELRETOR_FTDI_DIR", null);
             TelreTorDatabase.Instance.Disconnect(true);
             try { Directory.Delete(_dir, true); } catch { }
-        }
-
-        private static byte[] Frame(params object[] parts)
-        {
-            List<byte> bytes = new List<byte>();
-            foreach (object p in parts)
-            {
-                if (p is string) bytes.AddRange(Encoding.ASCII.GetBytes((string)p));
-                else bytes.Add(Convert.ToByte(p));
-            }
-            bytes.Add(0xDE);
-            return bytes.ToArray();
         }
 
         private static void Append(string file, params byte[][] frames)
@@ -109,10 +96,10 @@ namespace TelreTor.Tests
             string keypad = Path.Combine(_dir, "FC10A001A.rx");
             string buttons = Path.Combine(_dir, "MC10B001A.rx");
             Append(keypad,
-                Frame(0xFE, "A", 0x00, 0x02),
-                Frame(0xDB, "A", 0x00, 0x01, 0x01, "Ann       ", 0x12, 0x34, 0x56, 0x78, 0x90),
-                Frame(0xDB, "A", 0x00, 0x02, 0x03, "Bob       ", 0x00, 0x00, 0x00, 0x12, 0x34));
-            Append(buttons, Frame(0xFE));
+                DeviceTests.Frame(0xFE, "A", 0x00, 0x02),
+                DeviceTests.Frame(0xDB, "A", 0x00, 0x01, 0x01, "Ann       ", 0x12, 0x34, 0x56, 0x78, 0x90),
+                DeviceTests.Frame(0xDB, "A", 0x00, 0x02, 0x03, "Bob       ", 0x00, 0x00, 0x00, 0x12, 0x34));
+            Append(buttons, DeviceTests.Frame(0xFE));
 
             List<string> events = new List<string>();
             GroupAckEventHandler onGroup = (s, e) => { lock (events) events.Add("group " + e.Group + " " + e.Qty); };
@@ -132,14 +119,14 @@ namespace TelreTor.Tests
                 Assert.Equal(new[] { "Ann", "Bob" }, db.GetRegisters().ConvertAll(r => r.FullName).OrderBy(n => n).ToArray());
 
                 // Not playing: an answer is passed on, but not stored.
-                Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x04));
+                Append(keypad, DeviceTests.Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x04));
                 Assert.True(WaitFor(() => { lock (events) return events.Contains("answer 01 4"); }));
                 Assert.False(db.HasAnswers(question.QuestionRowID, 1));
 
                 QAService.Instance.Play(true, false);
                 Assert.Equal(EnableMode.All, dm.Mode);
-                Append(keypad, Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x03), Frame(0xDC, "A", 0x00, 0x02, 0x00, 0x02));
-                Append(buttons, Frame(0xDC, "002", 0x04));
+                Append(keypad, DeviceTests.Frame(0xDC, "A", 0x00, 0x01, 0x00, 0x03), DeviceTests.Frame(0xDC, "A", 0x00, 0x02, 0x00, 0x02));
+                Append(buttons, DeviceTests.Frame(0xDC, "002", 0x04));
                 Assert.True(WaitFor(() => { lock (events) return events.Contains("button 002 4"); }));
                 Assert.True(WaitFor(() => db.GetAnswers(question.QuestionRowID, 1).Count == 2));
                 Assert.Equal(new[] { 2m, 3m }, db.GetAnswers(question.QuestionRowID, 1).ConvertAll(a => a.AnswerValue).OrderBy(v => v).ToArray());
@@ -280,7 +267,7 @@ namespace TelreTor.Tests
 
             // A receiver model 3.0, which takes the password in its enable command; it answers the
             // program's calls with group acks.
-            Append(Path.Combine(_dir, "FC30C001A.rx"), Enumerable.Repeat(Frame(0xFE), 40).ToArray());
+            Append(Path.Combine(_dir, "FC30C001A.rx"), Enumerable.Repeat(DeviceTests.Frame(0xFE), 40).ToArray());
             DeviceManager dm = DeviceManager.Instance;
             LocalRoomServer local = LocalRoomServer.Instance;
             System.Windows.Forms.Timer pick = new System.Windows.Forms.Timer();
@@ -332,8 +319,8 @@ namespace TelreTor.Tests
         public void DeviceMonitorListsReceiversAndRawData()
         {
             Append(Path.Combine(_dir, "FC10D001A.rx"),
-                Frame(0xFE, "D", 0x00, 0x01),
-                Frame(0xDB, "D", 0x00, 0x01, 0x01, "Cy        ", 0x00, 0x00, 0x00, 0x00, 0x07));
+                DeviceTests.Frame(0xFE, "D", 0x00, 0x01),
+                DeviceTests.Frame(0xDB, "D", 0x00, 0x01, 0x01, "Cy        ", 0x00, 0x00, 0x00, 0x00, 0x07));
             using (TelreTorDeviceMonitor monitor = new TelreTorDeviceMonitor())
             {
                 monitor.Show();

@@ -32,7 +32,7 @@ namespace TelreTor.Tests
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        private static byte[] Frame(params object[] parts)
+        internal static byte[] Frame(params object[] parts)
         {
             List<byte> bytes = new List<byte>();
             foreach (object p in parts)

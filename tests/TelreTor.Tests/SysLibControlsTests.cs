@@ -20,18 +20,6 @@ namespace TelreTor.Tests
     /// </summary>
     public class SysLibControlsTests
     {
-        private static Control Find(Control parent, string name)
-        {
-            return parent.Controls.Find(name, true).Single();
-        }
-
-        private static Bitmap Shot(Control control)
-        {
-            Bitmap shot = new Bitmap(control.Width, control.Height);
-            control.DrawToBitmap(shot, new Rectangle(0, 0, control.Width, control.Height));
-            return shot;
-        }
-
         private static void Raise(Control control, string handler, EventArgs e)
         {
             control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
@@ -54,12 +42,12 @@ namespace TelreTor.Tests
                 rowHeight -= hex.AutoScrollMinSize.Height;
                 Assert.True(rowHeight > 5);
 
-                using (Bitmap top = Shot(hex))
+                using (Bitmap top = SysLibTests.Shot(hex))
                 {
                     // Two rows down: the header stays; the third row moves up under it.
                     hex.AutoScrollPosition = new Point(0, 2 * rowHeight);
                     Raise(hex, "OnScroll", new ScrollEventArgs(ScrollEventType.SmallIncrement, 0, 2 * rowHeight, ScrollOrientation.VerticalScroll));
-                    using (Bitmap scrolled = Shot(hex))
+                    using (Bitmap scrolled = SysLibTests.Shot(hex))
                     {
                         for (int x = 0; x < 300; x++)
                         {
@@ -107,12 +95,12 @@ namespace TelreTor.Tests
                 NetMultiPing ping = new NetMultiPing { Dock = DockStyle.Fill };
                 form.Controls.Add(ping);
                 form.Show();
-                TextBox host = (TextBox)Find(ping, "txtPingHost");
-                ListView rows = (ListView)Find(ping, "lvHosts");
+                TextBox host = (TextBox)SysLibTests.Find(ping, "txtPingHost");
+                ListView rows = (ListView)SysLibTests.Find(ping, "lvHosts");
                 foreach (string name in new[] { "127.0.0.1", "no-such-host.invalid" })
                 {
                     host.Text = name;
-                    ((Button)Find(ping, "cmdAddHost")).PerformClick();
+                    ((Button)SysLibTests.Find(ping, "cmdAddHost")).PerformClick();
                 }
                 Assert.Equal(new[] { "127.0.0.1|-|-|-", "no-such-host.invalid|-|-|-" }, Rows(rows));
 
@@ -134,9 +122,9 @@ namespace TelreTor.Tests
 
                 // The picked row is removed; Clear empties the list.
                 rows.Items[0].Selected = true;
-                ((Button)Find(ping, "cmdRemoveHost")).PerformClick();
+                ((Button)SysLibTests.Find(ping, "cmdRemoveHost")).PerformClick();
                 Assert.Equal(new[] { "no-such-host.invalid|-|-|-" }, Rows(rows));
-                ((Button)Find(ping, "cmdClearHost")).PerformClick();
+                ((Button)SysLibTests.Find(ping, "cmdClearHost")).PerformClick();
                 Assert.Empty(rows.Items);
             }
         }
@@ -165,7 +153,7 @@ namespace TelreTor.Tests
                 Assert.Same(sub, first.Parent);
                 Assert.True(first.Visible);
                 Assert.Equal(sub.ClientRectangle, first.Bounds);
-                using (Bitmap shot = Shot(first))
+                using (Bitmap shot = SysLibTests.Shot(first))
                     Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(100, 50).ToArgb());
 
                 Raise(first, "OnKeyDown", new KeyEventArgs(Keys.F5));

@@ -212,12 +212,12 @@ namespace TelreTor.Tests
         #endregion
 
         #region L7, L8 Controls and forms
-        private static Control Find(Control parent, string name)
+        internal static Control Find(Control parent, string name)
         {
             return parent.Controls.Find(name, true).Single();
         }
 
-        private static Bitmap Shot(Control control)
+        internal static Bitmap Shot(Control control)
         {
             Bitmap shot = new Bitmap(control.Width, control.Height);
             control.DrawToBitmap(shot, new Rectangle(0, 0, control.Width, control.Height));

@@ -15,16 +15,16 @@ namespace SysLib.DataAccess
 	{
 		private const string FileDsnKey = @"SOFTWARE\ODBC\ODBC.INI\ODBC File DSN";
 
-		private const short SQL_HANDLE_ENV = 1;
-		private const int SQL_ATTR_ODBC_VERSION = 200;
+		internal const short SQL_HANDLE_ENV = 1;
+		internal const int SQL_ATTR_ODBC_VERSION = 200;
 		private const ushort SQL_FETCH_NEXT = 1, SQL_FETCH_FIRST = 2, SQL_FETCH_FIRST_USER = 31, SQL_FETCH_FIRST_SYSTEM = 32;
 
 		[DllImport("odbc32.dll")]
-		private static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
+		internal static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
 		[DllImport("odbc32.dll")]
-		private static extern short SQLSetEnvAttr(IntPtr environment, int attribute, IntPtr value, int length);
+		internal static extern short SQLSetEnvAttr(IntPtr environment, int attribute, IntPtr value, int length);
 		[DllImport("odbc32.dll")]
-		private static extern short SQLFreeHandle(short handleType, IntPtr handle);
+		internal static extern short SQLFreeHandle(short handleType, IntPtr handle);
 		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
 		private static extern short SQLDrivers(IntPtr environment, ushort direction, StringBuilder description, short descriptionMax, out short descriptionLength, StringBuilder attributes, short attributesMax, out short attributesLength);
 		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]

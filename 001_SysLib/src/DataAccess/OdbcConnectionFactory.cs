@@ -52,14 +52,10 @@ namespace SysLib.DataAccess
 		}
 
 		#region SQLGetTypeInfo
-		private const short SQL_HANDLE_ENV = 1, SQL_HANDLE_DBC = 2, SQL_HANDLE_STMT = 3;
-		private const int SQL_ATTR_ODBC_VERSION = 200;
+		// The environment calls are DataSourceUtils' declarations.
+		private const short SQL_HANDLE_DBC = 2, SQL_HANDLE_STMT = 3;
 		private const short SQL_C_CHAR = 1, SQL_ALL_TYPES = 0, SQL_NO_DATA = 100;
 
-		[DllImport("odbc32.dll")]
-		private static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
-		[DllImport("odbc32.dll")]
-		private static extern short SQLSetEnvAttr(IntPtr environment, int attribute, IntPtr value, int length);
 		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
 		private static extern short SQLDriverConnect(IntPtr connection, IntPtr window, string inConnectionString, short inLength, StringBuilder outConnectionString, short outMax, out short outLength, ushort completion);
 		[DllImport("odbc32.dll")]
@@ -70,8 +66,6 @@ namespace SysLib.DataAccess
 		private static extern short SQLGetData(IntPtr statement, ushort column, short targetType, byte[] value, IntPtr bufferLength, out IntPtr lengthOrIndicator);
 		[DllImport("odbc32.dll")]
 		private static extern short SQLDisconnect(IntPtr connection);
-		[DllImport("odbc32.dll")]
-		private static extern short SQLFreeHandle(short handleType, IntPtr handle);
 
 		private static bool Succeeded(short ret)
 		{
@@ -104,9 +98,9 @@ namespace SysLib.DataAccess
 			IntPtr env = IntPtr.Zero, dbc = IntPtr.Zero, stmt = IntPtr.Zero;
 			try
 			{
-				if (!Succeeded(SQLAllocHandle(SQL_HANDLE_ENV, IntPtr.Zero, out env))
-					|| !Succeeded(SQLSetEnvAttr(env, SQL_ATTR_ODBC_VERSION, (IntPtr)3, 0))
-					|| !Succeeded(SQLAllocHandle(SQL_HANDLE_DBC, env, out dbc)))
+				if (!Succeeded(DataSourceUtils.SQLAllocHandle(DataSourceUtils.SQL_HANDLE_ENV, IntPtr.Zero, out env))
+					|| !Succeeded(DataSourceUtils.SQLSetEnvAttr(env, DataSourceUtils.SQL_ATTR_ODBC_VERSION, (IntPtr)3, 0))
+					|| !Succeeded(DataSourceUtils.SQLAllocHandle(SQL_HANDLE_DBC, env, out dbc)))
 				{
 					throw new DataAccessException("Cannot allocate ODBC handles.");
 				}
@@ -115,7 +109,7 @@ namespace SysLib.DataAccess
 				{
 					throw new DataAccessException("Cannot connect to read the ODBC data types.");
 				}
-				if (!Succeeded(SQLAllocHandle(SQL_HANDLE_STMT, dbc, out stmt)) || !Succeeded(SQLGetTypeInfo(stmt, SQL_ALL_TYPES)))
+				if (!Succeeded(DataSourceUtils.SQLAllocHandle(SQL_HANDLE_STMT, dbc, out stmt)) || !Succeeded(SQLGetTypeInfo(stmt, SQL_ALL_TYPES)))
 				{
 					throw new DataAccessException("Cannot read the ODBC data types.");
 				}
@@ -143,7 +137,7 @@ namespace SysLib.DataAccess
 					SQLDisconnect(dbc);
 				}
 				FreeHandle(SQL_HANDLE_DBC, dbc);
-				FreeHandle(SQL_HANDLE_ENV, env);
+				FreeHandle(DataSourceUtils.SQL_HANDLE_ENV, env);
 			}
 			return table;
 		}
@@ -152,7 +146,7 @@ namespace SysLib.DataAccess
 		{
 			if (handle != IntPtr.Zero)
 			{
-				SQLFreeHandle(handleType, handle);
+				DataSourceUtils.SQLFreeHandle(handleType, handle);
 			}
 		}
 		#endregion
