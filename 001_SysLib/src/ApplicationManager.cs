@@ -167,9 +167,21 @@ namespace SysLib
                     runtimes += i;
                     if (ApplicationManager.Instance.IsExit) break;
                 }
-                System.Windows.Forms.Application.DoEvents();
+                ApplicationManager.DoEvents();
                 ts = DateTime.Now - dt1;
             }
+        }
+
+        /// <summary>
+        /// Processes the window messages of the calling thread, for code that may run on any
+        /// thread. A thread that has made no window has no messages of its own and returns at once:
+        /// under Mono, Application.DoEvents on such a thread would handle the UI thread's window
+        /// messages at the same time as the UI thread.
+        /// </summary>
+        public static void DoEvents()
+        {
+            if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
+                System.Windows.Forms.Application.DoEvents();
         }
         #region Class Constructor, Desstructors
         private ApplicationManager()
@@ -258,12 +270,11 @@ namespace SysLib
             if (this.__AUTOKILL <= 100) return;
             DateTime dt1 = DateTime.Now;
             TimeSpan ts = DateTime.Now - dt1;
-            // Waits out the delay on this thread, pumping messages and sleeping 50 ms per pass,
-            // then launches the helper.
+            // Waits out the delay on this thread, sleeping 50 ms per pass, then launches the helper.
             while (ts.TotalMilliseconds < this.__AUTOKILL)
             {
                 ts = DateTime.Now - dt1;
-                System.Windows.Forms.Application.DoEvents();
+                ApplicationManager.DoEvents();
                 Thread.Sleep(50);
             }
             // The helper is written out from an embedded resource on first use. If the resource is

@@ -124,7 +124,7 @@ namespace SysLib.Services
 					RaiseEventHandler(Tick);
 				}
 
-				System.Windows.Forms.Application.DoEvents();
+				ApplicationManager.DoEvents();
 				System.Threading.Thread.Sleep(50);
 			}
 		}

@@ -91,7 +91,7 @@ namespace SysLib.Services
                 {
                     sum = sum + i;
                 }
-                Application.DoEvents();
+                ApplicationManager.DoEvents();
                 ts = DateTime.Now - dt;
             }
 

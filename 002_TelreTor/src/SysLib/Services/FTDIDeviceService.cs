@@ -244,7 +244,7 @@ namespace SysLib.Services
             while(usbScanThread != null && !ApplicationManager.Instance.IsExit)
             {
                 // Permit event to process
-                Application.DoEvents();
+                ApplicationManager.DoEvents();
 
                 // Allocate the cpu power
                 Thread.Sleep(75);

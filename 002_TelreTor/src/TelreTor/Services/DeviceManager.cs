@@ -337,9 +337,9 @@ namespace TelreTor.Services
         {
             if (netNotify != null)
             {                
-                try { netNotify.Close(); }
+                try { DelegateInvoker.Invoke(new MethodInvoker(netNotify.Close)); }
                 catch {}
-                try { netNotify.Dispose(); }
+                try { DelegateInvoker.Invoke(new MethodInvoker(netNotify.Dispose)); }
                 catch {}
             }
             netNotify = null;
@@ -369,17 +369,21 @@ namespace TelreTor.Services
                 NetThreadParameter para = value as NetThreadParameter;
                 if (netNotify != null)
                 {
-                    try { netNotify.Close(); }
+                    try { DelegateInvoker.Invoke(new MethodInvoker(netNotify.Close)); }
                     catch { }
-                    try { netNotify.Dispose(); }
+                    try { DelegateInvoker.Invoke(new MethodInvoker(netNotify.Dispose)); }
                     catch { }
                 }
                 netNotify = null;
                 if (_showNotifyForm)
                 {
-                    netNotify = new NetworkNotifyStatusForm();
-                    if (netNotify != null)
-                        netNotify.Show();
+                    // The form is made and shown on the UI thread, whose message loop keeps it painted.
+                    DelegateInvoker.Invoke(new MethodInvoker(delegate
+                    {
+                        netNotify = new NetworkNotifyStatusForm();
+                        if (netNotify != null)
+                            netNotify.Show();
+                    }));
                 }
                 RaiseNetworkRegisterNotifyEvent(para.roomServerHostName, "Start register password to room server", false);
                 MessageSenders.Instance.UpdateMessage("Start register password to room server.", LoadState.Success(ModuleType.RegisterToRoomServer));
@@ -402,10 +406,7 @@ namespace TelreTor.Services
                     Wait(waitTime);
                     ts = DateTime.Now - _startDateTime;
                     Thread.Sleep(50);
-                    // `DoEvents` is called from this background thread, which is also the thread
-                    // that created and showed `netNotify`. This is the only message pumping that
-                    // form gets while the loop runs.
-                    Application.DoEvents();
+                    SysLib.ApplicationManager.DoEvents();
                 }
                 if (_IsNetworkServerRegistered)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
@@ -73,6 +74,12 @@ namespace TelreTor.Services
                 // database to be opened.
                 if (strFileName != DatabaseFileName)
                 {
+                    // Opening a database shows windows, so it is done on the UI thread.
+                    if (((ISynchronizeInvoke)this).InvokeRequired)
+                    {
+                        ((ISynchronizeInvoke)this).Invoke(new MethodInvoker(Scanning), null);
+                        return;
+                    }
 
                     MethodBase mb = System.Reflection.MethodBase.GetCurrentMethod();
 
@@ -156,9 +163,7 @@ namespace TelreTor.Services
                     { ; }
                 }
                 Thread.Sleep(50);
-                // Pumps pending window messages on this thread, which the wait forms and message
-                // boxes opened from Scanning depend on.
-                Application.DoEvents();
+                ApplicationManager.DoEvents();
             }
         }
 
@@ -312,7 +317,7 @@ namespace TelreTor.Services
             // whatever the display mode reports.
             if (objs == null || objs.Presentation == null)
             {
-                ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                 _iconMode = DisplayIcons.Invalid;
                 return;
             }
@@ -322,7 +327,7 @@ namespace TelreTor.Services
             switch (PPTApplication.Instance.DisplayMode)
             {
                 case SysLib.Office.PowerPoint.DisplayMode.NoPPT:
-                    ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                    ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                     _iconMode = DisplayIcons.Invalid;
                     break;
 
@@ -333,20 +338,20 @@ namespace TelreTor.Services
                     if (ProjectService.Instance.CurrentPresentation != null &&
                         objs.Presentation.FileName == ProjectService.Instance.CurrentPresentation.PPTFullFileName)
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.DesignMode;
+                        ShowTrayIcon(TrayIcons.DesignMode);
                         _iconMode = DisplayIcons.Design;
 
                     }
                     else if (ProjectService.Instance.CurrentPresentation != null &&
                         objs.Presentation.FileName != ProjectService.Instance.CurrentPresentation.PPTFullFileName)
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                        ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                         _iconMode = DisplayIcons.NotMatchFile;
 
                     }
                     else
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                        ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                         _iconMode = DisplayIcons.Invalid;
                     }
                     break;
@@ -355,22 +360,35 @@ namespace TelreTor.Services
                     if (ProjectService.Instance.CurrentPresentation != null &&
                         objs.Presentation.FileName == ProjectService.Instance.CurrentPresentation.PPTFullFileName)
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.RunMode;
+                        ShowTrayIcon(TrayIcons.RunMode);
                         _iconMode = DisplayIcons.Run;
                     }
                     else if (ProjectService.Instance.CurrentPresentation != null &&
                         objs.Presentation.FileName != ProjectService.Instance.CurrentPresentation.PPTFullFileName)
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                        ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                         _iconMode = DisplayIcons.NotMatchFile;
                     }
                     else
                     {
-                        ApplicationManager.Instance.SystemTray.Icon = TrayIcons.TelreTorDefaultIcon;
+                        ShowTrayIcon(TrayIcons.TelreTorDefaultIcon);
                         _iconMode = DisplayIcons.Invalid;
                     }
                     break;
             }
+        }
+
+        /// <summary>
+        /// The tray icon is painted by the UI thread, so a change made from the project timer
+        /// thread is handed to that thread.
+        /// </summary>
+        private void ShowTrayIcon(Icon icon)
+        {
+            ISynchronizeInvoke sync = this;
+            if (sync.InvokeRequired)
+                sync.BeginInvoke(new Action<Icon>(ShowTrayIcon), new object[] { icon });
+            else
+                ApplicationManager.Instance.SystemTray.Icon = icon;
         }
 
         protected override ServiceState GetServiceState()

@@ -70,7 +70,7 @@ namespace TelreTor.Services
 				}
 				// 스레드가 지속적인 Change notification Event을 발생시키다보니 PPTClient, TelreTorService 등등에서 제대로 동작을 못함.
 				// 해당 문제를 해결하기 위해 DoEvent를 추가함.
-				Application.DoEvents();
+				ApplicationManager.DoEvents();
 				Thread.Sleep(SLEEP);
 			}
 			FreeTimerThread();

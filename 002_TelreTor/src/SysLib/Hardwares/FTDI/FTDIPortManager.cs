@@ -411,7 +411,7 @@ namespace SysLib.Hardwares.FTDI
 
                 // DoEvents lets queued window messages run between scans, and the 50 ms sleep
                 // keeps a tight polling loop from taking all the CPU.
-                Application.DoEvents();
+                ApplicationManager.DoEvents();
                 System.Threading.Thread.Sleep(50);
             }
 
