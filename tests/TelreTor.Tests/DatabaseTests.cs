@@ -170,6 +170,26 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void TextFileIsNotSupportedAndLeavesNoProjectOpen()
+        {
+            string file = NewFile("notaproject.mcdb2");
+            File.WriteAllText(file, "not a project");
+            // The program's start runs DataBroker, whose Connected handler reads the project.
+            DataBroker.Instance.Start();
+            try
+            {
+                bool isSupport;
+                Assert.Equal(string.Empty, ProjectService.Instance.OpenDatabaseFile(file, out isSupport));
+                Assert.False(isSupport);
+                Assert.Equal(string.Empty, ProjectService.Instance.DatabaseFileName);
+            }
+            finally
+            {
+                DataBroker.Instance.Shutdown();
+            }
+        }
+
+        [Fact]
         public void EachSettingsSectionIsSavedReadBackAndRestored()
         {
             TelreTorConfigManager config = TelreTorConfigManager.Instance;

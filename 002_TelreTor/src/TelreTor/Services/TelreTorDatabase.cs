@@ -328,7 +328,8 @@ namespace TelreTor.Services
                 this.manager.Config = this.accessConfig;
                 this.manager.ShareConnection = true;
                 
-                this.manager.Connect();
+                if (!this.manager.Connect())
+                    return;
             }
             this.InitData();
             this.RaiseConnectedEvent();
