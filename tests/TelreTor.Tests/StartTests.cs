@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
@@ -48,6 +49,12 @@ namespace TelreTor.Tests
                         }
                         tray["Receiver"].PerformClick();
                         lock (Seen) Seen.Add("receiver shown: " + WindowService.Instance.IsVisible(WindowType.Receiver));
+                        // The command bar, its commands' windows included, is on screen and clear of the timer Play shows.
+                        WindowService.Instance.ShowWindow(WindowType.TimeCounter);
+                        Rectangle timer = ((Form)WindowService.Instance[WindowType.TimeCounter]).Bounds;
+                        foreach (Form f in Application.OpenForms)
+                            if (f.Visible && (f is TelreTor.Forms.CommandBarWindow || f is TelreTor.Forms.MenuWindow))
+                                lock (Seen) Seen.Add("bar part clear: " + (f.Top >= 0 && !f.Bounds.IntersectsWith(timer)));
                         if (moveDesigner)
                             main.Location = new System.Drawing.Point(40, 30);
                         for (int i = 0; i < 10; i++) // lets the window system take the move
@@ -105,6 +112,8 @@ namespace TelreTor.Tests
             Assert.Equal(new[] { "Licence and settings", "Timer", "Windows", "PowerPoint", "Project and question modes",
                 "Devices and local room server", "Data broker", "Finished" }, Array.FindAll(seen, s => !s.Contains(":")));
             Assert.Contains("receiver shown: True", seen);
+            Assert.Contains("bar part clear: True", seen);
+            Assert.DoesNotContain("bar part clear: False", seen);
             string tray = Array.Find(seen, s => s.StartsWith("tray: "));
             foreach (string command in new[] { "Designer", "Receiver", "Graph", "Contest", "Properties", "License", "Help", "About", "Exit" })
                 Assert.Contains(command, tray);

@@ -776,6 +776,7 @@ namespace TelreTor.Forms
       this.ClientSize = new System.Drawing.Size(0, 0);
       this.ControlBox = false;
       this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+      this.Location = new System.Drawing.Point(100, 700);
       this.MaximizeBox = false;
       this.MinimizeBox = false;
       this.Name = "CommandBarWindow";
