@@ -349,6 +349,30 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void RightClickOpensTheSenderMenuOnARowAndTheColumnMenuOnTheHeader()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            {
+                DataListView list = Find<DataListView>(view, "lvRegister");
+                ContextMenuStrip menu = list.ContextMenuStrip;
+                ContextMenuStrip columns = (ContextMenuStrip)typeof(ReceiverRealtimeView).GetField("headerMenu", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(Find<ReceiverRealtimeView>(view, "realtimeView"));
+                Cursor.Position = list.PointToScreen(list.GetItemRect(1).Location + new Size(20, 4));
+                menu.Show(Cursor.Position);
+                Assert.True(menu.Visible);
+                menu.Close();
+
+                Cursor.Position = list.PointToScreen(new Point(20, 4));
+                menu.Show(Cursor.Position);
+                Assert.False(menu.Visible);
+                Assert.True(columns.Visible);
+                columns.Close();
+                view.Stop();
+            }
+        }
+
+        [Fact]
         public void RenamingATeamRenamesItForItsParticipants()
         {
             DataBroker.Instance.AddtoTeams(new[] { _session.Participant("01") }, "A");

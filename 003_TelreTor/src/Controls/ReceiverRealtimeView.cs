@@ -781,8 +781,13 @@ namespace TelreTor.Controls
         {
             ListView lv = lvRegister;
             // EnumChildWindows runs the callback synchronously, so _headerRect is current before
-            // the test. It and Control.MousePosition are both in screen coordinates.
-            EnumChildWindows(lv.Handle, EnumWindowCallBack, IntPtr.Zero);
+            // the test. It and Control.MousePosition are both in screen coordinates. Off Windows
+            // (Mono) there is no user32: there the header is the list's top strip, one line of its
+            // font and a 5-pixel margin high, as Mono lays it out.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                EnumChildWindows(lv.Handle, EnumWindowCallBack, IntPtr.Zero);
+            else
+                _headerRect = lv.RectangleToScreen(new Rectangle(0, 0, lv.ClientSize.Width, lv.Font.Height + 5));
             if (_headerRect.Contains(Control.MousePosition))
             {
                 // A right-click on the header cancels the item menu. The header menu opens only
