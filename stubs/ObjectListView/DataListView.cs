@@ -51,7 +51,8 @@ namespace SysLib.Controls.ObjectListView
 
         /// <summary>
         /// The objects shown: a BindingSource, an IListSource or an IList. Setting it rebuilds the
-        /// rows; list changes of an IBindingList source rebuild them again.
+        /// rows; list changes of an IBindingList source rebuild them again. Setting null only
+        /// unbinds: the rows and their selection stay until a source is set again.
         /// </summary>
         [DefaultValue(null)]
         public object DataSource
@@ -67,7 +68,8 @@ namespace SysLib.Controls.ObjectListView
                     _boundList = ((IListSource)value).GetList() as IBindingList;
                 if (_boundList != null)
                     _boundList.ListChanged += new ListChangedEventHandler(OnSourceListChanged);
-                BuildList();
+                if (value != null)
+                    BuildList();
             }
         }
 

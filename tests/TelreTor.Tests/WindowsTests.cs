@@ -373,6 +373,22 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void SelectionOutlivesAReceiverAck()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            {
+                DataListView list = Find<DataListView>(view, "lvRegister");
+                Select(list, _session.Participant("02"));
+                _session.Register("04", "Dan", "1");
+                Application.DoEvents();
+                Assert.Equal(4, list.Items.Count);
+                Assert.Equal(new[] { _session.Participant("02") }, list.GetSelectedObjects().Cast<QARegister>());
+                view.Stop();
+            }
+        }
+
+        [Fact]
         public void RenamingATeamRenamesItForItsParticipants()
         {
             DataBroker.Instance.AddtoTeams(new[] { _session.Participant("01") }, "A");
