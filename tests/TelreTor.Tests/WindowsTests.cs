@@ -389,6 +389,30 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void TrayClearDataEmptiesTheReceiverWindowAndTheProject()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            using (System.Windows.Forms.Timer yes = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                yes.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text.EndsWith("Answers")).ToArray())
+                        box.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick();
+                };
+                yes.Start();
+                IEnumerable<ListViewItem> rows = Find<DataListView>(view, "lvRegister").Items.Cast<ListViewItem>();
+                new ClearAnswersCommand().OnExecute();
+                Assert.Equal(0, _session.StoredAnswers());
+                Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[4].Text));
+                new ClearRegistersAndAnswersCommand().OnExecute();
+                Assert.Empty(_session.StoredRegisters());
+                Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[2].Text));
+                view.Stop();
+            }
+        }
+
+        [Fact]
         public void RenamingATeamRenamesItForItsParticipants()
         {
             DataBroker.Instance.AddtoTeams(new[] { _session.Participant("01") }, "A");

@@ -86,7 +86,7 @@ namespace TelreTor.Services
         public override void OnExecute()
         {
             if (MessageBox.Show("Clear all registers and answers of this project?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                TelreTorDatabase.Instance.ClearRegisterAndAnswer();
+                DataBroker.Instance.DeleteSenders();
         }
     }
 
@@ -97,7 +97,7 @@ namespace TelreTor.Services
         public override void OnExecute()
         {
             if (MessageBox.Show("Clear all answers of this project?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
-                TelreTorDatabase.Instance.ClearAnswers();
+                DataBroker.Instance.ClearAnswers();
         }
     }
 
