@@ -34,13 +34,15 @@ namespace TelreTor.Tests
                     new NETConstructor("Item", MemberAccess.Public, MemberModifier.None, "empty", null, ConstructorInitMode.None, null),
                     new NETConstructor("Item", MemberAccess.Public, MemberModifier.None, "with a message", new[] { message }, ConstructorInitMode.Base, new[] { message }) },
                 new NETField[] { new NETField("stock", "System.Int32", MemberAccess.Private, MemberModifier.None, "3", "in stock") },
-                new NETProperty[] { new NETProperty("Price", null, "System.Int32", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "price", "Data", null) },
+                new NETProperty[] { new NETProperty("Price", null, "System.Int32", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "price", "Data", null),
+                    new NETProperty("Shade", null, "Colour", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "shade", "Data", null) },
                 new NETMethod[] {
                     new NETMethod("Twice", "System.Int32", MemberAccess.Public, MemberModifier.None, "twice the price",
                         new NETParameter[] { new NETParameter("extra", "System.Int32", "added", false) }) { Body = "return Price * 2 + extra + stock;" },
                     new NETMethod("Sell", "System.Void", MemberAccess.Public, MemberModifier.None, "sells", null) { Body = "if (Sold != null) Sold(this, EventArgs.Empty);" } });
             item.Events.Add(new NETEvent("Sold", "System.EventHandler", MemberAccess.Public, MemberModifier.None, "sold", "Data"));
             ns.Classes.Add(item);
+            ns.Structs.Add(new NETStructure("Point", TypeAccess.Public, null, "A point without constructors", null, null, null, null));
             NETCodeDOM dom = new NETCodeDOM();
             dom.Projects.Add(new NETCodeProject("Shop", new NETCodeNameSpace[] { ns }));
 

@@ -24,6 +24,9 @@ namespace SysLib.CodeDOM
         /// </summary>
         int IndentLevel = 0;
 
+        // The names of the enums generated so far; GetReturnValue gives them default(...).
+        System.Collections.Generic.List<string> EnumNames = new System.Collections.Generic.List<string>();
+
         /// <summary>
         /// Built fresh on every read from IndentLevel, e.g. level 2 gives "\t\t". Zero or negative
         /// gives an empty string.
@@ -186,8 +189,10 @@ namespace SysLib.CodeDOM
                 if (type == typeof(void))
                     return "";
             }
-            // Reference types, unresolved names and value types not listed above all get "null" as
-            // their default.
+            if (EnumNames.Contains(typeName))
+                return "default(" + typeName + ")";
+            // Reference types, other unresolved names and value types not listed above all get
+            // "null" as their default.
             return "null";
         }
 
@@ -289,6 +294,7 @@ namespace SysLib.CodeDOM
             {
                 foreach (NETEnum _enum in enums)
                 {
+                    EnumNames.Add(_enum.Name);
                     data += Indent + "/// <summary>\n";
                     data += Indent + "/// " + _enum.Description + "\n";
                     data += Indent + "/// </summary>\n";
@@ -583,8 +589,8 @@ namespace SysLib.CodeDOM
 
 
         /// <summary>
-        /// Always emits a constructor region. With no constructors supplied, a public parameterless
-        /// one is written using the type name.
+        /// Always emits a constructor region. With no constructors supplied, a class gets a public
+        /// parameterless one using the type name (a struct may not declare one).
         /// </summary>
         private string CreateConstructors(string name, NETConstructorCollection constructors, Boolean isClass)
         {
@@ -592,7 +598,7 @@ namespace SysLib.CodeDOM
             data += "\n";
             data += Indent + "#region Constructor and Destructor\n\n";
 
-            if (constructors.Count <= 0)
+            if (constructors.Count <= 0 && isClass)
             {
                 data += Indent + "/// <summary>\n";
                 data += Indent + "/// Default Constructor\n";
