@@ -71,10 +71,12 @@ namespace TelreTor.Tests
                 manager.ExecuteNonQuery("DROP TABLE IF EXISTS " + Table);
                 // MyODBC leaves the native type names to the driver, whose types (SQLGetTypeInfo)
                 // include INTEGER, VARCHAR(length) and DECIMAL(precision,scale).
-                string script = manager.Generate(ProbeTable("INTEGER", "VARCHAR", "DECIMAL", false));
+                SqlDDL ddl = ProbeTable("INTEGER", "VARCHAR", "DECIMAL", false);
+                ((SqlDDLTable)ddl.Items[0]).Columns[0].AutoGenerateType = SqlColumnGenerateType.AutoIncrement;
+                string script = manager.Generate(ddl);
                 Assert.Equal(
                     "CREATE TABLE SysLibProbe " + NL + "(" + NL +
-                    "    Id INTEGER NOT NULL , " + NL +
+                    "    Id INTEGER AUTO_INCREMENT UNIQUE NOT NULL , " + NL +
                     "    Name VARCHAR(50) NOT NULL , " + NL +
                     "    Score DECIMAL(10, 2) NULL " + NL +
                     ") " + NL + "/" + NL +
@@ -98,11 +100,13 @@ namespace TelreTor.Tests
                 }
                 Assert.Equal(1, (int)manager.ExecuteNonQuery("UPDATE SysLibProbe SET Score = Score * 2 WHERE Id = 2"));
                 Assert.True(manager.ExecuteNonQuery("INSERT INTO SysLibProbe (Id, Name) VALUES (1, 'again')").HasException, "the key refuses a second 1");
+                Assert.Equal(1, (int)manager.ExecuteNonQuery("INSERT INTO SysLibProbe (Name) VALUES ('Cy')"));
 
                 manager.Disconnect();
                 Assert.True(manager.Connect());
                 DataTable rows = manager.Query("SELECT Id, Name, Score FROM SysLibProbe ORDER BY Id");
-                Assert.Equal(2, rows.Rows.Count);
+                Assert.Equal(3, rows.Rows.Count);
+                Assert.Equal(3, rows.Rows[2]["Id"]);
                 Assert.Equal("Bob's", rows.Rows[1]["Name"]);
                 Assert.Equal(14m, rows.Rows[1]["Score"]);
                 Assert.Equal(12.5m, rows.Rows[0]["Score"]);

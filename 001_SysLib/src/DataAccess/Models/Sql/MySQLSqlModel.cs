@@ -327,11 +327,12 @@ namespace SysLib.DataAccess.Models.Sql
 						}
 
 
-						// An auto-increment column gets only the IDENTITY clause, with no data
-						// type. Seed 1 and increment 1 give " IDENTITY(1, 1)".
+						// An auto-increment column is its type with AUTO_INCREMENT (seed and increment
+						// are the server's). MySQL wants it in a key as the table is made, and the
+						// primary key is added after, so it is UNIQUE as well.
 						if (col.AutoGenerateType == SqlColumnGenerateType.AutoIncrement)
 						{
-							sql += columnname + string.Format(" IDENTITY({0}, {1})", col.Seed, col.Increment);
+							sql += columnname + " " + matchType.TypeName + " AUTO_INCREMENT UNIQUE";
 						}
 						else if (matchType.CreateParameters == string.Empty)
 						{
