@@ -87,6 +87,7 @@ namespace TelreTor.Tests
                 {
                     Assert.True(section.IsSuccess, section.Script);
                 }
+                Assert.Contains(manager.GetTables(null), t => t.TableName == Table && t.ProviderTableType == "TABLE");
 
                 ConnectionFactory factory = manager.Config.ConnectionFactory;
                 foreach (object[] row in new[] { new object[] { 1, "Ann", 12.5m }, new object[] { 2, "Bob's", 7m } })

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.Odbc;
@@ -51,6 +52,25 @@ namespace SysLib.DataAccess
 			}
 		}
 
+		/// <summary>
+		/// The tables. Where GetSchema lacks the ODBC metadata (as for the data types), they are
+		/// read from the driver with SQLTables: 3 TABLE_NAME, 4 TABLE_TYPE.
+		/// </summary>
+		public override List<DbTable> GetTables(DbConnection connection, string owner)
+		{
+			try
+			{
+				return base.GetTables(connection, owner);
+			}
+			catch (ArgumentNullException)
+			{
+				List<DbTable> tables = new List<DbTable>();
+				Read(Config.GetConnectionString(), stmt => SQLTables(stmt, null, 0, null, 0, null, 0, "TABLE", 5),
+					stmt => tables.Add(new DbTable { TableName = GetText(stmt, 3), ProviderTableType = GetText(stmt, 4) }));
+				return tables;
+			}
+		}
+
 		#region SQLGetTypeInfo
 		// The environment calls are DataSourceUtils' declarations.
 		private const short SQL_HANDLE_DBC = 2, SQL_HANDLE_STMT = 3;
@@ -60,6 +80,8 @@ namespace SysLib.DataAccess
 		private static extern short SQLDriverConnect(IntPtr connection, IntPtr window, string inConnectionString, short inLength, StringBuilder outConnectionString, short outMax, out short outLength, ushort completion);
 		[DllImport("odbc32.dll")]
 		private static extern short SQLGetTypeInfo(IntPtr statement, short dataType);
+		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
+		private static extern short SQLTables(IntPtr statement, string catalog, short catalogLength, string schema, short schemaLength, string table, short tableLength, string tableType, short tableTypeLength);
 		[DllImport("odbc32.dll")]
 		private static extern short SQLFetch(IntPtr statement);
 		[DllImport("odbc32.dll")]
@@ -94,7 +116,29 @@ namespace SysLib.DataAccess
 			table.Columns.Add("CreateParameters", typeof(string));
 			table.Columns.Add("IsNullable", typeof(bool));
 			table.Columns.Add("IsAutoIncrementable", typeof(bool));
+			Read(connectionString, stmt => SQLGetTypeInfo(stmt, SQL_ALL_TYPES), stmt =>
+			{
+				// Result columns of SQLGetTypeInfo: 1 TYPE_NAME, 3 COLUMN_SIZE, 6 CREATE_PARAMS,
+				// 7 NULLABLE (0 no, 1 yes, 2 unknown), 12 AUTO_UNIQUE_VALUE.
+				DataRow row = table.NewRow();
+				row["TypeName"] = GetText(stmt, 1);
+				string size = GetText(stmt, 3);
+				row["ColumnSize"] = size == null ? (object)DBNull.Value : long.Parse(size);
+				row["CreateParameters"] = GetText(stmt, 6) ?? string.Empty;
+				string nullable = GetText(stmt, 7);
+				row["IsNullable"] = nullable == "1" ? (object)true : nullable == "0" ? (object)false : DBNull.Value;
+				row["IsAutoIncrementable"] = GetText(stmt, 12) == "1";
+				table.Rows.Add(row);
+			});
+			return table;
+		}
 
+		/// <summary>
+		/// Connects with the connection string, runs the catalog call on a statement and reads each
+		/// row of its result.
+		/// </summary>
+		private static void Read(string connectionString, Func<IntPtr, short> call, Action<IntPtr> readRow)
+		{
 			IntPtr env = IntPtr.Zero, dbc = IntPtr.Zero, stmt = IntPtr.Zero;
 			try
 			{
@@ -107,26 +151,16 @@ namespace SysLib.DataAccess
 				short outLength;
 				if (!Succeeded(SQLDriverConnect(dbc, IntPtr.Zero, connectionString, (short)connectionString.Length, new StringBuilder(1024), 1024, out outLength, 0)))
 				{
-					throw new DataAccessException("Cannot connect to read the ODBC data types.");
+					throw new DataAccessException("Cannot connect to read the ODBC catalog.");
 				}
-				if (!Succeeded(DataSourceUtils.SQLAllocHandle(SQL_HANDLE_STMT, dbc, out stmt)) || !Succeeded(SQLGetTypeInfo(stmt, SQL_ALL_TYPES)))
+				if (!Succeeded(DataSourceUtils.SQLAllocHandle(SQL_HANDLE_STMT, dbc, out stmt)) || !Succeeded(call(stmt)))
 				{
-					throw new DataAccessException("Cannot read the ODBC data types.");
+					throw new DataAccessException("Cannot read the ODBC catalog.");
 				}
 				short ret;
 				while ((ret = SQLFetch(stmt)) != SQL_NO_DATA && Succeeded(ret))
 				{
-					// Result columns of SQLGetTypeInfo: 1 TYPE_NAME, 3 COLUMN_SIZE, 6 CREATE_PARAMS,
-					// 7 NULLABLE (0 no, 1 yes, 2 unknown), 12 AUTO_UNIQUE_VALUE.
-					DataRow row = table.NewRow();
-					row["TypeName"] = GetText(stmt, 1);
-					string size = GetText(stmt, 3);
-					row["ColumnSize"] = size == null ? (object)DBNull.Value : long.Parse(size);
-					row["CreateParameters"] = GetText(stmt, 6) ?? string.Empty;
-					string nullable = GetText(stmt, 7);
-					row["IsNullable"] = nullable == "1" ? (object)true : nullable == "0" ? (object)false : DBNull.Value;
-					row["IsAutoIncrementable"] = GetText(stmt, 12) == "1";
-					table.Rows.Add(row);
+					readRow(stmt);
 				}
 			}
 			finally
@@ -139,7 +173,6 @@ namespace SysLib.DataAccess
 				FreeHandle(SQL_HANDLE_DBC, dbc);
 				FreeHandle(DataSourceUtils.SQL_HANDLE_ENV, env);
 			}
-			return table;
 		}
 
 		private static void FreeHandle(short handleType, IntPtr handle)
