@@ -166,6 +166,25 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void ConnectionConfigPanelMakesTheConfigPickedAndShowsItInItsGrid()
+        {
+            using (Form form = new Form { ClientSize = new Size(330, 500) })
+            {
+                ConnectionConfigPanel panel = new ConnectionConfigPanel { Dock = DockStyle.Fill };
+                form.Controls.Add(panel);
+                form.Show();
+                int picked = 0;
+                panel.SelectedIndexChanged += delegate { picked++; };
+                ComboBox names = (ComboBox)SysLibTests.Find(panel, "cbConfigs");
+                names.SelectedIndex = names.Items.IndexOf("MySQL (MyODBC)");
+
+                Assert.IsType<SysLib.DataAccess.MySQLConfig>(panel.Current);
+                Assert.Same(panel.Current, ((PropertyGrid)SysLibTests.Find(panel, "propGrid")).SelectedObject);
+                Assert.Equal(1, picked);
+            }
+        }
+
+        [Fact]
         public void MenuWindowShowsItsCommandAndTogglesItOnALeftClick()
         {
             MenuCommandBar bar = new MenuCommandBar();
