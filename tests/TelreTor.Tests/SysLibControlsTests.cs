@@ -166,6 +166,27 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void SubFormManagerGoesBackToTheEarlierFormAndShowsOnlyIt()
+        {
+            using (Form form = new Form { ClientSize = new Size(300, 200) })
+            {
+                SubForm sub = new SubForm { Bounds = new Rectangle(50, 50, 200, 100) };
+                form.Controls.Add(sub);
+                form.Show();
+                SysLib.Components.SubFormManager manager = new SysLib.Components.SubFormManager { SubForm = sub };
+                Form[] forms = { new Form(), new Form(), new Form() };
+                foreach (Form shown in forms)
+                    manager.ShowForm(shown);
+                manager.CloseForm();
+                Application.DoEvents();
+
+                Assert.Same(forms[1], manager.Current);
+                Assert.True(forms[2].IsDisposed);
+                Assert.Equal(new[] { forms[1] }, sub.Controls.Cast<Control>().Where(c => c.Visible));
+            }
+        }
+
+        [Fact]
         public void ConnectionConfigPanelMakesTheConfigPickedAndShowsItInItsGrid()
         {
             using (Form form = new Form { ClientSize = new Size(330, 500) })

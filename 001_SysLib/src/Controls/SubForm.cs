@@ -147,11 +147,15 @@ namespace SysLib.Controls
                 this.FChild.Closed -= FrmFormClosed;
                 try
                 {
-                    // With AutoDispose off the form is only unhooked, not closed, so its owner can
-                    // show it again later.
+                    // With AutoDispose off the form is only unhooked and hidden, not closed, so its
+                    // owner can show it again later.
                     if (this.FChild != null && !this.FChild.Disposing && !this.FChild.IsDisposed && bAutoDispose)
                     {
                         this.FChild.Close();
+                    }
+                    else
+                    {
+                        this.FChild.Hide();
                     }
                 }
                 catch (Exception) { }
