@@ -88,6 +88,24 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void ReportGroupFinalizedLeavesTheListViewAlone()
+        {
+            using (Form form = new Form { ClientSize = new Size(300, 200) })
+            {
+                ReportListView report = new ReportListView { Dock = DockStyle.Fill };
+                form.Controls.Add(report);
+                form.Show();
+                report.UpdateItem("Room A", "Ann", 3, "ok");
+                // The dropped group is finalized on the finalizer thread, which must not work the
+                // list view (under Mono that killed the program).
+                report.Caches.Remove("Room A");
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Single(report.ListView.Items);
+            }
+        }
+
+        [Fact]
         public void NetMultiPingListsTheHostsTypedAndTheirReplies()
         {
             using (Form form = new Form { ClientSize = new Size(700, 300) })

@@ -42,7 +42,7 @@ namespace SysLib.Controls
 
             ~ReportGroup()
             {
-                Clear();
+                // No Clear here: it works the list view, which this finalizer thread must not.
                 _group = null;
             }
 
