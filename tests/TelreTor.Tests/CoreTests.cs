@@ -141,6 +141,16 @@ namespace TelreTor.Tests
             Assert.Same(first, second);
             Assert.Equal(1, factory.Created);
             Assert.Equal("b", second.UserObject);
+            // A task deactivated and handed back (Dispatch calls Done) comes out of the pool active
+            // again, or Dispatch would skip it; the same for tasks bound to a context.
+            second.Active = false;
+            second.Done();
+            Assert.True(factory.NewGenericTask(3, "c").Active);
+            ContextFactory contexts = new ContextFactory();
+            SysLib.Threads.IOCP.ContextBoundGenericTask bound = contexts.NewContextBoundGenericTask(1, "a", null);
+            bound.Active = false;
+            bound.Done();
+            Assert.True(contexts.NewContextBoundGenericTask(2, "b", null).Active);
 
             // A block of code runs on a pool thread and can be waited for.
             int result = 0;
@@ -161,6 +171,16 @@ namespace TelreTor.Tests
         {
             public int Created;
             public override SysLib.Threads.IOCP.PoolableObject CreatePoolableObject() { Created++; return new EchoTask(); }
+        }
+
+        private class ContextTask : SysLib.Threads.IOCP.ContextBoundGenericTask
+        {
+            public override void Execute(SysLib.Threads.IOCP.IOCPThreadPool tp) { }
+        }
+
+        private class ContextFactory : SysLib.Threads.IOCP.ContextBoundGenericTaskFactory
+        {
+            public override SysLib.Threads.IOCP.PoolableObject CreatePoolableObject() { return new ContextTask(); }
         }
     }
 }

@@ -86,6 +86,7 @@ namespace SysLib.Threads.IOCP
             _object = obj;
             _context = ctx;
             _tf = tf;
+            _active = true;
         }
 
         public override object UserObject

@@ -76,13 +76,14 @@ namespace SysLib.Threads.IOCP
 
         /// <summary>
         /// This runs each time a pooled instance is handed out. It replaces id, object and owner,
-        /// but Active keeps whatever value it had.
+        /// and makes the task active again.
         /// </summary>
         internal virtual void InitializeTask(object id, object obj, GenericTaskFactory tf)
         {
             this._id = id;
             this._object = obj;
             this._tf = tf;
+            this._active = true;
         }
 
 
