@@ -88,6 +88,24 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void ReportGroupFinalizedLeavesTheListViewAlone()
+        {
+            using (Form form = new Form { ClientSize = new Size(300, 200) })
+            {
+                ReportListView report = new ReportListView { Dock = DockStyle.Fill };
+                form.Controls.Add(report);
+                form.Show();
+                report.UpdateItem("Room A", "Ann", 3, "ok");
+                // The dropped group is finalized on the finalizer thread, which must not work the
+                // list view (under Mono that killed the program).
+                report.Caches.Remove("Room A");
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Single(report.ListView.Items);
+            }
+        }
+
+        [Fact]
         public void NetMultiPingListsTheHostsTypedAndTheirReplies()
         {
             using (Form form = new Form { ClientSize = new Size(700, 300) })
@@ -162,6 +180,46 @@ namespace TelreTor.Tests
                 sub.ActiveForm = new Form();
                 Assert.True(first.IsDisposed);
                 Assert.Equal(new[] { "closed", "loaded", "key F5", "closed", "loaded" }, seen);
+            }
+        }
+
+        [Fact]
+        public void SubFormManagerGoesBackToTheEarlierFormAndShowsOnlyIt()
+        {
+            using (Form form = new Form { ClientSize = new Size(300, 200) })
+            {
+                SubForm sub = new SubForm { Bounds = new Rectangle(50, 50, 200, 100) };
+                form.Controls.Add(sub);
+                form.Show();
+                SysLib.Components.SubFormManager manager = new SysLib.Components.SubFormManager { SubForm = sub };
+                Form[] forms = { new Form(), new Form(), new Form() };
+                foreach (Form shown in forms)
+                    manager.ShowForm(shown);
+                manager.CloseForm();
+                Application.DoEvents();
+
+                Assert.Same(forms[1], manager.Current);
+                Assert.True(forms[2].IsDisposed);
+                Assert.Equal(new[] { forms[1] }, sub.Controls.Cast<Control>().Where(c => c.Visible));
+            }
+        }
+
+        [Fact]
+        public void ConnectionConfigPanelMakesTheConfigPickedAndShowsItInItsGrid()
+        {
+            using (Form form = new Form { ClientSize = new Size(330, 500) })
+            {
+                ConnectionConfigPanel panel = new ConnectionConfigPanel { Dock = DockStyle.Fill };
+                form.Controls.Add(panel);
+                form.Show();
+                int picked = 0;
+                panel.SelectedIndexChanged += delegate { picked++; };
+                ComboBox names = (ComboBox)SysLibTests.Find(panel, "cbConfigs");
+                names.SelectedIndex = names.Items.IndexOf("MySQL (MyODBC)");
+
+                Assert.IsType<SysLib.DataAccess.MySQLConfig>(panel.Current);
+                Assert.Same(panel.Current, ((PropertyGrid)SysLibTests.Find(panel, "propGrid")).SelectedObject);
+                Assert.Equal(1, picked);
             }
         }
 

@@ -349,6 +349,70 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void RightClickOpensTheSenderMenuOnARowAndTheColumnMenuOnTheHeader()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            {
+                DataListView list = Find<DataListView>(view, "lvRegister");
+                ContextMenuStrip menu = list.ContextMenuStrip;
+                ContextMenuStrip columns = (ContextMenuStrip)typeof(ReceiverRealtimeView).GetField("headerMenu", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .GetValue(Find<ReceiverRealtimeView>(view, "realtimeView"));
+                Cursor.Position = list.PointToScreen(list.GetItemRect(1).Location + new Size(20, 4));
+                menu.Show(Cursor.Position);
+                Assert.True(menu.Visible);
+                menu.Close();
+
+                Cursor.Position = list.PointToScreen(new Point(20, 4));
+                menu.Show(Cursor.Position);
+                Assert.False(menu.Visible);
+                Assert.True(columns.Visible);
+                columns.Close();
+                view.Stop();
+            }
+        }
+
+        [Fact]
+        public void SelectionOutlivesAReceiverAck()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            {
+                DataListView list = Find<DataListView>(view, "lvRegister");
+                Select(list, _session.Participant("02"));
+                _session.Register("04", "Dan", "1");
+                Application.DoEvents();
+                Assert.Equal(4, list.Items.Count);
+                Assert.Equal(new[] { _session.Participant("02") }, list.GetSelectedObjects().Cast<QARegister>());
+                view.Stop();
+            }
+        }
+
+        [Fact]
+        public void TrayClearDataEmptiesTheReceiverWindowAndTheProject()
+        {
+            ReceiverView view = new ReceiverView();
+            using (Form form = ReceiverSession.Host(view))
+            using (System.Windows.Forms.Timer yes = new System.Windows.Forms.Timer { Interval = 200 })
+            {
+                yes.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Text.EndsWith("Answers")).ToArray())
+                        box.Controls.OfType<Button>().First(b => b.Text == "Yes").PerformClick();
+                };
+                yes.Start();
+                IEnumerable<ListViewItem> rows = Find<DataListView>(view, "lvRegister").Items.Cast<ListViewItem>();
+                new ClearAnswersCommand().OnExecute();
+                Assert.Equal(0, _session.StoredAnswers());
+                Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[4].Text));
+                new ClearRegistersAndAnswersCommand().OnExecute();
+                Assert.Empty(_session.StoredRegisters());
+                Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[2].Text));
+                view.Stop();
+            }
+        }
+
+        [Fact]
         public void RenamingATeamRenamesItForItsParticipants()
         {
             DataBroker.Instance.AddtoTeams(new[] { _session.Participant("01") }, "A");
