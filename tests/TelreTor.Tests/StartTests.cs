@@ -5,6 +5,7 @@ using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using SysLib;
+using TelreTor.Configs;
 using TelreTor.Services;
 using Xunit;
 
@@ -22,21 +23,34 @@ namespace TelreTor.Tests
         public class TrayDriver : MarshalByRefObject
         {
             public readonly List<string> Seen = new List<string>();
+            private Thread _program;
 
-            public void Watch(bool moveDesigner)
+            public void Watch(bool moveDesigner, string project)
             {
                 DialogOptionManager.Instance.LoadDialogOptions();
                 DialogOptionManager.Instance.Options.LicenseDialig.ShowOnStartUp = false;
                 DialogOptionManager.Instance.SaveDialogOptions();
+                if (project != string.Empty)
+                {
+                    TelreTorConfigManager.Instance.LoadSettings();
+                    TelreTorConfigManager.Instance.SaveNetworkConfig(new NetworkConfig("localhost", true));
+                    TelreTorConfigManager.Instance.SavePasswordConfig(new PasswordConfig("B1", "3", "301", "1234"));
+                }
                 MessageSenders.Instance.MessageUpdated += delegate(object sender, MessageSenderEventArgs e)
                 {
                     lock (Seen) Seen.Add((e.State.IsError ? "failed: " : "") + e.Message);
                 };
+                TelreTorDatabase.Instance.OnConnected += delegate
+                {
+                    lock (Seen) Seen.Add("project opened on the program's thread: " + (Thread.CurrentThread == _program));
+                };
                 Thread watcher = new Thread(delegate()
                 {
-                    for (int i = 0; i < 600 && !(ApplicationManager.Instance.MainForm is TelreTor.Forms.DesignerWindow && ApplicationManager.Instance.MainForm.Visible); i++)
+                    for (int i = 0; i < 600 && !(ApplicationManager.Instance.MainForm is TelreTor.Forms.DesignerWindow && ApplicationManager.Instance.MainForm.Visible
+                        && ProjectService.Instance.DatabaseFileName == project); i++)
                         Thread.Sleep(100);
                     Form main = ApplicationManager.Instance.MainForm;
+                    lock (Seen) Seen.Add("room 301: " + new TelreTor.Networks.TelreTorPhase2Client().Query("localhost", "1234", "301").ClassPassword);
                     main.Invoke((MethodInvoker)delegate
                     {
                         Dictionary<string, ToolStripItem> tray = new Dictionary<string, ToolStripItem>();
@@ -69,9 +83,10 @@ namespace TelreTor.Tests
                 watcher.Start();
             }
 
-            public void RunProgram()
+            public void RunProgram(string[] args)
             {
-                typeof(TelreTor.Forms.DesignerWindow).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+                _program = Thread.CurrentThread;
+                typeof(TelreTor.Forms.DesignerWindow).Assembly.EntryPoint.Invoke(null, new object[] { args });
             }
 
             public string[] Report()
@@ -80,7 +95,7 @@ namespace TelreTor.Tests
             }
         }
 
-        private static string[] Run(bool moveDesigner)
+        private static string[] Run(bool moveDesigner, params string[] args)
         {
             string folder = Path.GetDirectoryName(new Uri(typeof(StartTests).Assembly.CodeBase).LocalPath);
             AppDomainSetup setup = new AppDomainSetup();
@@ -88,11 +103,11 @@ namespace TelreTor.Tests
             setup.ShadowCopyFiles = "false";
             AppDomain domain = AppDomain.CreateDomain("TelreTor", null, setup);
             TrayDriver driver = (TrayDriver)domain.CreateInstanceFromAndUnwrap(Path.Combine(folder, "TelreTor.Tests.dll"), typeof(TrayDriver).FullName);
-            driver.Watch(moveDesigner);
+            driver.Watch(moveDesigner, args.Length > 0 ? args[0] : string.Empty);
             Exception failure = null;
             Thread program = new Thread(delegate()
             {
-                try { driver.RunProgram(); }
+                try { driver.RunProgram(args); }
                 catch (Exception ex) { failure = ex; }
             });
             program.SetApartmentState(ApartmentState.STA);
@@ -119,8 +134,16 @@ namespace TelreTor.Tests
                 Assert.Contains(command, tray);
             Assert.True(File.Exists(layout), "the window layout was not saved at exit");
 
-            seen = Run(false);
+            // The second start names a project on the command line, with a room password saved and
+            // the local room server on.
+            string project = Path.Combine(TestEnvironment.DataHome, "start.mcdb2");
+            TelreTorDatabase.Instance.CreateNewDatabase(project);
+            seen = Run(false, project);
             Assert.Contains("main: DesignerWindow at {X=40,Y=30}", seen);
+            Assert.Contains("project opened on the program's thread: True", seen);
+            int registered = Array.IndexOf(seen, "Password is registered to room server.");
+            Assert.True(registered >= 0 && registered < Array.IndexOf(seen, "Devices and local room server"), string.Join(" | ", seen));
+            Assert.Contains("room 301: 1234", seen);
         }
     }
 }

@@ -58,8 +58,12 @@ namespace TelreTor.Services
             });
             Step(ModuleType.DeviceAndLocalServer, "Devices and local room server", delegate
             {
-                DeviceManager.Instance.Start();
+                // The local room server runs before DeviceManager registers the room password with it.
                 LocalRoomServer.Instance.Start();
+                DeviceManager.Instance.Start();
+                // The registration runs on a thread of its own; its steps belong to the loading.
+                while (DeviceManager.Instance.IsInRegisteringNetworkProcess && !ApplicationManager.Instance.IsExit)
+                    DeviceManager.Instance.Wait(100);
             });
             Step(ModuleType.DataBroker, "Data broker", delegate { DataBroker.Instance.Start(); });
             MessageSenders.Instance.UpdateMessage("Finished", LoadState.Success(ModuleType.Finished));
