@@ -93,6 +93,7 @@ namespace SysLib
 
         #region class members
         private bool _isAppRun;
+        private Thread _loopThread;
         private bool _isExit;
         private bool _exitOnClose;
         private ShareManager _share;
@@ -173,14 +174,15 @@ namespace SysLib
         }
 
         /// <summary>
-        /// Processes the window messages of the calling thread, for code that may run on any
-        /// thread. A thread that has made no window has no messages of its own and returns at once:
-        /// under Mono, Application.DoEvents on such a thread would handle the UI thread's window
-        /// messages at the same time as the UI thread.
+        /// Application.DoEvents for code that may run on any thread: once Run has started the
+        /// application's message loop, only that loop's thread, which holds the windows, pumps, and
+        /// any other thread returns at once. Under Mono, Application.DoEvents on another thread
+        /// would handle the UI thread's window messages at the same time as the UI thread.
         /// </summary>
         public static void DoEvents()
         {
-            if (SynchronizationContext.Current is WindowsFormsSynchronizationContext)
+            Thread loop = Instance._loopThread;
+            if (loop == null || loop == Thread.CurrentThread)
                 System.Windows.Forms.Application.DoEvents();
         }
         #region Class Constructor, Desstructors
@@ -425,6 +427,7 @@ namespace SysLib
             {
                 _isAppRun = true;
                 _isExit = false;
+                _loopThread = Thread.CurrentThread;
                 System.Windows.Forms.Application.EnableVisualStyles();
                 System.Windows.Forms.Application.DoEvents();
                 this.MainForm = form;
