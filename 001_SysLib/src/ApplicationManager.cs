@@ -93,6 +93,7 @@ namespace SysLib
 
         #region class members
         private bool _isAppRun;
+        private Thread _loopThread;
         private bool _isExit;
         private bool _exitOnClose;
         private ShareManager _share;
@@ -167,9 +168,22 @@ namespace SysLib
                     runtimes += i;
                     if (ApplicationManager.Instance.IsExit) break;
                 }
-                System.Windows.Forms.Application.DoEvents();
+                ApplicationManager.DoEvents();
                 ts = DateTime.Now - dt1;
             }
+        }
+
+        /// <summary>
+        /// Application.DoEvents for code that may run on any thread: once Run has started the
+        /// application's message loop, only that loop's thread, which holds the windows, pumps, and
+        /// any other thread returns at once. Under Mono, Application.DoEvents on another thread
+        /// would handle the UI thread's window messages at the same time as the UI thread.
+        /// </summary>
+        public static void DoEvents()
+        {
+            Thread loop = Instance._loopThread;
+            if (loop == null || loop == Thread.CurrentThread)
+                System.Windows.Forms.Application.DoEvents();
         }
         #region Class Constructor, Desstructors
         private ApplicationManager()
@@ -258,12 +272,11 @@ namespace SysLib
             if (this.__AUTOKILL <= 100) return;
             DateTime dt1 = DateTime.Now;
             TimeSpan ts = DateTime.Now - dt1;
-            // Waits out the delay on this thread, pumping messages and sleeping 50 ms per pass,
-            // then launches the helper.
+            // Waits out the delay on this thread, sleeping 50 ms per pass, then launches the helper.
             while (ts.TotalMilliseconds < this.__AUTOKILL)
             {
                 ts = DateTime.Now - dt1;
-                System.Windows.Forms.Application.DoEvents();
+                ApplicationManager.DoEvents();
                 Thread.Sleep(50);
             }
             // The helper is written out from an embedded resource on first use. If the resource is
@@ -414,6 +427,7 @@ namespace SysLib
             {
                 _isAppRun = true;
                 _isExit = false;
+                _loopThread = Thread.CurrentThread;
                 System.Windows.Forms.Application.EnableVisualStyles();
                 System.Windows.Forms.Application.DoEvents();
                 this.MainForm = form;
