@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 
+using TelreTor.Controls;
 using TelreTor.Services;
 
 namespace TelreTor.Forms
@@ -20,6 +21,7 @@ namespace TelreTor.Forms
             _windowType = windowType;
             this.Name = windowType + "Window";
             this.Text = title;
+            this.Load += new EventHandler(this.QAControlWindow_Load);
             this.FormClosing += new FormClosingEventHandler(this.QAControlWindow_FormClosing);
         }
 
@@ -30,10 +32,18 @@ namespace TelreTor.Forms
         }
 
         /// <summary>
-        /// Shows the manager's control of this window's kind in place of the one shown before.
+        /// Shows the manager's control of this window's kind in place of the one shown before. As
+        /// BrokerControlWindow runs its view, the control runs from the window's first show on: it
+        /// is started then, or here once the window was shown, on the window's thread, and a
+        /// control kept is refreshed when the context changed.
         /// </summary>
         public void Setup(IQAServiceManager manager, bool contextChanged)
         {
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(delegate { this.Setup(manager, contextChanged); }));
+                return;
+            }
             Control control = null;
             if (manager != null && manager.Controls != null)
             {
@@ -45,17 +55,39 @@ namespace TelreTor.Forms
                     control = manager.Controls.StatisticControl;
             }
             if (control == _control)
+            {
+                if (contextChanged && this.IsHandleCreated)
+                    this.RefreshWindow();
                 return;
+            }
             this.SuspendLayout();
             if (_control != null)
+            {
                 this.Controls.Remove(_control);
+                if (_control is IBrokerControl)
+                    ((IBrokerControl)_control).Stop();
+            }
             _control = control;
             if (_control != null)
             {
                 _control.Dock = DockStyle.Fill;
                 this.Controls.Add(_control);
+                if (this.IsHandleCreated && _control is IBrokerControl)
+                    ((IBrokerControl)_control).Start();
             }
             this.ResumeLayout(true);
+        }
+
+        private void QAControlWindow_Load(object sender, EventArgs e)
+        {
+            if (_control is IBrokerControl)
+                ((IBrokerControl)_control).Start();
+        }
+
+        protected override void OnRefreshWindow()
+        {
+            if (_control is IBrokerControl)
+                ((IBrokerControl)_control).RefreshScreen();
         }
 
         private void QAControlWindow_FormClosing(object sender, FormClosingEventArgs e)
@@ -69,6 +101,8 @@ namespace TelreTor.Forms
             {
                 // The control belongs to the mode's plug-in, which disposes it.
                 this.Controls.Remove(_control);
+                if (_control is IBrokerControl)
+                    ((IBrokerControl)_control).Stop();
             }
         }
     }
