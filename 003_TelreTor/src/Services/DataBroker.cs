@@ -943,6 +943,13 @@ namespace TelreTor.Services
 	        		PumpMessage();
 				}
         	}
+        	// Queue mode leaves the statistic model to the tick's flush; otherwise each answer
+        	// rebuilds it at once.
+        	if (_cacheMode != DataCacheMode.Queue && mode != ItemUpdateMode.None)
+        	{
+        		QAModel.Instance.RebuildStatisticModel();
+        		RaiseStatisticModelChanged();
+        	}
         	
 			CheckForUpdateStatistic();
         }
