@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using SysLib;
+using SysLib.Controls;
 using SysLib.Maths;
 using TelreTor.Configs;
 using TelreTor.Domains;
+using TelreTor.Forms;
 using TelreTor.Models;
 using TelreTor.Services;
 using Xunit;
@@ -14,7 +18,7 @@ namespace TelreTor.Tests
     /// <summary>
     /// The runtime rules of the three QA mode plug-ins, loaded by QAService from the program
     /// folder, on slides designed in a project file: which keypad answers QAModel accepts and what
-    /// the mode's statistic makes of them.
+    /// the mode's statistic makes of them, and what the results windows show of the answers.
     /// </summary>
     public class PluginTests : IClassFixture<DatabaseFolder>, IDisposable
     {
@@ -22,6 +26,7 @@ namespace TelreTor.Tests
         private readonly TelreTorDatabase _db = TelreTorDatabase.Instance;
         private readonly Presentation _pres;
         private int _address;
+        private PowerPoint.Application _powerPoint;
 
         public PluginTests(DatabaseFolder folder)
         {
@@ -32,7 +37,9 @@ namespace TelreTor.Tests
             Assert.True(File.Exists(file), "exists " + file);
             _db.Connect(file);
             Assert.True(_db.IsConnected, "connected");
-            ProjectService.Instance.AddPresentation(@"C:\Decks\Modes.ppt");
+            string deck = Path.Combine(folder.Root, "Modes.ppt");
+            File.WriteAllLines(deck, new[] { "slide: Slide1", "slide: Slide2", "slide: SlideX", "slide: SlideY" });
+            ProjectService.Instance.AddPresentation(deck);
             _pres = ProjectService.Instance.CurrentPresentation;
             Assert.NotNull(_pres);
             QAModel.Instance.ExitPlayMode();
@@ -41,6 +48,14 @@ namespace TelreTor.Tests
 
         public void Dispose()
         {
+            if (_powerPoint != null)
+            {
+                WindowService.Instance.Shutdown();
+                DataBroker.Instance.Shutdown();
+                QAService.Instance.Shutdown();
+                PowerPointService.Instance.Shutdown();
+                _powerPoint.Quit();
+            }
             QAModel.Instance.Registers.Clear();
             QAModel.Instance.RuntimeManager = null;
             QAModel.Instance.AssignQA(null);
@@ -104,6 +119,55 @@ namespace TelreTor.Tests
             return register;
         }
 
+        /// <summary>
+        /// The results windows as the start registers them, over the slide PowerPoint shows (in its
+        /// slide show when show): QAService hands the slide to DataBroker, which sets the windows up.
+        /// The graph is shown, the question played and answered from clickers 01, 02 … through the
+        /// device manager's events, then the report and the statistic are shown.
+        /// </summary>
+        private Form[] Results(int slide, bool show, params string[] answers)
+        {
+            _powerPoint = new PowerPoint.Application();
+            _powerPoint.Presentations.Open(_pres.PPTFullFileName);
+            _powerPoint.ActiveWindow.View.GotoSlide(slide);
+            if (show)
+                _powerPoint.ActivePresentation.SlideShowSettings.Run();
+            WindowType[] types = { WindowType.Graph, WindowType.Report, WindowType.Statistic };
+            WindowService.Instance.Start();
+            foreach (WindowType type in types)
+                WindowService.Instance.RegisterWindow(type, new QAControlWindow(type, type.ToString()));
+            bool synced = false;
+            EventHandler onSynced = delegate { synced = true; };
+            DataBroker.Instance.FinishedSyncModel += onSynced;
+            DataBroker.Instance.Start();
+            PowerPointService.Instance.Start();
+            QAService.Instance.Start();
+            DesignProject.WaitFor(() => synced, "the windows set up for the slide");
+            DataBroker.Instance.FinishedSyncModel -= onSynced;
+            WindowService.Instance.ShowWindow(WindowType.Graph);
+            QAService.Instance.Play(true, false);
+            for (int i = 0; i < answers.Length; i++)
+                ReceiverSession.Answer((i + 1).ToString("D2"), answers[i], i);
+            QAService.Instance.Pause();
+            WindowService.Instance.ShowWindow(WindowType.Report);
+            WindowService.Instance.ShowWindow(WindowType.Statistic);
+            Application.DoEvents();
+            return Array.ConvertAll(types, t => (Form)WindowService.Instance[t]);
+        }
+
+        private static string Cell(Form report, int row, int column)
+        {
+            return Convert.ToString(DesignProject.Find<SourceGrid.Grid>(report)[row, column].Value);
+        }
+
+        /// <summary>
+        /// The value beside the first row of the statistic list that reads info.
+        /// </summary>
+        private static string Stat(Form statistic, string info)
+        {
+            return DesignProject.Find<ListView>(statistic).Items.Cast<ListViewItem>().First(i => i.Text == info).SubItems[1].Text;
+        }
+
         private static uint[] Frequencies(StatisticModel model)
         {
             return model.FrequencyDistribution.Intervals.ConvertAll(i => i.Frequency).ToArray();
@@ -127,6 +191,16 @@ namespace TelreTor.Tests
             // One class per choice, 1 to 4.
             Assert.Equal(new uint[] { 1, 2, 0, 1 }, Frequencies(stat));
             Assert.Equal(4u, stat.FrequencyDistribution.Characteristics.Count);
+        }
+
+        [Fact]
+        public void StandardResultsWindowsShowTheAnswers()
+        {
+            Design("Slide1", 1, 0, string.Empty, new[] { "Red", "Blue", "Green", "Yellow" }, 1);
+            Form[] windows = Results(1, false, "1", "2", "2", "4");
+            Assert.Equal("4 Total Votes        Avg = 2.3", windows[0].Controls.Find("label1", true)[0].Text);
+            Assert.Equal("1", Cell(windows[1], 3, 4)); // clicker 01's answer
+            Assert.Equal("4", Stat(windows[2], "Count."));
         }
 
         [Fact]
@@ -160,6 +234,17 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void OpenedResultsWindowsShowTheAnswers()
+        {
+            Question question = Design("Slide2", 2, 0, string.Empty, new string[0], -1);
+            _db.SetStatisticParameters(question.QuestionRowID, 5m, 0, 0m, 30m);
+            Form[] windows = Results(2, true, "3", "7", "12", "12", "25");
+            Assert.StartsWith("Total = 5, AVG = 11.8,", windows[0].Controls.Find("label1", true)[0].Text);
+            Assert.Equal("3", Cell(windows[1], 2, 3)); // clicker 01's answer
+            Assert.Equal("12", Stat(windows[2], "Median."));
+        }
+
+        [Fact]
         public void OpenedRefusesAnswersOutsideMinAndMax()
         {
             Question question = Design("Slide2", 2, 0, string.Empty, new string[0], -1);
@@ -177,6 +262,8 @@ namespace TelreTor.Tests
         private void Design2D()
         {
             string[] choices = new[] { "Price", "Taste", "Service" };
+            _db.SetSlideX("SlideX", "G1");
+            _db.SetSlideY("SlideY", "G1");
             Design("SlideX", 3, 1, "G1", choices, -1);
             Design("SlideY", 3, 2, "G1", choices, -1);
         }
@@ -221,6 +308,17 @@ namespace TelreTor.Tests
             Assert.Equal(slide.QuestionRowID, stat.QuestionRowIDX);
             List<string> counts = stat.Statistic2DModel.ConvertAll(c => c.ChoiceNo + ":" + c.XCount + "/" + c.YCount);
             Assert.Equal(new[] { "1:1/0", "2:1/2", "3:1/0" }, counts.ToArray());
+        }
+
+        [Fact]
+        public void TwoDResultsWindowsShowTheAnswers()
+        {
+            Design2D();
+            Form[] windows = Results(3, true, "1", "2", "2");
+            // Round 1 shows choices 1 and 2 of the X slide.
+            Assert.Equal(1, DesignProject.Find<PiorityGraphControl>(windows[0]).Samples[0].X);
+            Assert.Equal("1", Cell(windows[1], 4, 3)); // clicker 01's answer
+            Assert.Equal("2", Stat(windows[2], "2")); // choice 2, twice
         }
 
         [Fact]

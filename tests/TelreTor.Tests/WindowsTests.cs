@@ -202,7 +202,7 @@ namespace TelreTor.Tests
             RaiseDeviceEvent("OnRegisterAck", e);
         }
 
-        public void Answer(string address, string answer, int afterSeconds)
+        public static void Answer(string address, string answer, int afterSeconds)
         {
             AnswerAckEventArgs e = new AnswerAckEventArgs();
             e.Group = "A";
@@ -404,7 +404,7 @@ namespace TelreTor.Tests
 
                 QAModel.Instance.AssignQA(_session.Question);
                 QAService.Instance.Play(true, false);
-                _session.Answer("03", "1", 3);
+                ReceiverSession.Answer("03", "1", 3);
                 QAService.Instance.Pause();
                 Application.DoEvents();
                 Assert.Equal(0, WaitingCells(view));
