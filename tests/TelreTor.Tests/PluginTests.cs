@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using SysLib;
 using SysLib.Maths;
 using TelreTor.Configs;
+using TelreTor.Devices;
 using TelreTor.Domains;
 using TelreTor.Models;
 using TelreTor.Services;
@@ -235,6 +237,40 @@ namespace TelreTor.Tests
             Assert.True(Answer("2").OutOfRange);
             slide.CurrentAnswerTimes = 4; // three choices make three rounds
             Assert.True(Answer("1").OutOfRange);
+        }
+
+        [Fact]
+        public void TwoDKeepsTheAnswersOfEachRound()
+        {
+            Design2D();
+            QuestionSlide slide = Play("SlideX", 3);
+            DataBroker.Instance.Start();
+            // As the command bar's Play does: the priority window is made on round 1.
+            QAModel.Instance.RuntimeManager.Runtime.EnterPlayMode();
+            QAService.Instance.Play(true, false);
+            try
+            {
+                // The same keypad value counts in rounds 1 (pair 1, 2) and 2 (pair 1, 3).
+                AnswerAckEventArgs e = new AnswerAckEventArgs();
+                e.Group = "A";
+                e.Address = "01";
+                e.Answer = "1";
+                e.ArrivedDateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
+                ReceiverSession.RaiseDeviceEvent("OnAnswerAck", e);
+                // Its "Next >" (the window service, which would show it, is not started here).
+                Form window = (Form)WindowService.Instance[WindowType.PiorityController];
+                window.Show();
+                ((Button)window.Controls.Find("btnNext", false)[0]).PerformClick();
+                Assert.Equal(2, slide.CurrentAnswerTimes);
+                ReceiverSession.RaiseDeviceEvent("OnAnswerAck", e);
+            }
+            finally
+            {
+                QAService.Instance.CancelPlay();
+                DataBroker.Instance.Shutdown();
+            }
+            Assert.Single(_db.GetAnswers(slide.QuestionRowID, 1));
+            Assert.Single(_db.GetAnswers(slide.QuestionRowID, 2));
         }
     }
 }

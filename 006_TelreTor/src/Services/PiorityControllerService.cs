@@ -116,8 +116,9 @@ namespace TelreTor.Services
 		}
 
 		/// <summary>
-		/// Moves the slide to another round (1 to Pairs.Count) and stores it with the question, so
-		/// answers given from now on are kept under that round.
+		/// Moves the slide to another round (1 to Pairs.Count) and stores it with the question. The
+		/// registers take that round's stored answers (none in a new round), so answers given from
+		/// now on get rows of their own under that round.
 		/// </summary>
 		public bool SetRound(int answerTimes)
 		{
@@ -126,6 +127,7 @@ namespace TelreTor.Services
 			if (!string.IsNullOrEmpty(_slide.QuestionRowID) && TelreTorDatabase.Instance.IsConnected)
 				TelreTorDatabase.Instance.SetCurrentAnswerNumber(_slide.QuestionRowID, answerTimes);
 			_slide.CurrentAnswerTimes = answerTimes;
+			QAModel.Instance.LoadAnswers(TelreTorDatabase.Instance.GetAnswers(_slide.QuestionRowID, answerTimes));
 			return true;
 		}
 
