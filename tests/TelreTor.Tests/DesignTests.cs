@@ -271,6 +271,29 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void TwoDQuestionIsMadeFromTheShippedTemplate()
+        {
+            _p.OpenProject("templated", 1);
+            // What the design view's Add Template runs; the browser lists the program's templates and
+            // the first, "2D", is taken.
+            EventHandler ok = (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f is TelreTor.Forms.QATemplateBrowser) { f.DialogResult = DialogResult.OK; break; }
+            };
+            Application.Idle += ok;
+            try { new QADesignerSettingControl().AddTemplate(); }
+            finally { Application.Idle -= ok; }
+
+            Presentation pres = ProjectService.Instance.CurrentPresentation;
+            Question x = TelreTorDatabase.Instance.GetQuestion(pres, "2D X");
+            Question y = TelreTorDatabase.Instance.GetQuestion(pres, "2D Y");
+            Assert.Equal(new[] { 3, 1, 3, 2 }, new int[] { x.QuestionType, x.QuestionSubType, y.QuestionType, y.QuestionSubType });
+            Assert.Equal(x.QuestionGroupName, y.QuestionGroupName);
+            Assert.Equal(4, TelreTorDatabase.Instance.GetQuestionItems(y).Count);
+        }
+
+        [Fact]
         public void ReviewTabListsTheMarkedQuestions()
         {
             string deck = _p.OpenProject("reviewed", 2);
