@@ -7,7 +7,6 @@ using SysLib;
 using SysLib.Controls;
 using SysLib.Maths;
 using TelreTor.Configs;
-using TelreTor.Devices;
 using TelreTor.Domains;
 using TelreTor.Forms;
 using TelreTor.Models;
@@ -348,18 +347,13 @@ namespace TelreTor.Tests
             try
             {
                 // The same keypad value counts in rounds 1 (pair 1, 2) and 2 (pair 1, 3).
-                AnswerAckEventArgs e = new AnswerAckEventArgs();
-                e.Group = "A";
-                e.Address = "01";
-                e.Answer = "1";
-                e.ArrivedDateTime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
-                ReceiverSession.RaiseDeviceEvent("OnAnswerAck", e);
+                ReceiverSession.Answer("01", "1", 0);
                 // Its "Next >" (the window service, which would show it, is not started here).
                 Form window = (Form)WindowService.Instance[WindowType.PiorityController];
                 window.Show();
                 ((Button)window.Controls.Find("btnNext", false)[0]).PerformClick();
                 Assert.Equal(2, slide.CurrentAnswerTimes);
-                ReceiverSession.RaiseDeviceEvent("OnAnswerAck", e);
+                ReceiverSession.Answer("01", "1", 0);
             }
             finally
             {

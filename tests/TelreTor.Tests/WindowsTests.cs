@@ -184,7 +184,7 @@ namespace TelreTor.Tests
         /// <summary>
         /// Raises one of the device manager's events, as it does when a receiver reports.
         /// </summary>
-        internal static void RaiseDeviceEvent(string name, object args)
+        private static void RaiseDeviceEvent(string name, object args)
         {
             Delegate handlers = (Delegate)typeof(DeviceManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(DeviceManager.Instance);
             handlers.DynamicInvoke(DeviceManager.Instance, args);
