@@ -77,6 +77,8 @@ namespace TelreTor.Tests
                             Thread.Sleep(50);
                         }
                         tray["Exit"].PerformClick();
+                        // A late event's handler pumping messages, as DataBroker's does, after the exit.
+                        Application.DoEvents();
                     });
                 });
                 watcher.IsBackground = true;

@@ -96,8 +96,11 @@ namespace TelreTor.Services
             ApplicationManager.Instance.Exit();
             ApplicationManager.Instance.Shutdown();
             // Closing the Designer, the main form, already asked the loop to end; under Mono a
-            // DoEvents call made since then may have taken that request, so it is made again.
+            // DoEvents call made since then may have taken that request, so it is made again, and
+            // once more when the loop is idle, for a DoEvents call made after this one (a late
+            // device event's handler pumps messages).
             Application.ExitThread();
+            Application.Idle += delegate { Application.ExitThread(); };
         }
 
         private static void Step(ModuleType module, string text, MethodInvoker action)
