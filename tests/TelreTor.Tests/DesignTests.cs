@@ -78,6 +78,8 @@ namespace TelreTor.Tests
             PowerPoint.ActiveWindow.View.GotoSlide(slide);
             PowerPointService.Instance.Start();
             QAService.Instance.Start();
+            // The Mode menu on multiple choice, as at a first start (an earlier test may have left another).
+            QAService.Instance.CurrentManager = QAService.Instance.DefaultManager;
             return deck;
         }
 
