@@ -237,6 +237,8 @@ namespace TelreTor.Tests
                 ToggleMenuCommand toggle = new ToggleMenuCommand();
                 toggle.SetBitmap(art);
                 bar.Commands.Add(toggle);
+                // The pointer (another test may have left it anywhere) stays off the bar, so X sends no hover.
+                Cursor.Position = Point.Empty;
                 bar.Show();
                 Application.DoEvents();
                 try
