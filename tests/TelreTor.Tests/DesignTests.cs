@@ -27,6 +27,9 @@ namespace TelreTor.Tests
         {
             Directory.CreateDirectory(Root);
             TelreTorConfigManager.Instance.LoadSettings();
+            // The process-wide entry through which another instance asks for a project still names an
+            // earlier test's file; left so, the project service's thread would open that file over ours.
+            SysLib.ApplicationManager.Instance.Shares["DatabaseFileName"] = string.Empty;
             ProjectService.Instance.Start();
         }
 

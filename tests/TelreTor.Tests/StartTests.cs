@@ -103,6 +103,8 @@ namespace TelreTor.Tests
             AppDomainSetup setup = new AppDomainSetup();
             setup.ApplicationBase = folder;
             setup.ShadowCopyFiles = "false";
+            // A new process starts with no project asked for by another instance.
+            ApplicationManager.Instance.Shares["DatabaseFileName"] = string.Empty;
             AppDomain domain = AppDomain.CreateDomain("TelreTor", null, setup);
             TrayDriver driver = (TrayDriver)domain.CreateInstanceFromAndUnwrap(Path.Combine(folder, "TelreTor.Tests.dll"), typeof(TrayDriver).FullName);
             driver.Watch(moveDesigner, args.Length > 0 ? args[0] : string.Empty);
