@@ -215,7 +215,11 @@ namespace TelreTor.Tests
             foreach (ToolStripItem item in bar.Items)
             {
                 if (item.Text == text)
+                {
+                    // Under Mono PerformClick fires on a disabled button too.
+                    Assert.True(item.Enabled, text + " is enabled");
                     item.PerformClick();
+                }
             }
         }
 

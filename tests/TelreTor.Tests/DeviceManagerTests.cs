@@ -330,12 +330,18 @@ namespace TelreTor.Tests
                 Assert.True(WaitFor(() => Field<ListView>(raw, "lvRawView").Items.Count >= 2));
                 Assert.True(DeviceManager.Instance.Started);
 
-                ToolStripItem play = Field<ToolStripItem>(monitor, "tsPlay");
-                play.PerformClick();
-                Assert.Equal(EnableMode.All, DeviceManager.Instance.Mode);
-                Field<ToolStripItem>(monitor, "tsPause").PerformClick();
-                Assert.Equal(EnableMode.Register, DeviceManager.Instance.Mode);
-                Field<ToolStripItem>(monitor, "tsShutdown").PerformClick();
+                // Each button is clicked once the monitor has enabled it (it follows the device scans; under
+                // Mono PerformClick fires on a disabled button too).
+                foreach (string button in new[] { "tsPlay", "tsPause", "tsShutdown" })
+                {
+                    ToolStripItem item = Field<ToolStripItem>(monitor, button);
+                    Assert.True(WaitFor(() => item.Enabled), button + " is enabled");
+                    item.PerformClick();
+                    if (button == "tsPlay")
+                        Assert.Equal(EnableMode.All, DeviceManager.Instance.Mode);
+                    else if (button == "tsPause")
+                        Assert.Equal(EnableMode.Register, DeviceManager.Instance.Mode);
+                }
                 Assert.False(DeviceManager.Instance.Started);
                 monitor.Close();
             }
