@@ -332,16 +332,17 @@ namespace TelreTor.Tests
 
                 // Each button is clicked once the monitor has enabled it (it follows the device scans; under
                 // Mono PerformClick fires on a disabled button too).
-                foreach (string button in new[] { "tsPlay", "tsPause", "tsShutdown" })
+                Action<string> click = name =>
                 {
-                    ToolStripItem item = Field<ToolStripItem>(monitor, button);
-                    Assert.True(WaitFor(() => item.Enabled), button + " is enabled");
+                    ToolStripItem item = Field<ToolStripItem>(monitor, name);
+                    Assert.True(WaitFor(() => item.Enabled), name + " is enabled");
                     item.PerformClick();
-                    if (button == "tsPlay")
-                        Assert.Equal(EnableMode.All, DeviceManager.Instance.Mode);
-                    else if (button == "tsPause")
-                        Assert.Equal(EnableMode.Register, DeviceManager.Instance.Mode);
-                }
+                };
+                click("tsPlay");
+                Assert.Equal(EnableMode.All, DeviceManager.Instance.Mode);
+                click("tsPause");
+                Assert.Equal(EnableMode.Register, DeviceManager.Instance.Mode);
+                click("tsShutdown");
                 Assert.False(DeviceManager.Instance.Started);
                 monitor.Close();
             }
