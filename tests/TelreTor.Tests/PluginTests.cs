@@ -242,6 +242,7 @@ namespace TelreTor.Tests
             Assert.StartsWith("Total = 5, AVG = 11.8,", windows[0].Controls.Find("label1", true)[0].Text);
             Assert.Equal("3", Cell(windows[1], 2, 3)); // clicker 01's answer
             Assert.Equal("12", Stat(windows[2], "Median."));
+            Assert.Equal("30.2", Stat(windows[2], "D9")); // past the last answer, on the line through 12 and 25
         }
 
         [Fact]

@@ -454,10 +454,7 @@ namespace SysLib.Maths
                     decimal interp = data1 - data2;
                     decimal val;
 
-                    if ((decimal)idxC> pos)
-                        val = data2 + interp * (pos - (decimal)(idxC - 1));
-                    else
-                        val = data2 + interp * (pos - (decimal)idxC);
+                    val = data2 + interp * (pos - (decimal)(idxC - 1));
 
                     results[i - 1] = Math.Round(val, Parameters.Decimals);
 
