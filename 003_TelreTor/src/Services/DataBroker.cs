@@ -660,12 +660,12 @@ namespace TelreTor.Services
         }
         
         /// <summary>
-        /// This processes pending Windows messages, so UI and device events can re-enter the broker
-        /// in the middle of a handler.
+        /// On the thread of the message loop this processes pending Windows messages, so UI and device
+        /// events can re-enter the broker in the middle of a handler; on a device thread it does nothing.
         /// </summary>
         void PumpMessage()
         {
-        	Application.DoEvents();
+        	ApplicationManager.DoEvents();
         }
         
         void InternalPlay()
@@ -1105,7 +1105,7 @@ namespace TelreTor.Services
                     TelreTorDatabase.Instance.ResetAnswer(item.Group, item.Address, answerNo);
                 }
 
-                item.AnswerText = string.Empty;
+                item.ClearAnswer();
                 QAModel.Instance.CheckAnswer(item);
             }
 			RefreshModel();
