@@ -26,7 +26,10 @@ namespace TelreTor.Tests
             ns.Namespace = "Generated.Shop";
             ns.Imports.Add(new NETCodeImport("System"));
             ns.Imports.Add(new NETCodeImport("System.ComponentModel"));
-            ns.Enums.Add(new NETEnum("Colour", TypeAccess.Public, "System.Int64", "Colours",
+            // The enum stands in a later namespace, and a property names it with that namespace.
+            NETCodeNameSpace paint = new NETCodeNameSpace();
+            paint.Namespace = "Generated.Paint";
+            paint.Enums.Add(new NETEnum("Colour", TypeAccess.Public, "System.Int64", "Colours",
                 new NETEnumValue[] { new NETEnumValue("Red", "red", "1"), new NETEnumValue("Blue", "blue", "") }));
             NETParameter message = new NETParameter("message", "System.String", "why", false);
             NETClass item = new NETClass("Item", null, TypeAccess.Public, ClassModifier.Default, "System.Exception", null, "An item",
@@ -35,7 +38,7 @@ namespace TelreTor.Tests
                     new NETConstructor("Item", MemberAccess.Public, MemberModifier.None, "with a message", new[] { message }, ConstructorInitMode.Base, new[] { message }) },
                 new NETField[] { new NETField("stock", "System.Int32", MemberAccess.Private, MemberModifier.None, "3", "in stock") },
                 new NETProperty[] { new NETProperty("Price", null, "System.Int32", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "price", "Data", null),
-                    new NETProperty("Shade", null, "Colour", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "shade", "Data", null) },
+                    new NETProperty("Shade", null, "Generated.Paint.Colour", MemberAccess.Public, MemberModifier.None, NETPropertyMode.ReadWrite, "shade", "Data", null) },
                 new NETMethod[] {
                     new NETMethod("Twice", "System.Int32", MemberAccess.Public, MemberModifier.None, "twice the price",
                         new NETParameter[] { new NETParameter("extra", "System.Int32", "added", false) }) { Body = "return Price * 2 + extra + stock;" },
@@ -44,7 +47,7 @@ namespace TelreTor.Tests
             ns.Classes.Add(item);
             ns.Structs.Add(new NETStructure("Point", TypeAccess.Public, null, "A point without constructors", null, null, null, null));
             NETCodeDOM dom = new NETCodeDOM();
-            dom.Projects.Add(new NETCodeProject("Shop", new NETCodeNameSpace[] { ns }));
+            dom.Projects.Add(new NETCodeProject("Shop", new NETCodeNameSpace[] { ns, paint }));
 
             Assert.True(dom.Save(_file));
             NETCodeDOM loaded = new NETCodeDOM();
@@ -63,7 +66,7 @@ namespace TelreTor.Tests
             itemType.GetEvent("Sold").AddEventHandler(instance, new EventHandler((s, e) => sold++));
             itemType.GetMethod("Sell").Invoke(instance, null);
             Assert.Equal(1, sold);
-            Type colour = output.OutputAssembly.GetType("Generated.Shop.Colour");
+            Type colour = output.OutputAssembly.GetType("Generated.Paint.Colour");
             Assert.Equal(typeof(long), Enum.GetUnderlyingType(colour));
             Assert.Equal(1L, Convert.ToInt64(Enum.Parse(colour, "Red")));
         }

@@ -87,7 +87,12 @@ namespace TelreTor.Tests
                 {
                     Assert.True(section.IsSuccess, section.Script);
                 }
-                Assert.Contains(manager.GetTables(null), t => t.TableName == Table && t.ProviderTableType == "TABLE");
+                // The database's own tables and views, and no other database's (performance_schema's global_status).
+                manager.ExecuteNonQuery("CREATE OR REPLACE VIEW SysLibProbeView AS SELECT Id FROM " + Table);
+                List<DbTable> tables = manager.GetTables(null);
+                Assert.Contains(tables, t => t.TableName == Table && t.ProviderTableType == "TABLE");
+                Assert.Contains(tables, t => t.TableName == "SysLibProbeView" && t.ProviderTableType == "VIEW");
+                Assert.DoesNotContain(tables, t => t.TableName == "global_status");
 
                 ConnectionFactory factory = manager.Config.ConnectionFactory;
                 foreach (object[] row in new[] { new object[] { 1, "Ann", 12.5m }, new object[] { 2, "Bob's", 7m } })
@@ -122,6 +127,7 @@ namespace TelreTor.Tests
             }
             finally
             {
+                manager.ExecuteNonQuery("DROP VIEW IF EXISTS SysLibProbeView");
                 manager.ExecuteNonQuery("DROP TABLE IF EXISTS " + Table);
                 manager.Disconnect();
             }

@@ -405,6 +405,11 @@ namespace TelreTor.Tests
                 new ClearAnswersCommand().OnExecute();
                 Assert.Equal(0, _session.StoredAnswers());
                 Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[4].Text));
+                // An answer given after the clear is stored anew.
+                QAService.Instance.Play(true, false);
+                ReceiverSession.Answer("01", "3", 3);
+                QAService.Instance.Pause();
+                Assert.Equal(1, _session.StoredAnswers());
                 new ClearRegistersAndAnswersCommand().OnExecute();
                 Assert.Empty(_session.StoredRegisters());
                 Assert.All(rows, row => Assert.Equal(string.Empty, row.SubItems[2].Text));

@@ -24,7 +24,7 @@ namespace SysLib.CodeDOM
         /// </summary>
         int IndentLevel = 0;
 
-        // The names of the enums generated so far; GetReturnValue gives them default(...).
+        // The names of the model's enums; GetReturnValue gives them default(...), written bare or qualified.
         System.Collections.Generic.List<string> EnumNames = new System.Collections.Generic.List<string>();
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace SysLib.CodeDOM
                 if (type == typeof(void))
                     return "";
             }
-            if (EnumNames.Contains(typeName))
+            if (EnumNames.Contains(typeName.Substring(typeName.LastIndexOf('.') + 1)))
                 return "default(" + typeName + ")";
             // Reference types, other unresolved names and value types not listed above all get
             // "null" as their default.
@@ -1152,6 +1152,9 @@ namespace SysLib.CodeDOM
             String data = "";
             // Reset per call so a previous Generate cannot leave a stale indent.
             IndentLevel = 0;
+            // A first pass records every enum's name, so a member typed with an enum declared later gets its default.
+            foreach (NETCodeNameSpace nameSpace in value.Namespaces)
+                CreateNamespace(nameSpace);
             foreach (NETCodeNameSpace nameSpace in value.Namespaces)
             {
                 data += CreateNamespace(nameSpace) + "\n";

@@ -54,7 +54,7 @@ namespace SysLib.DataAccess
 
 		/// <summary>
 		/// The tables. Where GetSchema lacks the ODBC metadata (as for the data types), they are
-		/// read from the driver with SQLTables: 3 TABLE_NAME, 4 TABLE_TYPE.
+		/// read from the driver with SQLTables, the connection's tables and views: 3 TABLE_NAME, 4 TABLE_TYPE.
 		/// </summary>
 		public override List<DbTable> GetTables(DbConnection connection, string owner)
 		{
@@ -65,7 +65,7 @@ namespace SysLib.DataAccess
 			catch (ArgumentNullException)
 			{
 				List<DbTable> tables = new List<DbTable>();
-				Read(Config.GetConnectionString(), stmt => SQLTables(stmt, null, 0, null, 0, null, 0, "TABLE", 5),
+				Read(Config.GetConnectionString(), stmt => SQLTables(stmt, connection.Database, SQL_NTS, null, 0, null, 0, "TABLE,VIEW", SQL_NTS),
 					stmt => tables.Add(new DbTable { TableName = GetText(stmt, 3), ProviderTableType = GetText(stmt, 4) }));
 				return tables;
 			}
@@ -74,7 +74,7 @@ namespace SysLib.DataAccess
 		#region SQLGetTypeInfo
 		// The environment calls are DataSourceUtils' declarations.
 		private const short SQL_HANDLE_DBC = 2, SQL_HANDLE_STMT = 3;
-		private const short SQL_C_CHAR = 1, SQL_ALL_TYPES = 0, SQL_NO_DATA = 100;
+		private const short SQL_C_CHAR = 1, SQL_ALL_TYPES = 0, SQL_NO_DATA = 100, SQL_NTS = -3;
 
 		[DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
 		private static extern short SQLDriverConnect(IntPtr connection, IntPtr window, string inConnectionString, short inLength, StringBuilder outConnectionString, short outMax, out short outLength, ushort completion);
