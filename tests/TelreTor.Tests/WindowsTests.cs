@@ -349,6 +349,14 @@ namespace TelreTor.Tests
         }
 
         [Fact]
+        public void ReportListsTheSenderWhoHasNotAnswered()
+        {
+            ReportModel report = new ReportModel();
+            report.Setup(1, new List<Question>(), new List<QuestionItem>(), TelreTorDatabase.Instance.GetRegisterAnswerView());
+            Assert.Equal(3, report.Rows.Count); // Cid has not answered
+        }
+
+        [Fact]
         public void RightClickOpensTheSenderMenuOnARowAndTheColumnMenuOnTheHeader()
         {
             ReceiverView view = new ReceiverView();

@@ -127,11 +127,11 @@ INSERT INTO Teams (TeamID, TeamName, Bonus) VALUES (9, 'I', '1');
 INSERT INTO Teams (TeamID, TeamName, Bonus) VALUES (10, 'J', '1');
 
 -- Saved queries read through the RegisterAnswer and QuestionRegisterAnswer domains: every
--- register with its answers (reports list each register once, answered or not), and the answers
--- with their question and register.
+-- register with its answers (reports list each register once, answered or not, with an empty
+-- question ID where it has no answer), and the answers with their question and register.
 CREATE VIEW RegisterAnswer AS
 SELECT R.RegisterRowID, R.ClientID, R.FullName, R.CardID, R.GroupName, R.Address,
-	A.AnswerValue, A.QuestionRowID, A.AnswerNo, A.Difftime, R.Teams
+	A.AnswerValue, IFNULL(A.QuestionRowID, '') AS QuestionRowID, A.AnswerNo, A.Difftime, R.Teams
 FROM Register R LEFT JOIN Answer A ON R.RegisterRowID = A.RegisterRowID;
 
 CREATE VIEW QuestionRegisterAnswer AS
