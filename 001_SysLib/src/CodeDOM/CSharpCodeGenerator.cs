@@ -287,6 +287,18 @@ namespace SysLib.CodeDOM
         }
 
 
+        /// <summary>
+        /// Records the names of the enums and of those nested in the classes, at any depth.
+        /// </summary>
+        private void AddEnumNames(NETEnumCollection enums, NETClassCollection classes)
+        {
+            foreach (NETEnum _enum in enums)
+                EnumNames.Add(_enum.Name);
+            foreach (NETClass _class in classes)
+                AddEnumNames(_class.Enums, _class.Classes);
+        }
+
+
         private string CreateEnums(NETEnumCollection enums)
         {
             string data = "";
@@ -294,7 +306,6 @@ namespace SysLib.CodeDOM
             {
                 foreach (NETEnum _enum in enums)
                 {
-                    EnumNames.Add(_enum.Name);
                     data += Indent + "/// <summary>\n";
                     data += Indent + "/// " + _enum.Description + "\n";
                     data += Indent + "/// </summary>\n";
@@ -1152,9 +1163,9 @@ namespace SysLib.CodeDOM
             String data = "";
             // Reset per call so a previous Generate cannot leave a stale indent.
             IndentLevel = 0;
-            // A first pass records every enum's name, so a member typed with an enum declared later gets its default.
+            // Every enum's name is recorded first, so a member typed with an enum declared later gets its default.
             foreach (NETCodeNameSpace nameSpace in value.Namespaces)
-                CreateNamespace(nameSpace);
+                AddEnumNames(nameSpace.Enums, nameSpace.Classes);
             foreach (NETCodeNameSpace nameSpace in value.Namespaces)
             {
                 data += CreateNamespace(nameSpace) + "\n";
