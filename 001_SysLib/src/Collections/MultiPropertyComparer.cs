@@ -51,7 +51,7 @@ namespace SysLib.Collections
 			{	
 				try 
 				{
-					if (objA is ICloneable && objB is IComparable)
+					if (objA is IComparable && objB is IComparable)
 						intCompareResult = ((IComparable) objA).CompareTo (objB);
 					else if (objA == objB)
 						intCompareResult = 0;
