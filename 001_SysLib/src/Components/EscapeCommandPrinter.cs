@@ -495,7 +495,6 @@ namespace SysLib.Components
             try
             {
                 FS.Close();
-                CloseHandle(FileHandle);
             }
             catch
             {
