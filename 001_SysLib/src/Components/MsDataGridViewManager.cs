@@ -586,7 +586,7 @@ namespace SysLib.Components
                     return (T)removedObj;
             }
 
-            return (T)removedObj;
+            return default(T);
         }
 
         /// <summary>
