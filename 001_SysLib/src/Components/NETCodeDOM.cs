@@ -186,7 +186,7 @@ namespace SysLib.Components
              *   - support /doc     -->  Create XML Document Comment
              *   - support /target:library
              */
-            compilerParams.CompilerOptions = compilerParams.CompilerOptions + " /doc:" + xmlFile + " /DEBUG /OPTIMIZE /target:library";
+            compilerParams.CompilerOptions = compilerParams.CompilerOptions + " /doc:\"" + xmlFile + "\" /DEBUG /OPTIMIZE" + (compilerParams.GenerateExecutable ? "" : " /target:library");
 
             compilerParams.MainClass = MainClass;
             compilerParams.ReferencedAssemblies.AddRange(assem);
