@@ -204,10 +204,11 @@ namespace SysLib.Components
 		private void RecalcPageSize()
 		{
 			// Converts hundredths to inches; a margin of 25 becomes 0.25.
-			this.fLF = (float)this.margins.Left / 100 ;
-			this.fTP = (float)this.margins.Top / 100 ;
-			this.fRG = (float)this.margins.Right / 100 ;
-			this.fBT = (float)this.margins.Bottom / 100 ;
+			Margins m = ( this.margins != null ) ? this.margins : new Margins( 0, 0, 0, 0 ) ;
+			this.fLF = (float)m.Left / 100 ;
+			this.fTP = (float)m.Top / 100 ;
+			this.fRG = (float)m.Right / 100 ;
+			this.fBT = (float)m.Bottom / 100 ;
 			// A page width of 850 gives 8.5 inches; with 0.25 inch left and right margins the
 			// drawable width is 8.0. Margins wider than the page give a negative width, which is
 			// not checked.
