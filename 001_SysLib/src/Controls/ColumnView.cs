@@ -63,6 +63,7 @@ namespace SysLib.Controls {
 			}
 			if (tableView.Current == null) {
 				Free();
+				_tableName = string.Empty;
 				return;
 			}
 			// The setter reloads only when the name differs, so picking the same table again
