@@ -34,7 +34,10 @@ namespace SysLib.Controls
             // reloaded here.
             if (cbConfigs.DataSource == null)
             {
+                _lock = true;
                 cbConfigs.DataSource = SysLib.DataAccess.ConnectionConfig.GetProviderNames();
+                cbConfigs.SelectedIndex = -1;
+                _lock = false;
             }
         }
 
