@@ -177,6 +177,8 @@ namespace SysLib.Controls
         public ReportListView()
         {
             InitializeComponent();
+            lvInfo.ShowGroups = true;
+            lvInfo.HeaderStyle = ColumnHeaderStyle.None;
         }
 
         ~ReportListView()
@@ -200,10 +202,8 @@ namespace SysLib.Controls
             // Keeps the selected row highlighted after focus leaves the list.
             lv.HideSelection = false;
             lv.View = View.Details;
-            // This runs on Load, so ShowGroups and HeaderStyle values set before Load are
-            // overwritten here.
-            lv.ShowGroups = true;
-            lv.HeaderStyle = ColumnHeaderStyle.None;
+            // ShowGroups and HeaderStyle defaults are set in the constructor, so values set
+            // before Load are kept.
             lv.FullRowSelect = true;
             lv.MultiSelect = false;
             GUI.Boost(lv);
@@ -397,6 +397,9 @@ namespace SysLib.Controls
                 {
                     object val = values[i];
                     string itemText = GetValueText(val);
+                    bool changed = item.SubItems[i + 1].Text != itemText;
+                    if (changed)
+                        item.SubItems[i + 1].Text = itemText;
                     Font font = null;
                     if (this.FormatSubItem != null)
                     {
@@ -408,12 +411,10 @@ namespace SysLib.Controls
                     }
                     if (font == null) 
                         font = lv.Font;
-                    if (item.SubItems[i + 1].Text != itemText)
+                    if (changed)
                     {
                         if (autoResize)
                             AutoAdjustColumnWidth(lv, font, i + 1, itemText);
-
-                        item.SubItems[i + 1].Text = itemText;
                     }
                 }
             }
