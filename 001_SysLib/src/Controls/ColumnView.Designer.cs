@@ -22,6 +22,7 @@ namespace SysLib.Controls {
 			this.gridView.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.gridView.Location = new System.Drawing.Point(0, 0);
 			this.gridView.Name = "gridView";
+			this.gridView.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.gridView.Size = new System.Drawing.Size(545, 396);
 			this.gridView.TabIndex = 0;
 			// 
