@@ -121,8 +121,8 @@ namespace SysLib.DataAccess
             result += "PRO=" + this.GetProtocolText() + ";";
             result += "SERV=" + this.ServiceName + ";";
 
-            // _option is read without a null check, so setting Option to null makes this throw.
-            if (this._option.Length > 0)
+            // _option is added only when it is set and not empty.
+            if (this._option != null && this._option.Length > 0)
             {
                 result += "OPT=" + this._option + ";";
             }

@@ -94,8 +94,8 @@ namespace SysLib.DataAccess
                 {
                     conn = conn + "Port=" + this.PortNumber.ToString() + ";";
                 }
-                // _option is not null-checked; setting Option to null makes this throw.
-                if (_option.Length > 0)
+                // _option is added only when it is set and not empty.
+                if (_option != null && _option.Length > 0)
                 {
                     conn = conn + "Option=" + _option + ";";
                 }
@@ -135,7 +135,7 @@ namespace SysLib.DataAccess
                     conn = conn + "USER=" + this.UserName + ";";
                     conn = conn + "PASSWORD=" + this.Password + ";";
 
-                    if (_option.Length > 0)
+                    if (_option != null && _option.Length > 0)
                     {
                         conn = conn + "Option=" + this._option + ";";
                     }
