@@ -231,9 +231,9 @@ namespace SysLib.DataAccess.Models.Sql {
 						}
 						//set auto increment
 						if (col.AutoGenerateType == SqlColumnGenerateType.AutoIncrement) {
-							// An auto-increment column gets IDENTITY(seed, increment) in place of
-							// a type name, so no data type is written for it.
-							sql = sql + newColumnName + string.Format(" IDENTITY({0}, {1})", col.Seed, col.Increment);
+							// An auto-increment column gets its type name followed by
+							// IDENTITY(seed, increment).
+							sql = sql + newColumnName + " " + match.TypeName + string.Format(" IDENTITY({0}, {1})", col.Seed, col.Increment);
 						} else {
 							if (match.CreateParameters == String.Empty) {
 								sql = sql + newColumnName + " " + match.TypeName;
