@@ -35,12 +35,6 @@ namespace SysLib.DataAccess.Models.Sql
 		/// </summary>
 		~SqlTableReference()
 		{
-			// Runs on the finalizer thread, so the list may already have been collected. The null
-			// check covers that case.
-			if (_fkColumns != null)
-			{
-				_fkColumns.Clear();
-			}
 			_fkColumns = null;
 		}
 
@@ -146,10 +140,6 @@ namespace SysLib.DataAccess.Models.Sql
 		/// </summary>
 		~SqlDDLTable()
 		{
-			if (_columns != null)
-			{
-				_columns.Clear();
-			}
 			_columns = null;
 		}
 

@@ -931,9 +931,6 @@ namespace SysLib.DataAccess.Models.Sql
 
         ~SqlDDL()
         {
-            if (_items != null)
-                _items.Clear();
-
             _items = null;
         }
 
