@@ -140,7 +140,7 @@ namespace SysLib.DataAccess.Models.Sql
 		/// <returns>Converted sql string.</returns>
 		public virtual string ToSqlString(decimal value)
 		{
-			return value.ToString();
+			return value.ToString(CultureInfo.InvariantCulture);
 		}
 		#endregion
 
@@ -152,7 +152,7 @@ namespace SysLib.DataAccess.Models.Sql
 		/// <returns>Converted sql string.</returns>
 		public virtual string ToSqlString(float value)
 		{
-			return value.ToString();
+			return value.ToString(CultureInfo.InvariantCulture);
 		}
 		#endregion
 
