@@ -19,6 +19,10 @@ namespace SysLib.DataAccess
 			this.DSNType = dsnType;
 			this.DriverName = driverName;
 			this.DSNName = dsnName;
+			this.TimeOut = timeOut;
+			this.UserName = userName;
+			this.Password = password;
+			this.ExtendConnectionString = extendedConnectionString;
 		}
 
 		~DSNConfig()

@@ -40,8 +40,10 @@ namespace SysLib.DataAccess
         public MySQLConfig(string serverName, string databaseName, int portNumber, string option, MySQLDriverVersion odbcVersion, int timeOut, string userName, string password, string extendedConnectionString)
             : this()
         {
-            // Time-out, user name, password and extended string are accepted but never assigned
-            // here, so they keep the base defaults.
+            this.TimeOut = timeOut;
+            this.UserName = userName;
+            this.Password = password;
+            this.ExtendConnectionString = extendedConnectionString;
             this.ServerName = serverName;
             this.DatabaseName = databaseName;
             this.Option = option;
