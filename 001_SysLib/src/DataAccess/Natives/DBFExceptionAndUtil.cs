@@ -54,24 +54,26 @@ namespace SysLib.DataAccess.Natives {
 
 
         /// <summary>
-        /// Text of at least length characters is cut to length characters and not padded. Text null
+        /// Text of at least length characters is cut to at most length bytes and not padded. Text null
         /// throws. Example: "AB", length 5, ALIGN_RIGHT gives 32 32 32 'A' 'B'.
         /// </summary>
         public static Byte[] TextPadding( string text, System.Text.Encoding charEncoding, int length, int alignment, Byte paddingByte ) {
             System.Text.Encoding encoding = charEncoding;
             if ( text.Length >= length ) {
-                return (encoding.GetBytes( text.Substring( 0, length ) ));
+                Byte[] cut = encoding.GetBytes( text.Substring( 0, length ) );
+                if ( cut.Length > length ) { System.Array.Resize( ref cut, length ); }
+                return (cut);
             }
             Byte[] asciibytes = FillArray( new Byte[ length ], paddingByte );
             int start;
             switch ( alignment ) {
                 case ALIGN_LEFT: {
-                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, 0, text.Length );
+                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, 0, Math.Min( encoding.GetByteCount( text ), length ) );
                     break;
                 }
                 case ALIGN_RIGHT: {
-                    start = length - text.Length;
-                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, start, text.Length );
+                    start = length - Math.Min( encoding.GetByteCount( text ), length );
+                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, start, length - start );
                     break;
                 }
             }
@@ -115,7 +117,7 @@ namespace SysLib.DataAccess.Natives {
             }
 
             // Now do the padding and return
-            return TextPadding( doubleNum.ToString( format.ToString(), System.Globalization.NumberFormatInfo.CurrentInfo ), charEncoding, fieldLength, ALIGN_RIGHT );
+            return TextPadding( doubleNum.ToString( format.ToString(), System.Globalization.NumberFormatInfo.InvariantInfo ), charEncoding, fieldLength, ALIGN_RIGHT );
         }
 
 
