@@ -238,6 +238,8 @@ namespace SysLib.DataAccess
                 GetServerDate(connection, transaction);
                 // If this read failed, datecache is still MinValue, so the next call queries
                 // again.
+                if(datecache == DateTime.MinValue)
+                    return DateTime.Now;
                 return datecache;
             }
             if(bDateCache)
