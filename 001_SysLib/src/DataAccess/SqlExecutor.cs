@@ -118,10 +118,10 @@ namespace SysLib.DataAccess {
                     }
 
                     if (discoveredParam != null) {
-                        // When ReturnsValue is set, a parameter whose name starts with "@" or ":"
-                        // is skipped and consumes no argument.
-                        if (!(entry.ReturnsValue && discoveredParam.ParameterName.StartsWith("@"))) {
-                            if (!(entry.ReturnsValue && discoveredParam.ParameterName.StartsWith(":"))) {
+                        // When ReturnsValue is set, the return parameter, the only cached name that starts
+                        // with "@" or ":", is skipped and consumes no argument.
+                        if (!(entry.ReturnsValue && tmp.ParameterName.StartsWith("@"))) {
+                            if (!(entry.ReturnsValue && tmp.ParameterName.StartsWith(":"))) {
                                 // Each matched parameter consumes the next argument, so parameter
                                 // and argument order must agree.
                                 if (++index >= argCount) {
