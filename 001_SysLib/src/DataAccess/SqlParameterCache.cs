@@ -242,7 +242,12 @@ namespace SysLib.DataAccess {
             SqlParameterCacheEntry entry = new SqlParameterCacheEntry(factory, commandType, commandText,paramList.ToArray(),returnsRecordset, returnsValue);
 
             entry.ReturnParameter = returnParameterName;
-            cache.Add(Method, entry);
+            lock (cache.SyncRoot) {
+                if (cache.ContainsKey(Method)) {
+                    return (SqlParameterCacheEntry)cache[Method];
+                }
+                cache.Add(Method, entry);
+            }
 
             return entry;
         }
