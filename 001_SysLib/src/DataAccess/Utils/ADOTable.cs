@@ -195,7 +195,7 @@ namespace SysLib.DataAccess.Utils
 				if (this._table==null)
 					return true;
 				else
-					if (i==0)
+					if (i<0 || this._table.Rows.Count==0)
 					return true;
 				else
 					return false;
