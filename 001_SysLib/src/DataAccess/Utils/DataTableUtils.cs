@@ -204,10 +204,9 @@ namespace SysLib.DataAccess.Utils
             }
             else //not null block
             {
-                // Unlike the row search this does not double. Columns at or after maxindex are
-                // removed by CompactColumn even if they hold data, unless they fall within the
-                // last probed non-empty block.
-                return maxindex;
+                // Data may lie anywhere between the probes, so every column is kept for the
+                // per-column check in CompactColumn.
+                return value.Columns.Count;
             }
         }
 
