@@ -183,6 +183,7 @@ namespace SysLib.Drawing.Images
 		{
 			// create the regular image if it is not supported for proper scaling.
 			//
+			ReleaseRegularImage();
 			mRegularImage = new Bitmap( Width, Height );
 
 
