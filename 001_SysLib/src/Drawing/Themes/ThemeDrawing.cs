@@ -107,7 +107,7 @@ namespace SysLib.Drawing.Themes {
 					drawingRectangle.Left + 3, drawingRectangle.Top + 3,
 					drawingRectangle.Width - 2, drawingRectangle.Height - 2
 					);
-				Canvas.DrawImage(image, tmpRect);
+				Canvas.DrawImage(bitmap, tmpRect);
 			}
 			else if(state == States.Disabled) {
 				tmpRect = new Rectangle(
@@ -128,7 +128,7 @@ namespace SysLib.Drawing.Themes {
 					drawingRectangle.Left + 1, drawingRectangle.Top + 1,
 					drawingRectangle.Width - 2, drawingRectangle.Height - 2
 					);
-				Canvas.DrawImage(image, tmpRect);
+				Canvas.DrawImage(bitmap, tmpRect);
 			}
 			// The copy made above belongs to this method. The caller's image is never disposed
 			// here.
