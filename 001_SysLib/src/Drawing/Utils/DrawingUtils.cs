@@ -458,11 +458,11 @@ namespace SysLib.Drawing.Utils
                         }
                         else // if it's not let's calc it
                         {
-                            // Only the longer side is fitted to the requested box and the other
-                            // side is derived from it, so the result can overflow the box on the
-                            // derived side. Example: a 400x100 image asked to fit 200x200 becomes
+                            // The side that limits the fit is set to the requested box and the
+                            // other side is derived from it, so the result stays within the box.
+                            // Example: a 400x100 image asked to fit 200x200 becomes
                             // 200x50, but a 100x400 image asked to fit 200x50 becomes 12x50.
-                            if (wWidth > wHeight)
+                            if ((long)wWidth * Height > (long)wHeight * Width)
                             {
                                 dblCoef = (double)wHeight / (double)wWidth;
                                 d = (double)nNewWidth * dblCoef;
