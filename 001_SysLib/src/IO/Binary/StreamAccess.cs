@@ -850,7 +850,7 @@ namespace SysLib.IO.Binary
                     // bytes are read and the returned array has 10 elements.
                     if (_stream.Length < offset + size)
                     {
-                        readSize =(int)(_stream.Length - offset);
+                        readSize =(int)Math.Max(0, _stream.Length - offset);
                     }
 
                     value = new byte[readSize];
