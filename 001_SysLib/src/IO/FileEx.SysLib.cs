@@ -13,7 +13,7 @@ namespace SysLib.IO {
 			if (null != options) _options = options;
 		}
 		~FileEx() {
-			Dispose(true);
+			Dispose(false);
 _options = null; GC.SuppressFinalize(this);
 		}
 		public void Dispose() {
@@ -21,7 +21,7 @@ _options = null; GC.SuppressFinalize(this);
 			GC.SuppressFinalize(this);
 		}
 		public virtual void Dispose(bool disposing) {
-	Close();
+	if (disposing) Close();
 		}
 		public bool IsOpened {
 			get {
