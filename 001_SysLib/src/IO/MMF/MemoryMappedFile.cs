@@ -124,8 +124,8 @@ namespace SysLib.IO.MMF
 			{
 				// OpenOrCreate creates the file if it is missing. ReadWrite sharing lets other
 				// processes open the same file.
-				_fs = File.Open(_fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-				_fileMapping = SysLib.IO.Win32.Kernel.CreateFileMapping(_fs, MapProtection.PAGE_READ_WRITE, (uint)_maxSize, _name);
+				_fs = File.Open(_fileName, FileMode.OpenOrCreate, ( _protection == MapProtection.PAGE_READ_ONLY ) ? FileAccess.Read : FileAccess.ReadWrite, FileShare.ReadWrite);
+				_fileMapping = SysLib.IO.Win32.Kernel.CreateFileMapping(_fs, _protection, ( _protection == MapProtection.PAGE_READ_ONLY ) ? 0 : (uint)_maxSize, _name);
 			}
 			else
 			{
