@@ -72,11 +72,11 @@ namespace SysLib.IO
 
         /// <summary>
         /// Close runs before base.Dispose, so the reader, writer and base stream are released
-        /// whatever the disposing flag is.
+        /// when disposing; the finalizer leaves them to their own finalizers.
         /// </summary>
         public override void Dispose(bool disposing)
         {
-            Close();
+            if (disposing) Close();
             base.Dispose(disposing);
         }
 

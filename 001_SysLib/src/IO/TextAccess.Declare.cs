@@ -51,7 +51,7 @@ namespace SysLib.IO
         }
         public override void        Dispose(bool disposing)
         {
-            Close();
+            if(disposing) Close();
             base.Dispose (disposing);
         }
         
