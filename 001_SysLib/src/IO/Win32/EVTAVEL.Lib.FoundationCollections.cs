@@ -74,8 +74,8 @@ namespace SysLib.IO.Win32 {
 
 
         /// <summary>
-        /// Takes the handle as uint so the file-less overload below can pass uint.MaxValue. It is
-        /// private and reached only through that overload.
+        /// Takes the handle as uint, which matches the invalid-handle value only in a 32-bit
+        /// process. It is private.
         /// </summary>
         [System.Runtime.InteropServices.DllImport("Kernel32", CharSet=System.Runtime.InteropServices.CharSet.Auto, SetLastError=true)]
         private static extern IntPtr CreateFileMapping( 
@@ -151,12 +151,12 @@ namespace SysLib.IO.Win32 {
         }
 
         /// <summary>
-        /// No file is opened here; uint.MaxValue goes in the handle slot. The high size is always
+        /// No file is opened here; the invalid-handle value goes in the handle slot. The high size is always
         /// 0, so ddMaxSize must be above 0 and at most int.MaxValue.
         /// </summary>
         public static IntPtr CreateFileMapping ( MapProtection flProtect, int ddMaxSize, string lpName) {
-            uint fileNum=uint.MaxValue;
-            return CreateFileMapping(fileNum, IntPtr.Zero, flProtect, 0,ddMaxSize, lpName); 
+            IntPtr fileNum=new IntPtr(-1);
+            return CreateFileMapping(fileNum, IntPtr.Zero, flProtect, 0,(uint)ddMaxSize, lpName); 
 			
         }
         #endregion
@@ -376,7 +376,9 @@ namespace SysLib.IO.Win32 {
         /// </summary>
         public void Open( bool append ) {
             InternalOpen();
-            Position = Length;
+            if ( append ) {
+                Position = Length;
+            }
         }
         #endregion Open
 
@@ -408,6 +410,9 @@ namespace SysLib.IO.Win32 {
                 return 0;
             }
 
+            if ( cbToRead > buffer.Length ) {
+                cbToRead = (uint)buffer.Length;
+            }
             uint cbThatWereRead = 0;
             if (!Kernel.ReadFile(_hFile, buffer, cbToRead, ref cbThatWereRead, System.IntPtr.Zero) ) {
                 ThrowLastWin32Err();
@@ -426,6 +431,9 @@ namespace SysLib.IO.Win32 {
                 return 0;
             }
 
+            if ( cbToWrite > buffer.Length ) {
+                cbToWrite = (uint)buffer.Length;
+            }
             uint cbThatWereWritten = 0;
             if (!Kernel.WriteFile(_hFile, buffer, cbToWrite, ref cbThatWereWritten, System.IntPtr.Zero) ) {
                 ThrowLastWin32Err();
