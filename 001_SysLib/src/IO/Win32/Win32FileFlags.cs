@@ -12,7 +12,7 @@ namespace SysLib.IO.Win32
 		/// Flags use the high bits and Win32FileAttributes the low bits, so one value from each can
 		/// be OR'd into CreateFile's single flags-and-attributes argument.
 		/// </summary>
-		FILE_FLAG_NONE						= 0x80000000,
+		FILE_FLAG_NONE						= 0x00000000,
 		FILE_FLAG_WRITE_THROUGH				= 0x80000000,
 		/// <summary>
 		/// A handle opened with this must be read and written with overlapped I/O.
