@@ -33,6 +33,10 @@ namespace SysLib.Logs
 
 			string dir = Path.GetDirectoryName(_fullFileName);
 
+			// A plain file name is relative to the current directory.
+			if(dir == null || dir.Length <= 0)
+				dir = Directory.GetCurrentDirectory();
+
 			if(!Directory.Exists(dir))
 			{
 				try
