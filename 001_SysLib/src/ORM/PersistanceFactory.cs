@@ -724,7 +724,7 @@ namespace SysLib.ORM
                         ExceptionManager.Instance.Report(string.Format("Select -> failed to create result object list for ORMObjectType: {0}", objectType.FullName),
                             ex, ExceptionMode.Ignore, GetType().Name, MethodBase.GetCurrentMethod().Name);
 
-                        return new SysLib.DataAccess.ExecuteResult<List<T>>(result);
+                        return new SysLib.DataAccess.ExecuteResult<List<T>>(ex);
                     }
                     finally
                     {
@@ -931,6 +931,8 @@ namespace SysLib.ORM
                             {
                                 ExceptionManager.Instance.Report("Insert failed to generate method execute failed before execute.", genResult.Exception,
                                     ExceptionMode.Ignore, GetType().Name, MethodBase.GetCurrentMethod().Name);
+
+                                return new SysLib.DataAccess.ExecuteResult<bool>(genResult.Exception ?? new Exception("Insert failed to generate method execute failed before execute."));
                             }
                         }
                     }
@@ -938,6 +940,8 @@ namespace SysLib.ORM
                     {
                         ExceptionManager.Instance.Report("Insert failed to assign value before execute.", ex,
                                     ExceptionMode.Ignore, GetType().Name, MethodBase.GetCurrentMethod().Name);
+
+                        return new SysLib.DataAccess.ExecuteResult<bool>(ex);
                     }
 
                     if (objProperty.ColumnRef != null)
@@ -1253,6 +1257,8 @@ namespace SysLib.ORM
                             {
                                 ExceptionManager.Instance.Report("Update failed to generate method execute failed before execute.", genResult.Exception,
                                     ExceptionMode.Ignore, GetType().Name, MethodBase.GetCurrentMethod().Name);
+
+                                return new SysLib.DataAccess.ExecuteResult<bool>(genResult.Exception ?? new Exception("Update failed to generate method execute failed before execute."));
                             }
                         }
                     }
@@ -1260,6 +1266,8 @@ namespace SysLib.ORM
                     {
                         ExceptionManager.Instance.Report("Update failed to assign value before execute.", ex,
                                     ExceptionMode.Ignore, GetType().Name, MethodBase.GetCurrentMethod().Name);
+
+                        return new SysLib.DataAccess.ExecuteResult<bool>(ex);
                     }
 
                     if (objProperty.ColumnRef != null)
