@@ -323,7 +323,7 @@ namespace SysLib {
 							// type, for example into a ulong 0, before setting it. A value that
 							// cannot be converted or set only skips that one property, because the
 							// catch is empty.
-							SysLib.Reflection.DynamicAccess.Set(o, propName, Convert.ChangeType(value, valueType));
+							SysLib.Reflection.DynamicAccess.Set(o, propName, Convert.ChangeType(value, Nullable.GetUnderlyingType(valueType) ?? valueType));
 						}
 						catch { }
 					}
@@ -474,11 +474,13 @@ namespace SysLib {
 			get {
 				// One ObjectRTTI is built per type on first request and reused afterwards, so
 				// reflection and default-value work happen once per type.
-				if(!_caches.ContainsKey(type)) {
-					ObjectRTTI t = new ObjectRTTI(type);
-					_caches.Add(type, t);
+				lock(_caches) {
+					if(!_caches.ContainsKey(type)) {
+						ObjectRTTI t = new ObjectRTTI(type);
+						_caches.Add(type, t);
+					}
+					return _caches[type];
 				}
-				return _caches[type];
 			}
 		}
 	}
