@@ -103,48 +103,56 @@ namespace SysLib.Office
         {
             if(_objects == null) return;
 
-            if(instance != null && !_objects.ContainsKey(instance.ObjectGuid))
+            bool added = false;
+
+            lock(typeof(COMAccess))
             {
-                // Wraps to zero one step before the maximum, so the counter never overflows; it
-                // then restarts at one, which means CreateCounter is a running tally rather than a
-                // lifetime total.
-                if(_createCount + 0x01 >= UInt64.MaxValue) _createCount = 0x00;
-
-                _createCount ++;
-
-                lock(typeof(COMAccess))
+                if(instance != null && !_objects.ContainsKey(instance.ObjectGuid))
                 {
-                    _objects.Add(instance.ObjectGuid, instance);
-                }
+                    // Wraps to zero one step before the maximum, so the counter never overflows; it
+                    // then restarts at one, which means CreateCounter is a running tally rather than a
+                    // lifetime total.
+                    if(_createCount + 0x01 >= UInt64.MaxValue) _createCount = 0x00;
 
-                // The event is raised only while the monitor is enabled, and it is raised after
-                // the lock is released so that handlers can read ObjectCount without contending
-                // for it.
-                if(_monitor && MonitorCollectionChanged != null) DelegateInvoker.Invoke(MonitorCollectionChanged, null, EventArgs.Empty);
+                    _createCount ++;
+
+                    _objects.Add(instance.ObjectGuid, instance);
+
+                    added = true;
+                }
             }
+
+            // The event is raised only while the monitor is enabled, and it is raised after
+            // the lock is released so that handlers can read ObjectCount without contending
+            // for it.
+            if(added && _monitor && MonitorCollectionChanged != null) DelegateInvoker.Invoke(MonitorCollectionChanged, null, EventArgs.Empty);
         }
 
         private static void Unregister(COMAccess instance)
         {
-            // Returns early when the registry is empty, so disposing an instance a second time
-            // after it was already removed does nothing.
-            if(_objects != null && _objects.Count <= 0) return;
+            bool removed = false;
 
-            if(instance != null && _objects.ContainsKey(instance.ObjectGuid))
+            lock(typeof(COMAccess))
             {
-                // Same wraparound rule as the create counter, so ReleaseCounter and CreateCounter
-                // can differ after a wrap even with no leak.
-                if(_freeCount + 0x01 >= UInt64.MaxValue) _freeCount = 0x00;
+                // Returns early when the registry is empty, so disposing an instance a second time
+                // after it was already removed does nothing.
+                if(_objects != null && _objects.Count <= 0) return;
 
-                _freeCount ++;
-
-                lock(typeof(COMAccess))
+                if(instance != null && _objects.ContainsKey(instance.ObjectGuid))
                 {
-                    _objects.Remove(instance.ObjectGuid);
-                }
+                    // Same wraparound rule as the create counter, so ReleaseCounter and CreateCounter
+                    // can differ after a wrap even with no leak.
+                    if(_freeCount + 0x01 >= UInt64.MaxValue) _freeCount = 0x00;
 
-                if(_monitor && MonitorCollectionChanged != null) DelegateInvoker.Invoke(MonitorCollectionChanged, null, EventArgs.Empty);
+                    _freeCount ++;
+
+                    _objects.Remove(instance.ObjectGuid);
+
+                    removed = true;
+                }
             }
+
+            if(removed && _monitor && MonitorCollectionChanged != null) DelegateInvoker.Invoke(MonitorCollectionChanged, null, EventArgs.Empty);
         }
 
         #endregion
