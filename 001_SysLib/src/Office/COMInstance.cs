@@ -1105,24 +1105,26 @@ namespace SysLib.Office
             {
                 // A Guid already present is ignored, so the create counter and the monitor event
                 // count each wrapper once.
-                if (false == _objects.ContainsKey(instance.ObjectGuid))
+                bool added = false;
+                lock (typeof(COMInstance))
                 {
-                    // This wraps to 0 before reaching MaxValue, in the same way as the id counter.
-                    if ((_createCount + 1) >= ulong.MaxValue)
+                    if (false == _objects.ContainsKey(instance.ObjectGuid))
                     {
-                        _createCount = 0;
-                    }
-                    _createCount++;
-                    lock (typeof(COMInstance))
-                    {
+                        // This wraps to 0 before reaching MaxValue, in the same way as the id counter.
+                        if ((_createCount + 1) >= ulong.MaxValue)
+                        {
+                            _createCount = 0;
+                        }
+                        _createCount++;
                         _objects.Add(instance.ObjectGuid, instance);
+                        added = true;
                     }
-                    // The monitor event is raised with a null sender after each add, and only
-                    // while monitoring is enabled and a handler is attached.
-                    if (_monitor && rh != null)
-                    {
-                        SysLib.Reflection.DelegateInvoker.Invoke(rh, new Object[] { null, EventArgs.Empty });
-                    }
+                }
+                // The monitor event is raised with a null sender after each add, and only
+                // while monitoring is enabled and a handler is attached.
+                if (added && _monitor && rh != null)
+                {
+                    SysLib.Reflection.DelegateInvoker.Invoke(rh, new Object[] { null, EventArgs.Empty });
                 }
             }
         }
@@ -1138,21 +1140,23 @@ namespace SysLib.Office
                 {
                     // The free counter rises only for wrappers that were actually registered, so
                     // repeated Dispose calls do not inflate it.
-                    if (true == _objects.ContainsKey(instance.ObjectGuid))
+                    bool removed = false;
+                    lock (typeof(COMInstance))
                     {
-                        if ((_freeCount + 1) >= ulong.MaxValue)
+                        if (true == _objects.ContainsKey(instance.ObjectGuid))
                         {
-                            _freeCount = 0;
-                        }
-                        _freeCount++;
-                        lock (typeof(COMInstance))
-                        {
+                            if ((_freeCount + 1) >= ulong.MaxValue)
+                            {
+                                _freeCount = 0;
+                            }
+                            _freeCount++;
                             _objects.Remove(instance.ObjectGuid);
+                            removed = true;
                         }
-                        if (_monitor && rh != null)
-                        {
-                            SysLib.Reflection.DelegateInvoker.Invoke(rh, new Object[] { null, EventArgs.Empty });
-                        }
+                    }
+                    if (removed && _monitor && rh != null)
+                    {
+                        SysLib.Reflection.DelegateInvoker.Invoke(rh, new Object[] { null, EventArgs.Empty });
                     }
                 }
             }
