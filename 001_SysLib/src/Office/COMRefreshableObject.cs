@@ -177,18 +177,23 @@ public abstract class COMRefreshableObject : COMNotifyPropertyObjectBase
 
         this._onRefresh = true;
 
-        this._beginRefreshTime = DateTime.Now;
+        try
+        {
+            this._beginRefreshTime = DateTime.Now;
 
-        if (BeginRefresh != null)
-            SysLib.Reflection.DelegateInvoker.Invoke(BeginRefresh, this, EventArgs.Empty);
+            if (BeginRefresh != null)
+                SysLib.Reflection.DelegateInvoker.Invoke(BeginRefresh, this, EventArgs.Empty);
 
-        OnRefresh();
+            OnRefresh();
 
-        this._finishedRefreshTime = DateTime.Now;
-
-        // The flag is cleared before FinishedRefresh fires, so handlers see IsRefreshing as false
-        // and may start another refresh.
-        this._onRefresh = false;
+            this._finishedRefreshTime = DateTime.Now;
+        }
+        finally
+        {
+            // The flag is cleared before FinishedRefresh fires, so handlers see IsRefreshing as false
+            // and may start another refresh.
+            this._onRefresh = false;
+        }
 
         if (FinishedRefresh != null)
             SysLib.Reflection.DelegateInvoker.Invoke(FinishedRefresh, this, EventArgs.Empty);
