@@ -57,7 +57,7 @@ namespace SysLib.Office.PowerPoint
             {
                 // Parse failure falls back to 0, which lands in the final branch and selects the
                 // 2000 formatter.
-                decimalVersion = Convert.ToDecimal(_officeVersion);
+                decimalVersion = Convert.ToDecimal(_officeVersion, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {
