@@ -92,10 +92,12 @@ namespace SysLib.Office.PowerPoint {
         }
 
         public override bool Equals(object obj) {
-            if(obj == null) return false;
-            // Equality is hash equality, so equal identity fields make two shapes equal even if
-            // their text differs.
-            return GetHashCode() == obj.GetHashCode();
+            PPTShape other = obj as PPTShape;
+            if(other == null) return false;
+            // Equality compares the identity fields, so equal identity fields make two shapes equal
+            // even if their text differs.
+            return FileName == other.FileName && SlideName == other.SlideName &&
+                ActualShapeName == other.ActualShapeName && ShapeId == other.ShapeId;
         }
 
         /// <summary>
