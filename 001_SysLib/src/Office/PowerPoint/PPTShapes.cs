@@ -41,16 +41,8 @@ namespace SysLib.Office.PowerPoint
 
         ~PPTShapes()
         {
-            if (_shapes != null)
-            {
-                _shapes.Clear();
-            }
             _shapes = null;
 
-            if (_items != null)
-            {
-                _items.Clear();
-            }
             _items = null;
         }
 
