@@ -522,7 +522,16 @@ namespace SysLib.Office.PowerPoint
             else
             {
                 // A paragraph whose bullet object cannot be obtained is skipped without an error.
-                // The paragraph and its format object are not released on this path.
+                // The paragraph and its format object are released on this path as well.
+                Release(oBullet);
+                oBullet = null;
+
+                Release(oParagraphFormat);
+                oParagraphFormat = null;
+
+                Release(oParagraph);
+                oParagraph = null;
+
                 hasError = false;
                 return lineInfo;
             }

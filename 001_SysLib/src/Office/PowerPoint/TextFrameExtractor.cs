@@ -317,7 +317,6 @@ internal class TextFrameExtractor : PPTShapeExtractor
         else
         {
             hasError = false;
-            return res;
         }
 
         Release(oBullet);
