@@ -34,7 +34,7 @@ namespace TelreTor.Tests
                 "shape: TextBox 3",
                 "3. Mix",
                 "4. Bake",
-                "Serve",
+                "Serve\u000bwarm",
             });
         }
 
@@ -89,7 +89,8 @@ namespace TelreTor.Tests
             Assert.Equal(DisplayMode.Presentation, PPTApplication.Instance.DisplayMode);
             Assert.Equal("Steps", PPTApplication.Instance.Current.Slide.SlideName);
             List<PPTShapeItem> steps = LinesByShape()["TextBox 3"];
-            Assert.Equal(new[] { "3. Mix", "4. Bake", "Serve" }, steps.ConvertAll(i => i.DisplayText));
+            // A line break inside a paragraph without bullets gives a line each.
+            Assert.Equal(new[] { "3. Mix", "4. Bake", "Serve", "warm" }, steps.ConvertAll(i => i.DisplayText));
             Assert.Equal(new[] { 3, 4 }, new[] { steps[0].Number, steps[1].Number });
             Assert.Equal(PPTBulletType.ppBulletNone, steps[2].BulletType);
         }

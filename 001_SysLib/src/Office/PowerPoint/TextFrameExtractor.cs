@@ -83,7 +83,7 @@ internal class TextFrameExtractor : PPTShapeExtractor
             int lineNumber = 0;
             int startLineNo = 0;
 
-            for (int i = 0; i < splitLines.Length; i = i + 2)
+            for (int i = 0; i < splitLines.Length; i++)
             {
                 string split = splitLines[i];
                 string splitNext = (i + 1 < splitLines.Length ? splitLines[i + 1] : string.Empty);
