@@ -18,7 +18,7 @@ namespace SysLib.Services
 		/// <summary>
 		/// Each instance hooks the domain-wide AssemblyResolve event so that dependencies of the
 		/// add-in assembly are resolved through this descriptor's library. The handler is removed
-		/// only in the finalizer.
+		/// in Dispose or the finalizer.
 		/// </summary>
 		public ServiceDescriptor()
 		{
@@ -42,6 +42,8 @@ namespace SysLib.Services
 
 		public void Dispose()
 		{
+			AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
+
 			ReleaseService();
 
 			if (_currentAssem != null)
