@@ -28,6 +28,7 @@ namespace SysLib
                     Type type = typeof(T);
                     lock (type)
                     {
+                        if (_instance == null && !_hasError)
                         try
                         {
                             _instance = DynamicAccess<T>.Create();
