@@ -61,12 +61,11 @@ namespace SysLib.Utils
                 foreach (Type item in list)
                 {
                     if (typeName == item.FullName) return item;
-                    // The first loaded type whose full name starts typeName wins. Type.GetType
-                    // with a name that is not assembly-qualified finds only types in mscorlib or
-                    // the calling assembly, otherwise null.
-                    if (isArray && typeName.StartsWith(item.FullName))
+                    // The first loaded type whose full name followed by "[]" starts typeName wins,
+                    // and its array type is returned from the type itself, whatever its assembly.
+                    if (isArray && typeName.StartsWith(item.FullName + "[]"))
                     {
-                        return Type.GetType(item.FullName + "[]");
+                        return item.MakeArrayType();
                     }
                 }
             }
