@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;// for Image serialize
+using System.Drawing.Imaging;// for Image serialize
 using System.IO;// for Image serialize
 
 namespace SysLib.Xml.Serialization
@@ -99,7 +100,7 @@ namespace SysLib.Xml.Serialization
             {
                 Image tImg = value as Image;
                 MemoryStream ms = new MemoryStream();
-                (value as Image).Save(ms, tImg.RawFormat);
+                (value as Image).Save(ms, Array.Exists(ImageCodecInfo.GetImageEncoders(), c => c.FormatID == tImg.RawFormat.Guid) ? tImg.RawFormat : ImageFormat.Png);
                 _data = ms.ToArray();
                 ms.Close();
                 ms = null;
@@ -123,8 +124,8 @@ namespace SysLib.Xml.Serialization
             try
             {
                 ms = new MemoryStream(_data);
+                // The image reads from the stream for its whole life, so the stream stays open.
                 t = Image.FromStream(ms);
-                ms.Close();
                 ms = null;
             }
             catch
