@@ -342,7 +342,12 @@ namespace SysLib.Hardwares.FTDI
                 return packages.ToArray();
             }
             FTDIPackage[] pkgs = null;
-            foreach (FTDIDevice device in _devices)
+            FTDIDevice[] list_devices = null;
+            lock (this)
+            {
+                list_devices = _devices.ToArray();
+            }
+            foreach (FTDIDevice device in list_devices)
             {
                 if (device != null)
                 {
