@@ -12,7 +12,7 @@ namespace TelreTor.Tests
 {
     /// <summary>
     /// The USB receiver path: stand-in receivers (files in TELRETOR_FTDI_DIR) send the frames of a
-    /// group, two registrations, two answers and a keypad button; FTDIDeviceService scans, opens,
+    /// group, two registrations, two answers, a keypad button and a 3.0 login; FTDIDeviceService scans, opens,
     /// enables and reads them, and the FTDIPhase decoders turn them into packages.
     /// </summary>
     public class DeviceTests : IDisposable
@@ -68,6 +68,8 @@ namespace TelreTor.Tests
         {
             File.WriteAllBytes(Path.Combine(dir, "FC10A001A.rx"), KeypadReceiverBytes());
             File.WriteAllBytes(Path.Combine(dir, "MC10B001A.rx"), ControllerBytes());
+            // Receiver 3.0 (serial FC30…): clicker 7 logs in.
+            File.WriteAllBytes(Path.Combine(dir, "FC30D001A.rx"), Frame(0xDD, 0x00, 0x07));
 
             List<FTDIPackage> packages = new List<FTDIPackage>();
             FTDIPackageEventHandler handler = (s, e) => { lock (packages) packages.Add(e.Package); };
@@ -79,7 +81,7 @@ namespace TelreTor.Tests
                 DateTime until = DateTime.Now.AddSeconds(20);
                 while (DateTime.Now < until)
                 {
-                    lock (packages) if (packages.Count >= 7) break;
+                    lock (packages) if (packages.Count >= 8) break;
                     Thread.Sleep(100);
                 }
             }
@@ -109,6 +111,9 @@ namespace TelreTor.Tests
             Assert.Equal(new[] { Packages.GroupAck, Packages.ButtonAck }, control.Select(p => p.PackageType).ToArray());
             ButtonAck button = (ButtonAck)control[1];
             Assert.Equal(new[] { "#", "002", "4" }, new[] { button.GroupName, button.Address, button.ButtonID });
+
+            RegisterAck login = (RegisterAck)Assert.Single(all, p => p.DeviceSerialNumber == "FC30D001A");
+            Assert.Equal(new[] { "X", "007" }, new[] { login.GroupName, login.Address });
 
             // Both receivers were told to send registers and answers (their "enable all" commands).
             Assert.Equal(new byte[] { 0xFC, 0x07, 0xDE }, File.ReadAllBytes(Path.Combine(dir, "FC10A001A.tx")).Take(3).ToArray());

@@ -455,8 +455,9 @@ namespace SysLib.Hardwares.FTDI
             return ack;
         }
         /// <summary>
-        /// For 0xDD the address is two bytes, read high byte first and printed in decimal. For
-        /// example, 0x01 0x02 gives "258".
+        /// For 0xDD the address is two bytes, read high byte first and printed in decimal with at
+        /// least three digits, as the 0xDB and 0xDC addresses are. For example, 0x01 0x02 gives "258"
+        /// and 0x00 0x07 gives "007".
         /// </summary>
         protected virtual FTDIPackage BuildLogInAck3x0(FTDIPort port, byte code, byte[] data, BinaryReader rawReader)
         {
@@ -482,7 +483,7 @@ namespace SysLib.Hardwares.FTDI
             {
                 byte a01 = rawReader.ReadByte();
                 byte a02 = rawReader.ReadByte();
-                adr = (((uint)a01 << 8) | a02).ToString();
+                adr = (((uint)a01 << 8) | a02).ToString("D3");
             }
             catch (Exception ex)
             {
@@ -490,9 +491,9 @@ namespace SysLib.Hardwares.FTDI
                 adr = String.Empty;
             }
 
-            if (groupName != String.Empty && adr != String.Empty && adr != "0")
+            if (groupName != String.Empty && adr != String.Empty && adr != "000")
             {
-                // rAck is filled but never assigned to ack, so this method always returns null.
+                // The login record carries only the address; ID, name and gender are left empty.
                 RegisterAck rAck = new RegisterAck();
                 rAck.DeviceSerialNumber = port.PortSerialNumber;
                 rAck.RawData = data;
@@ -503,6 +504,8 @@ namespace SysLib.Hardwares.FTDI
                 rAck.Gender = Gender.None;
                 rAck.Model = this.Model;
                 rAck.SubModel = this.SubModel;
+
+                ack = rAck;
             }
             else
             {
