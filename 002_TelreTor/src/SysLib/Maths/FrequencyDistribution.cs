@@ -190,12 +190,12 @@ namespace SysLib.Maths
 
             interval = Parameters.RangeInterval;
 
-            if (range == 0.0M) count = 1;
+            if (range == 0.0M || Parameters.RangeInterval == 0.0M) count = 1;
             else
             {
                 // Counts intervals until the next start would pass max. Example: min 2, max 7,
-                // width 1 gives starts 2..7, so 6 intervals. A RangeInterval of zero never
-                // advances and never leaves this loop; the setter only refuses negatives.
+                // width 1 gives starts 2..7, so 6 intervals. A RangeInterval of zero gives a
+                // single interval and never enters this loop; the setter only refuses negatives.
                 while (min + Convert.ToDecimal(count) * Parameters.RangeInterval <= max)
                 {
                     count++;
@@ -770,7 +770,7 @@ namespace SysLib.Maths
                             }
                             marg += "5";
 
-                            _boundMargin = Convert.ToDecimal(marg);
+                            _boundMargin = Convert.ToDecimal(marg, System.Globalization.CultureInfo.InvariantCulture);
 
                         }
                         else
