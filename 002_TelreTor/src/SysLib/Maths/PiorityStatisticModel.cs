@@ -107,12 +107,15 @@ namespace SysLib.Maths
             //标记锁定计算
             _onCalc = true;
 
-            // The sample list is read without the lock Add and Clear take; a concurrent Add during
-            // this loop would make the enumerator throw.
-            foreach (Sample1D sample in _samples)
+            // The sample list is read under the lock Add and Clear take, so a concurrent Add
+            // waits until this loop ends.
+            lock (this)
             {
-                //添加统计数据到桶中
-                this.AddStatistic(sample);
+                foreach (Sample1D sample in _samples)
+                {
+                    //添加统计数据到桶中
+                    this.AddStatistic(sample);
+                }
             }
 
             //计算汇总
