@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 
 using SysLib;
@@ -143,15 +144,14 @@ namespace TelreTor.Configs
 
 			if ( value != null ) {
 				string vName = value.FontFamily.Name;
-				string vSize = value.Size.ToString();
+				string vSize = value.Size.ToString( CultureInfo.InvariantCulture );
 				bool vItalic = value.Italic;
 				bool vBold = value.Bold;
 				GraphicsUnit vUnit = value.Unit;
 				string vCharSet = value.GdiCharSet.ToString();
 
-				// Format is "name,size,italic,bold,unit,charset;". Size and booleans use the
-				// current culture, so a culture with a comma decimal separator adds an extra comma
-				// field.
+				// Format is "name,size,italic,bold,unit,charset;". Size uses the invariant
+				// culture, so a culture with a comma decimal separator adds no extra comma field.
 				vString = string.Format( "{0},{1},{2},{3},{4},{5};", vName, vSize, vItalic, vBold, vUnit, vCharSet );
 			}
 
@@ -187,7 +187,7 @@ namespace TelreTor.Configs
 						// field does not discard the rest.
 						float vSize = 8f;
 						try {
-							vSize = Convert.ToSingle( vFonts[1] );
+							vSize = Convert.ToSingle( vFonts[1], CultureInfo.InvariantCulture );
 						} catch {
 							vSize = 8f;
 						}
