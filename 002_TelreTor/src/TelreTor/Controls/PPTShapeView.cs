@@ -982,18 +982,21 @@ namespace TelreTor.Controls
                 int added = result.AddedList.Count;
                 if(added > 0)
                 {
+                    _sortCount++;
                     Sorting();
                 }
 
                 int changed = result.ChangeList.Count;
                 if (changed > 0)
                 {
+                    _sortCount++;
                     Sorting();
                 }
 
                 int removed = result.RemoveList.Count;
                 if (removed>0)
                 {
+                    _sortCount++;
                     Sorting();
                 }
             }
