@@ -459,6 +459,11 @@ namespace TelreTor.Controls
             if (QAService.Instance.CurrentManager != manager)
             {
                 QAService.Instance.CurrentManager = manager;
+                // A 2D warning raised through CurrentManagerChanged has already switched back.
+                if (manager != null && QAService.Instance.CurrentManager != manager)
+                {
+                    return;
+                }
             }
 
             if (manager != null)
@@ -480,6 +485,10 @@ namespace TelreTor.Controls
                 if (_currManagerId != manager.Info.Id)
                 {
                     _currManagerId = manager.Info.Id;
+                    if (_currManagerId != manager.Info.Id)
+                    {
+                        return;
+                    }
                     if (_settingControl != null)
                     {
                         // Unhook the old control before replacing it, so its RequiredFocus no
