@@ -55,6 +55,7 @@ namespace TelreTor.Devices
             if(config == null)
             {
                 TelreTorConfigManager.Instance.LoadSettings();
+                config = TelreTorConfigManager.Instance.Default.Password;
             }
             if (config != null)
             {
@@ -75,6 +76,7 @@ namespace TelreTor.Devices
             if (config == null)
             {
                 TelreTorConfigManager.Instance.LoadSettings();
+                config = TelreTorConfigManager.Instance.Default.Password;
             }
             if (config != null)
             {
