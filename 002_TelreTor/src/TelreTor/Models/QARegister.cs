@@ -154,8 +154,9 @@ namespace TelreTor.Models
         /// <param name="source">QARegister物件來源</param>
         public void Clone(QARegister source)
         {
-            // Address is copied before Group, and the Group setter reformats Address against the
-            // new group. The copied address may therefore be padded again.
+            // Group is copied before Address, so the copied address is formatted against the
+            // source's group.
+            this.Group = source.Group;
             this.Address = source.Address;
             this.AnswerDateTime = source.AnswerDateTime;
             this.Difftime = source.Difftime;
@@ -163,7 +164,6 @@ namespace TelreTor.Models
             this.Blocked = source.Blocked;
             this.OutOfRange = source.OutOfRange;
             this.Gender = source.Gender;
-            this.Group = source.Group;
             this.IDCard = source.IDCard;
             this.Name = source.Name;
             this.RegisterDateTime = source.RegisterDateTime;
@@ -616,9 +616,8 @@ namespace TelreTor.Models
         {
             get
             {
-                // Reads _dbAnswer directly without creating it, so this throws if no answer exists
-                // yet, unlike the other answer properties.
-                return _dbAnswer.QuestionRowID;
+                // Creates the answer if it is missing, like the other answer properties.
+                return this.DbAnswer.QuestionRowID;
             }
             private set
             {
