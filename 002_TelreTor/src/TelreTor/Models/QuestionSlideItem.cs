@@ -164,6 +164,7 @@ namespace TelreTor.Models
             this.SlideName = source.SlideName;
             this.QuestionRowID = source.QuestionRowID;
             this.ItemRowID = source.ItemRowID;
+            this.ControlName = source.ControlName;
             this.ParagraphLineIndex = source.ParagraphLineIndex;
             this.DisplayText = source.DisplayText;
             this.ItemType = source.ItemType;
