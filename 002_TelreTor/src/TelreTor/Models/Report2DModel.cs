@@ -17,7 +17,7 @@ namespace TelreTor.Models
 
         ~Report2DModel()
         {
-            this.Clear();
+            this._rows = null;
             this._groups = null;
         }
 
@@ -327,7 +327,6 @@ namespace TelreTor.Models
 
         ~QuestionSet()
         {
-            this.Clear();
             this._x = null;
             this._y = null;
         }
@@ -439,7 +438,6 @@ namespace TelreTor.Models
 
         ~QuestionAxis()
         {
-            this.Clear();
             this._owner = null;
         }
 
