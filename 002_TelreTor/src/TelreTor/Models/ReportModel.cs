@@ -14,15 +14,7 @@ namespace TelreTor.Models
         { }
         ~ReportModel()
         {
-            if (_rows != null)
-            {
-                _rows.Clear();
-            }
             _rows = null;
-            if (_columns != null)
-            {
-                _columns.Clear();
-            }
             _columns = null;
         }
         /// <summary>
@@ -204,10 +196,6 @@ namespace TelreTor.Models
         {
             _qustion = null;
             _qustionItem = null;
-            if (_choiceItems != null)
-            {
-                _choiceItems.Clear();
-            }
             _choiceItems = null;
             _answerItem = null;
         }
