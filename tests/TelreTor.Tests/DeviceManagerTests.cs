@@ -293,6 +293,8 @@ namespace TelreTor.Tests
                 // As the device monitor does: start the local room server, then set the password.
                 local.IsUsedLocalRoomServer = true;
                 local.Start();
+                // A password past the receiver's range is ignored and leaves later changes working.
+                dm.SetPassword("101", "99999999999", "localhost");
                 pick.Start();
                 Assert.True(dm.ChangePassword(null, false, "localhost"));
                 Assert.True(WaitFor(() => !dm.IsInRegisteringNetworkProcess));

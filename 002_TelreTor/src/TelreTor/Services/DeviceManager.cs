@@ -988,12 +988,12 @@ namespace TelreTor.Services
             if (_onUpdateRoom) return;
             // The password must be a non-empty whole number. Anything else leaves devices and
             // server untouched. After trimming, it is parsed as `uint`, so a value above
-            // 4294967295 or a negative number makes `Convert.ToUInt32` throw, and `_onUpdateRoom`
-            // would then stay set.
+            // 4294967295 or a negative number is ignored in the same way.
             if (password.Trim() == string.Empty || !StringUtils.IsInteger(password.Trim())) return;
+            uint pwd;
+            if (!uint.TryParse(password.Trim(), out pwd)) return;
             _onUpdateRoom = true;
             _dotCount = 0;
-            uint pwd = Convert.ToUInt32(password.Trim());
 
             if (_deviceSummaryList == null)
                 _deviceSummaryList = new List<DeviceSummaryStatus>();
