@@ -35,6 +35,7 @@ namespace TelreTor.Services
 		/// file or presentation operation starts while the database is disconnected for the copy.
 		/// </summary>
 		private bool _lockUpdate = false;
+		private bool _backupSucceeded = false;
 		private DesignerView _currentView = DesignerView.Design;
 		#endregion
 
@@ -283,6 +284,7 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 		/// </summary>
 		private void BackupDb()
 		{
+			_backupSucceeded = false;
 			if (_lockUpdate)
 				return;
 			// While this is set, any command guarded by _lockUpdate returns without acting.
@@ -311,11 +313,12 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 			try
 			{
 				System.IO.File.Copy(OriginalFileName, BackupFileName);
+				_backupSucceeded = true;
 			}
 			catch (System.Exception ex)
 			{
-				// A copy failure is only reported; the database still reconnects and the
-				// presentation change that follows goes ahead without a backup.
+				// A copy failure is reported; the database still reconnects and the
+				// presentation change that follows does not go ahead.
 				SysLib.ExceptionManager.Instance.Report("Detected error during backup process", ex, SysLib.ExceptionMode.Default, GetType(), System.Reflection.MethodBase.GetCurrentMethod());
 			}
 			// Reconnect DB after backup.
@@ -424,6 +427,11 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 					return;
 				UpdateInfo("Start Backup database");
 				BackupDb();
+				if (!_backupSucceeded)
+				{
+					UpdateInfo("Backup database failed. PowerPoint Presentation not changed.");
+					return;
+				}
 				UpdateInfo("Successfully Backup database");
 				TelreTor.Services.ProjectService.Instance.ChangePresentation(newPPTFileName);
                 UpdateInfo(string.Format("Successfully changed PowerPoint Presentation to {0}.", newPPTFileName));
