@@ -498,7 +498,22 @@ namespace TelreTor.Services
                 isSupport = true;
                 
                 Info("Converting database.", mb);
-                newFileName = TelreTorDatabase.Instance.ConvertFrom(newFileName);
+                try
+                {
+                    newFileName = TelreTorDatabase.Instance.ConvertFrom(newFileName);
+                }
+                catch
+                {
+                    _onOpenningDatabase = false;
+                    try
+                    {
+                        wf.Hide();
+                        wf.Close();
+                    }
+                    catch
+                    { }
+                    throw;
+                }
 
                 Info(string.Format("Convert completed. File Name : {0}", newFileName), mb);
                 this.Wait(500);
@@ -703,20 +718,28 @@ namespace TelreTor.Services
                 // the original file stays open.
                 if (!succeed)
                     return;
-                Manager.Disconnect();
-                // The shared name is updated before connecting, so Scanning sees no mismatch once
-                // DatabaseFullFileName changes.
-                ApplicationManager.Instance.Shares["DatabaseFileName"] = databaseFileName;
-                wf = new DbLoadWait();
-                wf.SetMessage("Connect to database. Please wait...");
-                wf.Show();
-                this.Wait(100);
+                _onOpenningDatabase = true;
+                try
+                {
+                    Manager.Disconnect();
+                    // The shared name is updated before connecting, so Scanning sees no mismatch once
+                    // DatabaseFullFileName changes.
+                    ApplicationManager.Instance.Shares["DatabaseFileName"] = databaseFileName;
+                    wf = new DbLoadWait();
+                    wf.SetMessage("Connect to database. Please wait...");
+                    wf.Show();
+                    this.Wait(100);
 
-                Manager.Connect(databaseFileName);
+                    Manager.Connect(databaseFileName);
 
-                wf.Hide();
-                wf.Close();
-                wf = null;
+                    wf.Hide();
+                    wf.Close();
+                    wf = null;
+                }
+                finally
+                {
+                    _onOpenningDatabase = false;
+                }
 
 
                 RaiseProjectChanged();
