@@ -65,7 +65,7 @@ namespace TelreTor.Services
 				_descriptor.InitService();
 			}
 			// A manager is created only when the library loaded and its service entry is an
-			// IQAServiceFactory; every other case ends with Status set to Failed.
+			// IQAServiceFactory; every other case without a manager ends with Status set to Failed.
 			if (_manager == null && 
 				_descriptor != null && 
 				_descriptor.LoadStatus == LibraryStatus.Loaded)
@@ -84,7 +84,7 @@ namespace TelreTor.Services
 					_status = QAServiceStatus.Failed;
 				}
             }
-			else
+			else if (_manager == null)
 			{
 				_status = QAServiceStatus.Failed;
 				_manager = null;
