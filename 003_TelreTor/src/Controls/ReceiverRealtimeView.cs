@@ -43,6 +43,8 @@ namespace TelreTor.Controls
         private BindingList<QARegister> allItems = new BindingList<QARegister>();
         private bool IsShowTimeInMs = false;
         private bool onSync = false;
+        private bool _updating = false;
+        private bool _updatePending = false;
         private Rectangle _headerRect = new Rectangle();
         /// <summary>
         /// A non-zero value means a sort is pending. It is reset only after Sorting actually sorts.
@@ -506,9 +508,15 @@ namespace TelreTor.Controls
             hasChanged = false;
             if (onSync)
                 return;
+            if (_updating)
+            {
+                _updatePending = true;
+                return;
+            }
 
             lock (this)
             {
+                _updating = true;
                 // remove the data source first, so dont do refresh
                 lvRegister.BeginUpdate();
                 lvRegister.DataSource = null;
@@ -548,6 +556,7 @@ namespace TelreTor.Controls
                     // BeginUpdate above.
                     lvRegister.DataSource = registerDataSource;
                     lvRegister.EndUpdate();
+                    _updating = false;
                 }
 
                 // Each of the added, changed and removed lists adds one to _sortCount when it is
@@ -574,6 +583,15 @@ namespace TelreTor.Controls
                         _sortCount++;
                         hasChanged = true;
                     }
+                }
+
+                if (_updatePending)
+                {
+                    _updatePending = false;
+                    bool pendingChanged;
+                    UpdateRegisterListView(out pendingChanged);
+                    if (pendingChanged)
+                        hasChanged = true;
                 }
             }
         }
