@@ -457,14 +457,15 @@ namespace TelreTor.Forms
 
         private void tsUseDefault_Click(object sender, EventArgs e)
         {
-            // Only DataShareProvider changes here; the text box shows the new name once
-            // UpdateServiceStatus runs again.
+            // DataShareProvider changes here and the text box shows the new name at once.
             DataShareProvider.Instance.RoomServerHostName = TelreTorConfigManager.Instance.Default.Network.RoomServerHostName; 
+            txtRoomServerName.Text = DataShareProvider.Instance.RoomServerHostName;
         }
 
         private void tsUseLocal_Click(object sender, EventArgs e)
         {
             DataShareProvider.Instance.RoomServerHostName = NetworkUtils.GetLocalHostName(); 
+            txtRoomServerName.Text = DataShareProvider.Instance.RoomServerHostName;
         }
 
         private void tsStartLocalServer_Click(object sender, EventArgs e)
