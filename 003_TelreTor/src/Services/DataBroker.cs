@@ -1059,9 +1059,11 @@ namespace TelreTor.Services
 			if (this.TestingMode == false)
             {
 				// Events are locked while answers reload so that per-item changes raise nothing.
-				// RefreshModel raises the full set afterwards. An exception between Lock and
-				// Unlock would leave events suppressed.
+				// RefreshModel raises the full set afterwards. Events are unlocked even if
+				// loading throws.
 				LockEvents();
+				try
+				{
 				if (QAModel.Instance.CurrentSlide != null && QAModel.Instance.CurrentSlide.IsQuestionSlide)
 				{
 					string questionId = QAModel.Instance.CurrentSlide.QuestionRowID;
@@ -1074,7 +1076,11 @@ namespace TelreTor.Services
 				{
 					QAModel.Instance.ClearAnswers();
 				}
-				UnlockEvents();
+				}
+				finally
+				{
+					UnlockEvents();
+				}
 			}
 		}
 		
