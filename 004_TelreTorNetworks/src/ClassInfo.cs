@@ -10,7 +10,8 @@ namespace TelreTor.Networks
 
 		public override bool Equals(object obj)
 		{
-			return obj.GetHashCode() == this.GetHashCode();
+			ClassInfo other = obj as ClassInfo;
+			return other != null && other.RoomNumber == this.RoomNumber && other.ClassPassword == this.ClassPassword;
 		}
 
 		public string ClassPassword = string.Empty;
