@@ -170,6 +170,7 @@ namespace TelreTor.Controls
         {
             if (disposing)
             {
+                TelreTorConfigManager.Instance.OnCurrentConfigChanged -= new EventHandler(Instance_OnCurrentConfigChanged);
                 if (components != null)
                 {
                     components.Dispose();
