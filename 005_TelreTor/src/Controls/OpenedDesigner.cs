@@ -510,6 +510,8 @@ namespace TelreTor.Controls
 
               if (hidedAddIn1)
                 WindowService.Instance.ShowWindow(WindowType.AddIn1);
+              if (hidedScratchpad)
+                WindowService.Instance.ShowWindow(WindowType.Scratchpad);
 
             }
           }

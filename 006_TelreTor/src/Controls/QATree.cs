@@ -567,8 +567,8 @@ namespace TelreTor.Controls
                                 // close existing report window
                                 bool isWindowOpened = WindowService.Instance.IsVisible(WindowType.Report);
                                 // The report and statistic windows are hidden while the dialog is
-                                // open. The report window is shown again afterwards only if it was
-                                // visible before, whether the dialog ended with OK or not.
+                                // open. Each is shown again afterwards only if it was visible
+                                // before, whether the dialog ended with OK or not.
                                 WindowService.Instance.HideWindow(WindowType.Report);
 
                                 // close statistic form
@@ -593,6 +593,7 @@ namespace TelreTor.Controls
 
                                 // reopen earlier report window
                                 if (isWindowOpened) WindowService.Instance.ShowWindow(WindowType.Report);
+                                if (isStatOpened) WindowService.Instance.ShowWindow(WindowType.Statistic);
                             }
                         }
                     }
