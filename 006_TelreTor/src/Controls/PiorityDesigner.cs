@@ -81,16 +81,16 @@ namespace TelreTor.Controls
             {
                 if (_QAmodel != null)
                 {
-                    if (_lastSlideName != _QAmodel.SlideName)
+                    if (_lastSlideName != model.SlideName)
                     {
                         ret = true;
-                        _lastSlideName = _QAmodel.SlideName;
+                        _lastSlideName = model.SlideName;
                     }
                 }
                 else
                 {
                     ret = true;
-                    _lastSlideName = string.Empty;
+                    _lastSlideName = model.SlideName;
                 }
             }
 
@@ -201,8 +201,8 @@ namespace TelreTor.Controls
             PiorityModeOption option = null;
             QuestionSlide otherModel = null;
 
-            // This must run before _QAmodel is reassigned below, because IsSlideChanged reads the
-            // previous model's SlideName and keeps _lastSlideName in step with it.
+            // This must run before _QAmodel is reassigned below, because IsSlideChanged checks the
+            // previous model and keeps _lastSlideName in step with the new model's SlideName.
             bool isSlideChanged = IsSlideChanged(model);
 
             _QAmodel = model;
