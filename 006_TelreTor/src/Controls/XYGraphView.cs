@@ -176,6 +176,7 @@ namespace TelreTor.Controls
 		{
 			if( disposing )
 			{
+				TelreTorConfigManager.Instance.OnCurrentConfigChanged -= Instance_OnCurrentConfigChanged;
 				if (components != null) 
 				{
 					components.Dispose();
