@@ -255,6 +255,8 @@ namespace TelreTor.Controls
             bar.ShowAnswer = checkBox1.Checked;
             pie.ShowAnswer = checkBox1.Checked;
             bar2.ShowAnswer = checkBox1.Checked;
+            Vbar1.ShowAnswer = checkBox1.Checked;
+            Vbar2.ShowAnswer = checkBox1.Checked;
 
             bar.Stop();
             bar2.Stop();
@@ -378,6 +380,11 @@ namespace TelreTor.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                TelreTorConfigManager.Instance.OnCurrentConfigChanged -= Instance_OnCurrentConfigChanged;
+            }
+
             if (disposing && (components != null))
             {
                 components.Dispose();
