@@ -700,13 +700,13 @@ namespace TelreTor.Services
 				
 				// The elapsed seconds are formatted with three integer and three decimal digits,
 				// e.g. 75.5 seconds becomes "075.500".
-				string _spasrq = stop.TotalSeconds.ToString("000.000");
+				string elapsedSeconds = stop.TotalSeconds.ToString("000.000");
 				if(TelreTorDatabase.Instance.CheckVersions(QAModel.Instance.CurrentSlide.QuestionRowID) != null) {
 					if (TelreTorDatabase.Instance.GetQuestion(QAModel.Instance.CurrentSlide.QuestionRowID) != null) {
 						// When TimerType is 0 the measured run time is stored. Any other timer
 						// type stores the slide's configured TimeInSecond instead.
 						if (QAModel.Instance.CurrentSlide.TimerType == 0) {
-							TelreTorDatabase.Instance.UpdateQt(_spasrq, QAModel.Instance.CurrentSlide.QuestionRowID);
+							TelreTorDatabase.Instance.UpdateQt(elapsedSeconds, QAModel.Instance.CurrentSlide.QuestionRowID);
 						} else {
 							TelreTorDatabase.Instance.UpdateQt( QAModel.Instance.CurrentSlide.TimeInSecond.ToString(), QAModel.Instance.CurrentSlide.QuestionRowID);
 						}

@@ -427,10 +427,10 @@ namespace TelreTor.Controls
             // export.
             SysLib.Office.PowerPoint.PPTApplication.Instance.LockEvents();
 
-            bool _pptinuesd = true;
+            bool pptBusy = true;
             List<string> slidenames = new List<string>();
-            var collections=SysLib.Office.PowerPoint.PPTApplication.Instance.GetSlides(Services.ProjectService.Instance.CurrentPresentation.PPTFullFileName, out _pptinuesd);
-            if (collections != null && !_pptinuesd)
+            var collections=SysLib.Office.PowerPoint.PPTApplication.Instance.GetSlides(Services.ProjectService.Instance.CurrentPresentation.PPTFullFileName, out pptBusy);
+            if (collections != null && !pptBusy)
             {
                 foreach(var item in collections)
                 {
@@ -441,7 +441,7 @@ namespace TelreTor.Controls
             }
             // If PowerPoint reports the file in use, nothing is reordered and the export is
             // abandoned after the warning.
-            if(!_pptinuesd)
+            if(!pptBusy)
                 Services.TelreTorDatabase.Instance.ReorderQuestions(Services.ProjectService.Instance.CurrentPresentation, slidenames.ToArray());
             else
             {
@@ -450,7 +450,7 @@ namespace TelreTor.Controls
             SysLib.Office.PowerPoint.PPTApplication.Instance.UnlockEvents();
 
             // Export runs only after events are unlocked and only when PowerPoint was not busy.
-            if (!_pptinuesd)
+            if (!pptBusy)
             {
                 TelreTor.Services.ProjectFunctions.Instance.Export(this);
             }

@@ -201,9 +201,9 @@ namespace TelreTor.Controls
 
 				if (pptActive != null && pptActive.Presentation != null)
 				{
-					bool isSuccess = true;
-					QAService.Instance.ReorderSlides(presentation, out isSuccess);
-					if (isSuccess == false)
+					bool hasError = true;
+					QAService.Instance.ReorderSlides(presentation, out hasError);
+					if (hasError == false)
 					{
 						RefreshTree(TelreTorDatabase.Instance.GetQuestionView());
 

@@ -2065,7 +2065,7 @@ namespace TelreTor.Services
             {
                 lock (this)
                 {
-                    Int16 Siquency = 1;
+                    Int16 sequence = 1;
                     foreach (QuestionItem questionItem in questionItems)
                     {
                         // Normal items are the question text and always keep sort order 0. Only
@@ -2082,17 +2082,17 @@ namespace TelreTor.Services
                         else
                         {
                             bool blnUpdate = false;
-                            if (questionItem.SortOrder != Siquency)
+                            if (questionItem.SortOrder != sequence)
                             {
-                                questionItem.SortOrder = Siquency;
+                                questionItem.SortOrder = sequence;
                                 blnUpdate = true;
                             }
                             // Sequence numbers past the end of the choice list keep their current
                             // value. Only the sort order is renumbered for them.
-                            if ((Siquency - 1) < choiceValues.Count
-                                && questionItem.ChoiceValue != choiceValues[Siquency - 1].Value)
+                            if ((sequence - 1) < choiceValues.Count
+                                && questionItem.ChoiceValue != choiceValues[sequence - 1].Value)
                             {
-                                questionItem.ChoiceValue = choiceValues[Siquency - 1].Value;
+                                questionItem.ChoiceValue = choiceValues[sequence - 1].Value;
                                 blnUpdate = true;
                             }
 
@@ -2100,7 +2100,7 @@ namespace TelreTor.Services
                             {
                                 this.DbManager.Update<QuestionItem>(questionItem);
                             }
-                            Siquency++;
+                            sequence++;
                         }
                     } // end for
                 } // end lock

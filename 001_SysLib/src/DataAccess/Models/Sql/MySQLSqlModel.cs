@@ -511,9 +511,9 @@ namespace SysLib.DataAccess.Models.Sql
 						}
 
 
-						foreach (string columnsale in columnsList)
+						foreach (string alterStatement in columnsList)
 						{
-							sql += columnsale + def.TerminateString;
+							sql += alterStatement + def.TerminateString;
 							sql += Environment.NewLine;
 						}
 						columnsList.Clear();

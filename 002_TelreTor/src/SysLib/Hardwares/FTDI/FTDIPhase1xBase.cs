@@ -359,10 +359,10 @@ namespace SysLib.Hardwares.FTDI
                 byte a4 = (byte)(a3a4 & 0x0F);
 
                 // D1 prints a nibble above 9 as two digits. For example, 0x0A 0x00 gives "01000".
-                string anss = string.Format(@"{0:D1}{1:D1}{2:D1}{3:D1}", a1, a2, a3, a4);
+                string answerDigits = string.Format(@"{0:D1}{1:D1}{2:D1}{3:D1}", a1, a2, a3, a4);
                 // Parsing drops leading zeros, so "0123" becomes "123". A value over 65535 throws
                 // and leaves the answer empty.
-                answer = Convert.ToUInt16(anss).ToString();
+                answer = Convert.ToUInt16(answerDigits).ToString();
             }
             catch (Exception ex)
             {
