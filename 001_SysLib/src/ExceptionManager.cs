@@ -1,4 +1,4 @@
-#region ДєеэРдПЕЕф
+#region Using Directives
 using System;
 using System.Threading;
 
