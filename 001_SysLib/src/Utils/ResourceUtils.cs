@@ -3,7 +3,6 @@ using System.IO;
 using System.Drawing;
 using System.Reflection;
 
-using ReflectionUtils=System.Reflection;
 using ResourceManager = System.Resources.ResourceManager;
 using ResourceSet = System.Resources.ResourceSet;
 using SysLib.Reflection;

@@ -214,7 +214,7 @@ namespace TelreTor.Controls
               // before pruning and is swallowed by OnUpdateModel, leaving the tree partly
               // refreshed.
               currentItems.Add(element.ItemRowID, element);
-              if (element.ItemType == 2)
+              if (element.ItemType == QAItemType.Answer)
               {
                 element_node.NodeImage = ImageService.Answer;
                 slide.Nodes.Add(element_node);
@@ -237,7 +237,7 @@ namespace TelreTor.Controls
               element_node.Text2 = element.ChoiceValueInt32.ToString();
               currentItems.Add(element.ItemRowID, element);
               (element_node.Tag2 as QuestionSlideItem).ChoiceValue = element.ChoiceValue;
-              if (element.ItemType == 2)
+              if (element.ItemType == QAItemType.Answer)
               {
                 element_node.NodeImage = ImageService.Answer;
               }
@@ -351,7 +351,7 @@ namespace TelreTor.Controls
 
           #region Element Node Selected.
           QuestionSlideItem element = node.Tag2 as QuestionSlideItem;
-          if ((element != null) && (element.ItemType == 1))
+          if ((element != null) && (element.ItemType == QAItemType.Question))
           {
             if (_QAmodel != null && _QAmodel.QuestionRowID != string.Empty)
             {
@@ -471,7 +471,7 @@ namespace TelreTor.Controls
 
           #region Element Node Selected.
           QuestionSlideItem element = node.Tag2 as QuestionSlideItem;
-          if ((element != null) && (element.ItemType == 1))
+          if ((element != null) && (element.ItemType == QAItemType.Question))
           {
             // It is a question.
             // It can set parameters and choice lists.

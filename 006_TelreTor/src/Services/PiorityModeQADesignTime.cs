@@ -124,7 +124,7 @@ namespace TelreTor.Services
 			{
 				// Items already stored as type 0 are skipped, so calling this twice does not add
 				// duplicate choices.
-				if (item.ItemType == 0 && item.InDatabase) continue; // skip if it's set
+				if (item.ItemType == QAItemType.ChoiceList && item.InDatabase) continue; // skip if it's set
 
 				TelreTorDatabase.Instance.MarkChoiceItem(
 					question,

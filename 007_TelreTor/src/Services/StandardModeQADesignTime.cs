@@ -85,17 +85,17 @@ namespace TelreTor.Services
                 {
                     if (item.InDatabase && item.ItemRowID != string.Empty) // Remove choice-row item only when it's in database
                     {
-                        // Type 0 is deleted as a Choice row and type 2 as a ChoiceControl row; all
-                        // other item types are left untouched.
-                        if (item.ItemType == 0 || item.ItemType == 2)
+                        // A choice-list item is deleted as a Choice row and an answer item as a
+                        // ChoiceControl row; all other item types are left untouched.
+                        if (item.ItemType == QAItemType.ChoiceList || item.ItemType == QAItemType.Answer)
                         {
                             int result = 0;
-                            if (item.ItemType == 0)
+                            if (item.ItemType == QAItemType.ChoiceList)
                             {
                                 // Remove database of this item
                                 result = TelreTorDatabase.Instance.RemoveQuestionItem(item.ItemRowID, QuestionItemType.Choice);
                             }
-                            else if (item.ItemType == 2)
+                            else if (item.ItemType == QAItemType.Answer)
                             {
                                 result = TelreTorDatabase.Instance.RemoveQuestionItem(item.ItemRowID, QuestionItemType.Answer);
                             }
