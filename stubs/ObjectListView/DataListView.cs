@@ -1,5 +1,5 @@
 // Stand-in for the ObjectListView library's DataListView (namespace SysLib.Controls.ObjectListView),
-// written from the calls in 002 PPTShapeView and 003 ReceiverRealtimeView, TelreTorRawListView and
+// written from the calls in TelreTor.Core's PPTShapeView and TelreTor's ReceiverRealtimeView, TelreTorRawListView and
 // TelreTorDeviceListView: a Windows Forms ListView that shows one row per object of its data source,
 // one cell per OLVColumn, and follows the source's list changes. Only the members those files call.
 using System;

@@ -1,5 +1,5 @@
 // Stand-in for the ObjectListView library's OLVColumn and OLVListSubItem (namespace
-// SysLib.Controls.ObjectListView), written from the calls in 002 PPTShapeView and 003
+// SysLib.Controls.ObjectListView), written from the calls in TelreTor.Core's PPTShapeView and TelreTor's
 // ReceiverRealtimeView, TelreTorRawListView and TelreTorDeviceListView. Only those members.
 using System;
 using System.Drawing;

@@ -1,6 +1,6 @@
 // Stand-in for SourceGrid 4's cells and views (SourceGrid.Cells.Cell, ColumnHeader,
 // SourceGrid.Cells.Views.Cell, ColumnHeader) and DevAge.Drawing.ContentAlignment, written from the
-// calls in 005 OpenedReportView, 006 PiorityReportView and 007 StandardReportView. Only those members.
+// calls in OpenedMode's OpenedReportView, PiorityMode's PiorityReportView and StandardMode's StandardReportView. Only those members.
 using System.Drawing;
 
 namespace DevAge.Drawing

@@ -1,5 +1,5 @@
-// Stand-in for SourceGrid 4's Grid (namespace SourceGrid), written from the calls in 005
-// OpenedReportView, 006 PiorityReportView and 007 StandardReportView: an owner-drawn grid of cells
+// Stand-in for SourceGrid 4's Grid (namespace SourceGrid), written from the calls in OpenedMode's
+// OpenedReportView, PiorityMode's PiorityReportView and StandardMode's StandardReportView: an owner-drawn grid of cells
 // with row and column spans, fixed (frozen) header rows and columns, AutoSizeCells, scrolling and row
 // selection. Only the members those files call.
 using System;

@@ -1,7 +1,7 @@
 // Stand-in for the TreeViewAdv library's columns and node controls (TreeColumn, NodeTextBox,
 // NodeIntegerTextBox, NodeIcon, NodeStateIcon, ImageScaleMode; namespace
-// SysLib.Controls.AdvanceTreeView), written from the designer code of 002 QASummaryView,
-// 005 OpenedDesigner and 006 QATree/PiorityDesigner. Only the members those files set.
+// SysLib.Controls.AdvanceTreeView), written from the designer code of TelreTor.Core's QASummaryView,
+// OpenedMode's OpenedDesigner and PiorityMode's QATree/PiorityDesigner. Only the members those files set.
 using System;
 using System.Drawing;
 using System.Reflection;

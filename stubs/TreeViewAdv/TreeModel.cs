@@ -1,6 +1,6 @@
 // Stand-in for the TreeViewAdv library's model classes TreeModel and Node (namespace
-// SysLib.Controls.AdvanceTreeView), written from the calls in 002 QASummaryView, 005 OpenedDesigner
-// and 006 QATree. Node carries the extra Tag2, Text2..Text4, NodeImage and NodeImage2 those files use.
+// SysLib.Controls.AdvanceTreeView), written from the calls in TelreTor.Core's QASummaryView, OpenedMode's OpenedDesigner
+// and PiorityMode's QATree. Node carries the extra Tag2, Text2..Text4, NodeImage and NodeImage2 those files use.
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;

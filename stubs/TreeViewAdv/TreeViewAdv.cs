@@ -1,6 +1,6 @@
 // Stand-in for the TreeViewAdv library's tree control (TreeViewAdv, TreeNodeAdv, DropPosition;
-// namespace SysLib.Controls.AdvanceTreeView), written from the calls in 002 QASummaryView,
-// 005 OpenedDesigner and 006 QATree: an owner-drawn tree with columns that shows the nodes of its
+// namespace SysLib.Controls.AdvanceTreeView), written from the calls in TelreTor.Core's QASummaryView,
+// OpenedMode's OpenedDesigner and PiorityMode's QATree: an owner-drawn tree with columns that shows the nodes of its
 // TreeModel, keeps a (multi) selection, expands and collapses, and raises ItemDrag and the
 // drag-and-drop events with the node under the mouse in DropPosition. Only those members.
 using System;

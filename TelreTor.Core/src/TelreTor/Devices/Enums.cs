@@ -20,7 +20,7 @@ namespace TelreTor.Devices
         Report = 7,
         OK = 2,
         /// <summary>
-        /// The handset key that shows or hides the correct answer on the graph (007 BarPieView).
+        /// The handset key that shows or hides the correct answer on the graph (StandardMode's BarPieView).
         /// </summary>
         Answer = 8,
     }
