@@ -111,7 +111,7 @@ namespace SysLib.Forms {
       }
 
       public override Size GetSize() {
-         return new Size(80, Convert.ToInt32(20));
+         return new Size(80, 20);
       }
 
       /// <summary>

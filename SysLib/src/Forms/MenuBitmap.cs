@@ -103,7 +103,7 @@ namespace SysLib.Forms
 
             // The small copy is drawn into (5,5) to (40,40), so a 40x40 icon becomes 35x35 with a
             // transparent 5-pixel margin on the top and left only.
-            int dx = Convert.ToInt32(5);
+            int dx = 5;
             Size normalSize = new Size(40, 40);
 
             Bitmap normalBmp = new Bitmap(normalSize.Width, normalSize.Height);
@@ -163,7 +163,7 @@ namespace SysLib.Forms
                 _smallBmp = null;
             }
 
-            int dx = Convert.ToInt32(5);
+            int dx = 5;
             Size normalSize = sz;
 
             Bitmap normalBmp = new Bitmap(normalSize.Width, normalSize.Height);

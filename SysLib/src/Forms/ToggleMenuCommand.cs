@@ -150,9 +150,9 @@ namespace SysLib.Forms {
          }
          //
          int boxHeight = 8;
-         int width = Convert.ToInt32(24);
+         int width = 24;
          int outerY = 1;
-         int padding = Convert.ToInt32(8);
+         int padding = 8;
          //
          Rectangle boundBox = new Rectangle(left + padding + 2, commandBarClientRectangle.Bottom - boxHeight - outerY, width, boxHeight);
          using (LinearGradientBrush lgBrush = new LinearGradientBrush(boundBox, c1, c2, LinearGradientMode.Vertical)) {

@@ -135,7 +135,7 @@ namespace TelreTor.Forms
 		public override Size GetSize()
 		{
 			// Fixed size.
-			return new Size(Convert.ToInt32(120), Convert.ToInt32(40 / 1.5F));
+			return new Size(120, Convert.ToInt32(40 / 1.5F));
 		}
 
 // UpdateWindow

@@ -177,9 +177,9 @@ namespace TelreTor.Forms
 			}
 
 			int yHeight = 8;
-			int xWitdth = Convert.ToInt32(24);
-			int yMarginFromLazer = Convert.ToInt32(1);
-			int xOffsetFromLeft = Convert.ToInt32(8);
+			int xWitdth = 24;
+			int yMarginFromLazer = 1;
+			int xOffsetFromLeft = 8;
 
 			// The light sits one pixel above the bar bottom, 10 pixels in from the button left, 24
 			// by 8 pixels.

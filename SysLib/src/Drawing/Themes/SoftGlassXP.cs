@@ -72,7 +72,7 @@ namespace SysLib.Drawing.Themes
                 // The mid stop at 0.25 puts the darker highlight a quarter of the way down. On a
                 // 40-pixel button that band centres about 10 pixels below the top, giving the
                 // glassy upper sheen.
-                gBlend.Positions = new float[] { 0.0F, System.Convert.ToSingle(0.25), System.Convert.ToSingle(1.0) };
+                gBlend.Positions = new float[] { 0.0F, 0.25F, 1.0F };
                 gBrush.InterpolationColors = gBlend;
                 // Gamma correction blends in linear light, which keeps the mid tones of the sheen
                 // from going muddy.
@@ -109,7 +109,7 @@ namespace SysLib.Drawing.Themes
             using (System.Drawing.Drawing2D.LinearGradientBrush gBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + 1), new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + drawingRectangle.Height - 1), gColor, gHighlightColor2))
             {
                 gBlend.Colors = new System.Drawing.Color[] { gColor, gHighlightColor, gHighlightColor2 };
-                gBlend.Positions = new float[] { (0.0F), (System.Convert.ToSingle(0.25)), (System.Convert.ToSingle(1.0)) };
+                gBlend.Positions = new float[] { (0.0F), (0.25F), (1.0F) };
                 gBrush.InterpolationColors = gBlend;
                 gBrush.GammaCorrection = true;
                 FillRoundRect(Canvas, gBrush, 2, new System.Drawing.Rectangle(drawingRectangle.Left + 2, drawingRectangle.Top + 2, drawingRectangle.Width - 4, drawingRectangle.Height - 4));
@@ -144,7 +144,7 @@ namespace SysLib.Drawing.Themes
             using (System.Drawing.Drawing2D.LinearGradientBrush gBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + 1), new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + drawingRectangle.Height - 1), gColor, gHighlightColor2))
             {
                 gBlend.Colors = new System.Drawing.Color[] { gColor, gHighlightColor, gHighlightColor2 };
-                gBlend.Positions = new float[] { (0.0F), (System.Convert.ToSingle(0.25)), (System.Convert.ToSingle(1.0)) };
+                gBlend.Positions = new float[] { (0.0F), (0.25F), (1.0F) };
                 gBrush.InterpolationColors = gBlend;
                 gBrush.GammaCorrection = true;
                 FillRoundRect(Canvas, gBrush, 2, new System.Drawing.Rectangle(drawingRectangle.Left + 2, drawingRectangle.Top + 2, drawingRectangle.Width - 4, drawingRectangle.Height - 4));
@@ -176,7 +176,7 @@ namespace SysLib.Drawing.Themes
             using (System.Drawing.Drawing2D.LinearGradientBrush gBrush = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + 1), new System.Drawing.Point(drawingRectangle.Left, drawingRectangle.Top + drawingRectangle.Height - 1), gColor, gHighlightColor2))
             {
                 gBlend.Colors = new System.Drawing.Color[] { gColor, gHighlightColor, gHighlightColor2 };
-                gBlend.Positions = new float[] { 0.0F, System.Convert.ToSingle(0.25), System.Convert.ToSingle(1.0) };
+                gBlend.Positions = new float[] { 0.0F, 0.25F, 1.0F };
                 gBrush.InterpolationColors = gBlend;
                 gBrush.GammaCorrection = true;
                 FillRoundRect(Canvas, gBrush, 2, new System.Drawing.Rectangle(drawingRectangle.Left + 2, drawingRectangle.Top + 2, drawingRectangle.Width - 4, drawingRectangle.Height - 4));
