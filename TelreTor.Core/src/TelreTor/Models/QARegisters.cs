@@ -104,8 +104,7 @@ namespace TelreTor.Models
                 value = _registers.FindAll(
                     delegate(QARegister val)
                     {
-                        bool result1 = String.Compare(val.Group, groupName, true) == 0;
-                        return result1;
+                        return String.Compare(val.Group, groupName, true) == 0;
                     });
             }
             return value;
@@ -395,8 +394,7 @@ namespace TelreTor.Models
                     {
                         // RegisterRowID is compared ignoring case, and the first match wins if IDs
                         // repeat.
-                        bool result1 = String.Compare(val.RegisterRowID, registerRowID, true) == 0;
-                        return result1;
+                        return String.Compare(val.RegisterRowID, registerRowID, true) == 0;
                     });
             }
             return value;

@@ -108,8 +108,7 @@ namespace TelreTor.Services
 
 				myStream.Close(); myStream = null;
 			}
-			bool success = File.Exists(FullFileName + ".7z");
-			return success;
+			return File.Exists(FullFileName + ".7z");
 		}
 
 		/// <summary>

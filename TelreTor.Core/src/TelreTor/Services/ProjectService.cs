@@ -226,8 +226,7 @@ namespace TelreTor.Services
         {
             if (Manager == null || !Manager.IsConnected)
                 return false;
-            bool ret = Manager.SavePresentation(pres);
-            return ret;
+            return Manager.SavePresentation(pres);
         }
 
         /// <summary>
