@@ -521,19 +521,9 @@ namespace SysLib.Office.PowerPoint
             }
             else
             {
-                // A paragraph whose bullet object cannot be obtained is skipped without an error.
-                // The paragraph and its format object are released on this path as well.
-                Release(oBullet);
-                oBullet = null;
-
-                Release(oParagraphFormat);
-                oParagraphFormat = null;
-
-                Release(oParagraph);
-                oParagraph = null;
-
+                // A paragraph whose bullet object cannot be obtained is skipped without an error;
+                // its objects are released below, as on the other paths.
                 hasError = false;
-                return lineInfo;
             }
 
 
