@@ -73,14 +73,6 @@ namespace SysLib.IO.Win32 {
             IntPtr hFile, IntPtr lpSecurityAttributes, MapProtection flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, string lpName );
 
 
-        /// <summary>
-        /// Takes the handle as uint, which matches the invalid-handle value only in a 32-bit
-        /// process. It is private.
-        /// </summary>
-        [System.Runtime.InteropServices.DllImport("Kernel32", CharSet=System.Runtime.InteropServices.CharSet.Auto, SetLastError=true)]
-        private static extern IntPtr CreateFileMapping( 
-            uint hFile, IntPtr lpAttributes, MapProtection flProtect, int dwMaxSizeHi, int dwMaxSizeLow, string lpName );
-
         [ System.Runtime.InteropServices.DllImport("Kernel32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto, SetLastError=true)]
         public static extern IntPtr OpenFileMapping( MapAccess dwDesiredAccess, bool bInheritHandle, string lpName );
 
