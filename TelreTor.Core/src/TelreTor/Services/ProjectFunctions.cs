@@ -35,7 +35,6 @@ namespace TelreTor.Services
 		/// file or presentation operation starts while the database is disconnected for the copy.
 		/// </summary>
 		private bool _lockUpdate = false;
-		private bool _backupSucceeded = false;
 		private DesignerView _currentView = DesignerView.Design;
 		#endregion
 
@@ -280,15 +279,15 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 		/// <summary>
 		/// Copies the database to the first free "Backup N of &lt;name&gt;" in the same folder. For
 		/// example, if Backup 1 and 2 exist, Backup 3 is used. The database is disconnected during
-		/// the copy and reconnected afterwards.
+		/// the copy and reconnected afterwards. Returns whether the copy was made.
 		/// </summary>
-		private void BackupDb()
+		private bool BackupDb()
 		{
-			_backupSucceeded = false;
 			if (_lockUpdate)
-				return;
+				return false;
 			// While this is set, any command guarded by _lockUpdate returns without acting.
 			_lockUpdate = true;
+			bool backupSucceeded = false;
 			string BackupFileName = string.Empty;
 			string OriginalFileName = TelreTor.Services.ProjectService.Instance.DatabaseFileName;
 			string dir = System.IO.Path.GetDirectoryName(OriginalFileName);
@@ -313,7 +312,7 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 			try
 			{
 				System.IO.File.Copy(OriginalFileName, BackupFileName);
-				_backupSucceeded = true;
+				backupSucceeded = true;
 			}
 			catch (System.Exception ex)
 			{
@@ -324,6 +323,7 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 			// Reconnect DB after backup.
 			TelreTor.Services.TelreTorDatabase.Instance.Connect(OriginalFileName);
 			_lockUpdate = false;
+			return backupSucceeded;
 		}	
 		// Call by main ribbon menu(Properties->TelreTor Database File Name)
 		public void ShowDatbaseProperties()
@@ -426,8 +426,7 @@ saveFileDialog.Filter = "TelreTor 2010 Database File (*.mcdb2)|*.mcdb2";
 				if (dialogResult == System.Windows.Forms.DialogResult.No)
 					return;
 				UpdateInfo("Start Backup database");
-				BackupDb();
-				if (!_backupSucceeded)
+				if (!BackupDb())
 				{
 					UpdateInfo("Backup database failed. PowerPoint Presentation not changed.");
 					return;
