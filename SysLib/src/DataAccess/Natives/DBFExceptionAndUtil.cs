@@ -65,15 +65,17 @@ namespace SysLib.DataAccess.Natives {
                 return (cut);
             }
             Byte[] asciibytes = FillArray( new Byte[ length ], paddingByte );
+            Byte[] textBytes = encoding.GetBytes( text );
+            int count = Math.Min( textBytes.Length, length );
             int start;
             switch ( alignment ) {
                 case ALIGN_LEFT: {
-                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, 0, Math.Min( encoding.GetByteCount( text ), length ) );
+                    System.Array.Copy( textBytes, 0, asciibytes, 0, count );
                     break;
                 }
                 case ALIGN_RIGHT: {
-                    start = length - Math.Min( encoding.GetByteCount( text ), length );
-                    System.Array.Copy( encoding.GetBytes( text ), 0, asciibytes, start, length - start );
+                    start = length - count;
+                    System.Array.Copy( textBytes, 0, asciibytes, start, count );
                     break;
                 }
             }
