@@ -135,6 +135,8 @@ namespace TelreTor.Tests
             Assert.Equal(new int?[] { 2, null, 1, 2 }, copies.Cast<Person>().Select(p => p.Group));
             Assert.Equal(new object[] { ann, dan, bob, cid }, people.ToArray());
             Assert.DoesNotContain(ann, copies.Cast<Person>());
+            // Without sort keys the copies keep the source's order.
+            Assert.Equal(new[] { "ann", "Dan", "Bob", "cid" }, SortedManager.Sort(people, typeof(Person), new string[0], null, true).Cast<Person>().Select(p => p.Name));
 
             // The same rules through DynamicAccess; case-sensitive names put capitals first.
             EnhanceMultiPropertyComparer comparer = new EnhanceMultiPropertyComparer

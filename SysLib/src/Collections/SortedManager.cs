@@ -85,9 +85,6 @@ namespace SysLib.Collections
 			if (elementType == null) return null;
 
 			Array targetData = Array.CreateInstance(elementType, datasource.Count);
-			// With no sort keys the array comes back before any copy, holding null or default
-			// values only.
-			if (SortedBy.Length <= 0) return targetData;
 
 			// The copy fails if an element cannot be stored as elementType. Each slot is then
 			// replaced by a new instance below.
@@ -141,6 +138,9 @@ namespace SysLib.Collections
 					}
 				}
 			}
+
+			// With no sort keys the copies come back in the source's order.
+			if (SortedBy.Length <= 0) return targetData;
 
 			MultiPropertyComparer ppComparer = new MultiPropertyComparer();
 			ArrayQuickSort sortManager = new ArrayQuickSort();
