@@ -591,6 +591,11 @@ namespace TelreTor.Tests
             {
                 Assert.IsAssignableFrom<TelreTor.Networks.IPhase2ServerFactory>(descriptor.GetService());
                 Assert.True(descriptor.Library.References.Single().Loaded);
+                // Freed and loaded again, the library loads its reference again.
+                descriptor.Library.FreeLibrary();
+                descriptor.Library.LoadLibrary();
+                Assert.True(descriptor.Library.Loaded);
+                Assert.True(descriptor.Library.References.Single().Loaded);
             }
             phase2.References.Add(new ReferenceLibraryInfo { LibraryFileName = "Missing.dll" });
             using (ServiceDescriptor descriptor = describe(phase2))

@@ -269,16 +269,15 @@ namespace SysLib.Services
 
         private void ReleaseLibraries()
         {
-            // Takes a snapshot and clears the list under the lock, then disposes outside it, so
-            // disposal never runs while the lock is held. One failing dispose does not stop the
-            // others.
+            // Takes a snapshot under the lock, then disposes outside it, so disposal never runs
+            // while the lock is held. One failing dispose does not stop the others. The libraries
+            // stay registered, so a later LoadLibrary loads them again.
             UnmanagedLibraryInfo[] temp = null;
             if (_libraries != null)
             {
                 lock (_libraries)
                 {
                     temp = _libraries.ToArray();
-                    _libraries.Clear();
                 }
             }
             if (temp != null && temp.Length > 0)
@@ -304,7 +303,6 @@ namespace SysLib.Services
                 lock (_references)
                 {
                     temp = _references.ToArray();
-                    _references.Clear();
                 }
             }
             if (temp != null && temp.Length > 0)
@@ -368,8 +366,8 @@ namespace SysLib.Services
             }
             if (needClear)
             {
-                // A failed unmanaged library disposes and empties the whole library list, so later
-                // calls start with no native dependencies registered.
+                // A failed unmanaged library releases the whole library list, which stays
+                // registered for a later call.
                 ReleaseLibraries();
                 _currentAssembly = null;
                 // The load failed, so Loaded stays false.
@@ -405,8 +403,8 @@ namespace SysLib.Services
             }
             if (needClear)
             {
-                // Clears the unmanaged library list only when an unmanaged library fails, and the
-                // reference list only when a reference fails. Libraries that loaded before a
+                // Releases the unmanaged library list only when an unmanaged library fails, and
+                // the reference list only when a reference fails. Libraries that loaded before a
                 // failing reference stay loaded.
                 ReleaseReferences();
                 _currentAssembly = null;
