@@ -211,8 +211,8 @@ namespace SysLib.Components
         }
 
         /// <summary>
-        /// Recomputes the selected row from the grid. SelectedIndexChanged is raised only when the
-        /// row index changes. If a different item ends up at the same index, no event is raised.
+        /// Recomputes the selected row from the grid. SelectedIndexChanged is raised when the row
+        /// index or the item at it changes.
         /// </summary>
         private void UpdateSelection()
         {
@@ -259,12 +259,12 @@ namespace SysLib.Components
             // the else branch.
             if (idx > -1)
             {
-                if (idx != _lastSelectedIndex)
+                // Rows[idx] is read only after idx is known to be a real row index. Another item
+                // at the same index, after a delete or a sort, is a new selection too.
+                DataGridViewRow row = _gridView.Rows[idx];
+                if (idx != _lastSelectedIndex || row.DataBoundItem != _currObj)
                 {
                     _lastSelectedIndex = idx;
-
-                    // Rows[idx] is read only after idx is known to be a real row index.
-                    DataGridViewRow row = _gridView.Rows[idx];
                     
                     _currObj = row.DataBoundItem;
 
