@@ -7,7 +7,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 
-int64_t OpenPrinter(const char *printerName, void **printer, int32_t defaults)
+int32_t OpenPrinter(const char *printerName, void **printer, int32_t defaults)
 {
     const char *dir = getenv("TELRETOR_PRINTER_DIR");
     char path[4096];
@@ -25,18 +25,18 @@ int64_t OpenPrinter(const char *printerName, void **printer, int32_t defaults)
     return 1;
 }
 
-int64_t StartDocPrinter(void *printer, int32_t level, void *docInfo)
+int32_t StartDocPrinter(void *printer, int32_t level, void *docInfo)
 {
     (void)docInfo;
     return printer != NULL && level == 1;
 }
 
-int64_t StartPagePrinter(void *printer)
+int32_t StartPagePrinter(void *printer)
 {
     return printer != NULL;
 }
 
-int64_t WritePrinter(void *printer, const unsigned char *data, int32_t length, int32_t *written)
+int32_t WritePrinter(void *printer, const unsigned char *data, int32_t length, int32_t *written)
 {
     size_t count;
 
@@ -48,17 +48,17 @@ int64_t WritePrinter(void *printer, const unsigned char *data, int32_t length, i
     return count == (size_t)length;
 }
 
-int64_t EndPagePrinter(void *printer)
+int32_t EndPagePrinter(void *printer)
 {
     return printer != NULL && fflush((FILE *)printer) == 0;
 }
 
-int64_t EndDocPrinter(void *printer)
+int32_t EndDocPrinter(void *printer)
 {
     return printer != NULL && fflush((FILE *)printer) == 0;
 }
 
-int64_t ClosePrinter(void *printer)
+int32_t ClosePrinter(void *printer)
 {
     return printer != NULL && fclose((FILE *)printer) == 0;
 }

@@ -5,7 +5,8 @@ namespace SysLib.Components
 {
 	/// <summary>
 	/// Declarations for spooler calls used to send raw bytes to a printer: open, start a document
-	/// and a page, write, then end the page and document and close, in that order.
+	/// and a page, write, then end the page and document and close, in that order. Each returns a
+	/// Win32 BOOL, a 32-bit int that is nonzero on success.
 	/// </summary>
 	internal class PrintDirect
 	{
@@ -16,28 +17,28 @@ namespace SysLib.Components
 		/// than buflen.
 		/// </summary>
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long WritePrinter(IntPtr hPrinter, Byte[] data, Int32 buflen, ref Int32 pcWritten);
+		public static extern int WritePrinter(IntPtr hPrinter, Byte[] data, Int32 buflen, ref Int32 pcWritten);
 
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long OpenPrinter(string pPrinterName, ref IntPtr phPrinter, Int32 pDefault);
+		public static extern int OpenPrinter(string pPrinterName, ref IntPtr phPrinter, Int32 pDefault);
 
 		/// <summary>
 		/// Level selects which structure layout pDocInfo is read as. DOCINFO must match that level.
 		/// </summary>
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long StartDocPrinter(IntPtr hPrinter, Int32 Level, ref DOCINFO pDocInfo);
+		public static extern int StartDocPrinter(IntPtr hPrinter, Int32 Level, ref DOCINFO pDocInfo);
 
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long StartPagePrinter(IntPtr hPrinter);
+		public static extern int StartPagePrinter(IntPtr hPrinter);
 
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long EndPagePrinter(IntPtr hPrinter);
+		public static extern int EndPagePrinter(IntPtr hPrinter);
 
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long EndDocPrinter(IntPtr hPrinter);
+		public static extern int EndDocPrinter(IntPtr hPrinter);
 
 		[DllImport("winspool.drv", CharSet = CharSet.Auto, CallingConvention = CallingConvention.StdCall)]
-		public static extern long ClosePrinter(IntPtr hPrinter);
+		public static extern int ClosePrinter(IntPtr hPrinter);
 
 		#endregion
 	}
