@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using SysLib.Components;
 using SysLib.DataAccess;
 using SysLib.DataAccess.Models.Sql;
@@ -158,7 +159,6 @@ namespace TelreTor.Tests
         public void Models_WriteCreateTableAndDml_AsEachDatabaseTakesIt()
         {
             string[] notNull = { " NOT NULL , ", " NOT NULL , ", " NULL , ", " NULL " };
-            string[] plain = { ", ", ", ", ", ", "" };
             string ansiDml = "INSERT INTO SysLibProbe (Name) VALUES (@Name) -- SysLibProbe.Score = '05/03/2024 14:03:09'";
             var cases = new[]
             {
@@ -169,9 +169,8 @@ namespace TelreTor.Tests
                 // Oracle through OLE DB: its own DDL formatter, the OLE DB parameter names.
                 Tuple.Create((SqlModel)new OracleSqlModel(new OracleDirectConfig()), false, notNull,
                     "INSERT INTO SysLibProbe (Name) VALUES (@Name) -- SysLibProbe.Score = to_date('05/03/2024 14:03:09', 'dd/MM/yyyy HH24:mi:ss')"),
-                // Informix and the OLE DB dBASE model write NULL / NOT NULL only for types that do not take nulls.
-                Tuple.Create(new InfomixConfig().Model, false, plain, ansiDml),
-                Tuple.Create(new DBFConfig().Model, false, plain, ansiDml),
+                Tuple.Create(new InfomixConfig().Model, false, notNull, ansiDml),
+                Tuple.Create(new DBFConfig().Model, false, notNull, ansiDml),
                 Tuple.Create(new UDLConfig().Model, false, notNull, ansiDml),
                 Tuple.Create(new MsAccessConfig().Model, true, notNull,
                     "INSERT INTO [SysLibProbe] ([Name]) VALUES (@Name) -- [SysLibProbe].[Score] = #05/Mar/2024 14:03:09#"),
@@ -222,8 +221,13 @@ namespace TelreTor.Tests
             DbTask attach = config.GetTasks()[0];
             SqlServerAttachDatabaseParameter parameter = (SqlServerAttachDatabaseParameter)attach.GetParameter(manager);
             parameter.DatabaseName = "Shop";
-            parameter.PhysicalMDF = "Shop.mdf";
+            // A data file that is not here is refused before the task connects to master.
+            parameter.PhysicalMDF = Path.Combine(Path.GetTempPath(), "Shop-" + Guid.NewGuid().ToString("N") + ".mdf");
+            Assert.Equal("MDF File Not Exists", attach.Execute(manager, parameter).ResultText);
+            Assert.Equal("Shop", config.DatabaseName);
+            File.WriteAllBytes(parameter.PhysicalMDF, new byte[0]);
             DbTaskResult result = attach.Execute(manager, parameter);
+            File.Delete(parameter.PhysicalMDF);
             Assert.Equal("Connection is not connected.", result.ResultText);
             Assert.False(result.Completed);
             Assert.Equal("Shop", config.DatabaseName);

@@ -151,6 +151,13 @@ namespace SysLib.DataAccess
             // types are refused.
             if (!(manager.Config is SqlServerConfig)) return new DbTaskResult("Invalid Config Type.");
 
+            SqlServerAttachDatabaseParameter param = (parameter as SqlServerAttachDatabaseParameter);
+
+            // File.Exists checks the path as this process sees it, while the attach statement
+            // resolves the same path on the server. It comes before the connect, so a
+            // missing file leaves the connection and the config as they were.
+            if (!File.Exists(param.PhysicalMDF)) return new DbTaskResult("MDF File Not Exists");
+
             string currentDatabaseName=string.Empty;
             // This is captured before any connect, so the cleanup below only undoes a connection
             // this task opened; one the caller already had stays open in its current database.
@@ -173,12 +180,6 @@ namespace SysLib.DataAccess
                 (manager.Config as SqlServerConfig).DatabaseName = currentDatabaseName;
                 return new DbTaskResult("Connection is not connected.");
             }
-
-            SqlServerAttachDatabaseParameter param = (parameter as SqlServerAttachDatabaseParameter);
-
-            // File.Exists checks the path as this process sees it, while the attach statement
-            // resolves the same path on the server.
-            if (!File.Exists(param.PhysicalMDF)) return new DbTaskResult("MDF File Not Exists");
 
             bool oneFileMode = false;
             // File.Exists is false for an empty or null path as well as a missing file, so leaving

@@ -358,15 +358,15 @@ namespace SysLib.DataAccess.Models.Sql
                             }
                         }
                         // NOT NULL or NULL is only added when the provider type reports Nullable
-                        // as NotAllowed. Any other nullability adds no clause.
+                        // as AllowNull. Any other nullability adds no clause.
                         if (col.IsPrimaryKey || !col.AllowNull)
                         {
-                            if (dtype.Nullable == DbProviderDataTypeNullable.NotAllowed)
+                            if (dtype.Nullable == DbProviderDataTypeNullable.AllowNull)
                                 script += " NOT NULL ";
                         }
                         else
                         {
-                            if (dtype.Nullable == DbProviderDataTypeNullable.NotAllowed)
+                            if (dtype.Nullable == DbProviderDataTypeNullable.AllowNull)
                                 script += " NULL ";
                         }
 

@@ -341,19 +341,19 @@ namespace SysLib.DataAccess.Models.Sql
                             }
                         }
 
-                        // An explicit NULL or NOT NULL is written only when the provider type is
-                        // NotNullable. Other nullable states leave nullability to the database. A
+                        // An explicit NULL or NOT NULL is written only when the provider type
+                        // takes null. Other nullable states leave nullability to the database. A
                         // primary key column is treated as not-null whatever AllowNull says.
                         if (col.IsPrimaryKey == false && col.AllowNull == true)
                         {
-                            if (ptype.Nullable == DbProviderDataTypeNullable.NotAllowed)
+                            if (ptype.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 generatedScript += " NULL ";
                             }
                         }
                         else
                         {
-                            if (ptype.Nullable == DbProviderDataTypeNullable.NotAllowed)
+                            if (ptype.Nullable == DbProviderDataTypeNullable.AllowNull)
                             {
                                 generatedScript += " NOT NULL ";
                             }
