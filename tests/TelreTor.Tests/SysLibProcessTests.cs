@@ -45,11 +45,12 @@ namespace TelreTor.Tests
             int stopped = 0;
             ProcessRedirect redirect = new ProcessRedirect();
             redirect.ExecutableName = "/bin/sh";
-            redirect.Arguments = "-c \"sleep 0.2; echo one; echo two\"";
+            // 200 kB on the error stream first: more than its pipe holds unread.
+            redirect.Arguments = "-c \"head -c 200000 /dev/zero >&2; sleep 0.2; echo one; echo two\"";
             redirect.OnReceived += (s, e) => { lock (lines) lines.Add(e.ReceivedText); };
             redirect.OnStopped += (s, e) => stopped++;
 
-            redirect.Start();
+            Assert.True(System.Threading.Tasks.Task.Run(() => redirect.Start()).Wait(20000));
 
             Assert.False(redirect.IsRunning);
             Assert.Equal(1, stopped);

@@ -75,8 +75,10 @@ namespace SysLib.Components
 			p.Start();
 
 			// Output lines now arrive asynchronously through p_OutputDataReceived, separate from
-			// the loop below.
+			// the loop below. The error stream is read too, and dropped, so a child that writes
+			// much to it does not block on a full pipe.
 			p.BeginOutputReadLine();
+			p.BeginErrorReadLine();
 
 			string initInputCommand = initialInputCommand;
 			// Application.DoEvents keeps a UI thread responsive while this loop polls.
