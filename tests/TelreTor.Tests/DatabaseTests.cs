@@ -213,6 +213,17 @@ namespace TelreTor.Tests
             Assert.True(read.Network.UsedLocalRoomServer);
             Assert.Equal("201", read.Password.Room);
             Assert.False(read.ProgramOptions.AutoMarkBulletToChoice);
+            // The chart fonts a view took stay usable after the settings are read again and the
+            // replaced chart configs are finalized.
+            Font[] shown = ChartFonts(config);
+            config.LoadSettings();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                Assert.All(shown, font => Assert.True(graphics.MeasureString("1", font).Width > 0));
+            }
 
             config.RestoreTimerConfig();
             config.RestoreScoreRuleConfig();
@@ -230,6 +241,12 @@ namespace TelreTor.Tests
             Assert.Equal(ConfigConsts.DEFAULT_ROOMSERVER, read.Network.RoomServerHostName);
             Assert.Equal(string.Empty, read.Password.Room);
             Assert.True(read.ProgramOptions.AutoMarkBulletToChoice);
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static Font[] ChartFonts(TelreTorConfigManager config)
+        {
+            return new[] { config.Default.BarChart.Font, config.Default.PieChart.Font };
         }
 
         [Fact]

@@ -45,14 +45,8 @@ namespace TelreTor.Configs
 		}
 
 		~PieChartConfig() {
-			// The shared default font is left alone, since other configs reference the same
-			// object.
-			if ( _font != null && _font != ConfigConsts.DEFAULT_PIE_CHART_FONT ) {
-				try {
-					_font.Dispose();
-				} catch {
-				}
-			}
+			// The font is not disposed: it may be the shared default or a font the caller, a
+			// control or another config still uses.
 			_font = null;
 		}
 		#endregion

@@ -28,12 +28,9 @@ namespace TelreTor.Configs
 		}
 
 		/// <summary>
-		/// Clearing the list only drops references; the finalizer frees no unmanaged resource.
+		/// The list is handed out by Forms, so the finalizer drops its reference without clearing it.
 		/// </summary>
 		~TelreTorFormConfigs() {
-			if ( _configs != null ) {
-				_configs.Clear();
-			}
 			_configs = null;
 		}
 		#endregion
