@@ -242,7 +242,9 @@ namespace TelreTor.Tests
             Assert.StartsWith("Total = 5, AVG = 11.8,", windows[0].Controls.Find("label1", true)[0].Text);
             Assert.Equal("3", Cell(windows[1], 2, 3)); // clicker 01's answer
             Assert.Equal("12", Stat(windows[2], "Median."));
-            Assert.Equal("30.2", Stat(windows[2], "D9")); // past the last answer, on the line through 12 and 25
+            // Deciles before the first answer and past the last are the lowest and the highest answer.
+            Assert.Equal("3", Stat(windows[2], "D1"));
+            Assert.Equal("25", Stat(windows[2], "D9"));
         }
 
         [Fact]
@@ -278,6 +280,16 @@ namespace TelreTor.Tests
             answer.AnswerValue = value;
             answer.LastUpdated = DateTime.Now;
             _db.AddAnswer(answer);
+        }
+
+        [Fact]
+        public void TwoDPairWithOnlyItsXSlideKeepsItWhenTheXSlideMoves()
+        {
+            _db.SetSlideX("Slide1", "G2");
+            Design("Slide1", 3, 1, "G2", new[] { "Price", "Taste" }, -1);
+            _db.SetSlideX("Slide2", "G2");
+            Assert.Equal("Slide2", _db.GetPiorityOptions("G2").SlideNameX);
+            Assert.Null(_db.GetQuestion(_pres, "Slide1"));
         }
 
         [Fact]

@@ -378,8 +378,8 @@ namespace SysLib.Maths
         /// <summary>
         /// Returns the noOfSection-1 cut points of sorted samples, at 1-based position
         /// i*(n+1)/noOfSection, interpolating linearly between neighbours when the position is
-        /// fractional; positions before the first or past the last element are clamped to the end
-        /// pair. Example: n 7, quartiles give positions 2, 4, 6, all exact. Returns null for empty
+        /// fractional; positions before the first or past the last element give that element.
+        /// Example: n 7, quartiles give positions 2, 4, 6, all exact. Returns null for empty
         /// input.
         /// </summary>
         private decimal[] CalcNthSection(decimal[] samples,uint noOfSection )
@@ -416,13 +416,15 @@ namespace SysLib.Maths
                     decimal idx1= idxC-1;
                     decimal idx2 = idx1 - 1;                    
 
-                    // With one sample both indexes become 0, so the result is that sample.
+                    // A position before the first sample gives the first sample, and one past
+                    // the last gives the last: both indexes are the same, so nothing is
+                    // extrapolated.
                     if (idx1 <= 0)
                     {
                         if (numTotal > 1)
                         {
-                            idx1 = 1;
-                            idx2 = idx1 - 1;
+                            idx1 = 0;
+                            idx2 = idx1;
                             idxC = 2;
                         }
                         else
@@ -437,7 +439,7 @@ namespace SysLib.Maths
                         if (numTotal > 1)
                         {
                             idx1 = numTotal - 1;
-                            idx2 = idx1 - 1;
+                            idx2 = idx1;
                             idxC = numTotal;
                         }
                         else

@@ -2410,21 +2410,22 @@ namespace TelreTor.Services
             if (opt != null)
             {
                 // Moving a pair's X slide deletes the question on the previous X slide of the
-                // current presentation before the new slide name is stored.
+                // current presentation after the new slide name is stored, so the pair is not
+                // deleted with it as one left without slides.
                 if (opt.SlideNameX != slideName)
                 {
                     // we have to change it and need to writeback
                     string presFullFileName = ProjectService.Instance.CurrentPresentation != null ? ProjectService.Instance.CurrentPresentation.PPTFullFileName : string.Empty;
                     Question que = Instance.GetQuestion(presFullFileName, opt.SlideNameX);
-                    if (que != null)
-                    {
-                        
-                        Instance.RemoveQuestion(que);
-                    }
                     opt.SlideNameX = slideName;
                     lock (this)
                     {
                         this.DbManager.Update<PiorityModeOption>(opt);
+                    }
+                    if (que != null)
+                    {
+                        
+                        Instance.RemoveQuestion(que);
                     }
                 }
             }
@@ -2468,22 +2469,22 @@ namespace TelreTor.Services
             
             if (opt != null)
             {
-                // The Y side works the same way: the question on the old Y slide is removed before
+                // The Y side works the same way: the question on the old Y slide is removed after
                 // the new slide is saved.
                 if (opt.SlideNameY != slideName)
                 {
                     // we have to change it and need to writeback
                     string presFullFileName = ProjectService.Instance.CurrentPresentation != null ? ProjectService.Instance.CurrentPresentation.PPTFullFileName : string.Empty;
                     Question que = Instance.GetQuestion(presFullFileName, opt.SlideNameY);
-                    if (que != null)
-                    {
-                        Instance.RemoveQuestion(que);
-                    }
 
                     opt.SlideNameY = slideName;
                     lock (this)
                     {
                         this.DbManager.Update<PiorityModeOption>(opt);
+                    }
+                    if (que != null)
+                    {
+                        Instance.RemoveQuestion(que);
                     }
                 }
             }
