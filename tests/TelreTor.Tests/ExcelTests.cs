@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using SysLib;
@@ -82,6 +83,11 @@ namespace TelreTor.Tests
             Assert.Equal(3.0, rows["Ben"].GetCell(4).NumericCellValue);
             Assert.Equal(4.5, rows["Ann"].GetCell(5).NumericCellValue);
             Assert.Equal(12.0, rows["Ben"].GetCell(5).NumericCellValue);
+
+            // A second question added with the same sort order is numbered apart from the first.
+            db.AddQuestion(pres, "Slide2", (short)QuestionType.Single, (short)QASubType.Option, 0, string.Empty);
+            db.MarkQuestionItem(pres, "Slide2", "Title 1", "Which size?", 0, 0, 1, 1);
+            Assert.Equal(new[] { 1, 2 }, db.GetQuestionView().Select(v => v.QID).Distinct().OrderBy(q => q));
         }
 
         private static void AddParticipant(Question question, string cardID, string name, decimal answerValue, string difftime)

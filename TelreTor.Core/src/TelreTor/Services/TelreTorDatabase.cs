@@ -3100,7 +3100,7 @@ namespace TelreTor.Services
                 dtView = res.Result;
 
                 int qID = -1;
-                Int16 qSortOrder = -1;
+                string qRowID = null;
 
                 if (dtView.Rows != null && dtView.Rows.Count > 0)
                 {
@@ -3122,13 +3122,13 @@ namespace TelreTor.Services
                         view1.CurrentNumber = this.GetData<Int32>(res1, "CurrentNumber", 0);
 
                         view1.SortOrder = this.GetData<Int16>(res1, "QSortOrder", 0);
-                        // QID goes up by one each time a higher question sort order appears. The
-                        // rows arrive ordered by A.SortOrder, so all items of one question share a
-                        // QID. For example, sort orders 1,1,3,3 give QIDs 1,1,2,2.
-                        if (view1.SortOrder > qSortOrder)
+                        // QID goes up by one each time another question appears. The rows arrive
+                        // ordered by A.SortOrder and A.QuestionRowID, so all items of one question
+                        // share a QID, even where questions share a sort order.
+                        if (view1.QuestionRowID != qRowID)
                         {
                             qID = qID + 1;
-                            qSortOrder = view1.SortOrder;
+                            qRowID = view1.QuestionRowID;
                         }
                         // qID starts at -1 and is raised to 0 for the first question, so QID is
                         // 1-based.
