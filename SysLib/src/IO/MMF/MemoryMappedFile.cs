@@ -129,10 +129,8 @@ namespace SysLib.IO.MMF
 			}
 			else
 			{
-				/// Reserve the maximum address space.
-				int size = int.MaxValue;
-				// A page-file mapping always uses int.MaxValue (2147483647 bytes), whatever
-				// maxSize was given, and MaxSize then reports that.
+				// A page-file mapping takes the maxSize given, at most int.MaxValue bytes.
+				int size = (int)_maxSize;
 				_fileMapping = SysLib.IO.Win32.Kernel.CreateFileMapping( MapProtection.PAGE_READ_WRITE, size, _name );
 				_maxSize = size;
 			}
