@@ -70,9 +70,9 @@ namespace SysLib.Office.Excel {
             if (this.oldCi == null) {
                 // Save
                 this.oldCi = System.Threading.Thread.CurrentThread.CurrentCulture;
-                // Overwrite
-                System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             }
+            // Overwrite
+            System.Threading.Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         }
 
         /// <summary>
