@@ -385,8 +385,7 @@ namespace SysLib.Hardwares.FTDI
             if (!this._onClosing && (!ApplicationManager.Instance.IsExit))
             {
                 // Enumeration runs only when more than _interval_ms has passed since the last scan
-                // time. Because that time is reset at the end of every call, the gap is counted
-                // from when the previous call finished.
+                // time, which is reset when an enumeration finishes.
                 if ((DateTime.Now - this._lastScanTime).TotalMilliseconds > this._interval_ms)
                 {
                     // The stamp is set before enumeration so ports found in this pass carry it,
@@ -407,6 +406,9 @@ namespace SysLib.Hardwares.FTDI
                     {
                         DelegateInvoker.Invoke(this.FinishedScanning, this, EventArgs.Empty);
                     }
+                    // The scan time is reset only when the ports were enumerated, so a caller
+                    // that polls Scan more often than the interval still gets a scan.
+                    this._lastScanTime = DateTime.Now;
                 }
 
                 // DoEvents lets queued window messages run between scans, and the 50 ms sleep
@@ -415,9 +417,6 @@ namespace SysLib.Hardwares.FTDI
                 System.Threading.Thread.Sleep(50);
             }
 
-            // The scan time is reset even when nothing was enumerated, so calling Scan repeatedly
-            // keeps pushing the next enumeration back.
-            this._lastScanTime = DateTime.Now;
             this._isScanning = false;
         }
 
