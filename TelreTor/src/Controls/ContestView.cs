@@ -315,9 +315,8 @@ namespace TelreTor.Controls {
                 }
             } finally {
                 lv.EndUpdate();
+                _lockRefresh = false;
             }
-
-            _lockRefresh = false;
         }
 
 
