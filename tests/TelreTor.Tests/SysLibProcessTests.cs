@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using SysLib.Components;
 using Xunit;
 
@@ -39,7 +40,7 @@ namespace TelreTor.Tests
         }
 
         [Fact]
-        public void CommandThatEndsByItselfReturnsAllItsOutputAndIsReleased()
+        public async Task CommandThatEndsByItselfReturnsAllItsOutputAndIsReleased()
         {
             List<string> lines = new List<string>();
             int stopped = 0;
@@ -50,7 +51,8 @@ namespace TelreTor.Tests
             redirect.OnReceived += (s, e) => { lock (lines) lines.Add(e.ReceivedText); };
             redirect.OnStopped += (s, e) => stopped++;
 
-            Assert.True(System.Threading.Tasks.Task.Run(() => redirect.Start()).Wait(20000));
+            Task run = Task.Run(() => redirect.Start());
+            Assert.Same(run, await Task.WhenAny(run, Task.Delay(20000)));
 
             Assert.False(redirect.IsRunning);
             Assert.Equal(1, stopped);
