@@ -417,37 +417,17 @@ namespace SysLib.Maths
                     decimal idx2 = idx1 - 1;                    
 
                     // A position before the first sample gives the first sample, and one past
-                    // the last gives the last: both indexes are the same, so nothing is
-                    // extrapolated.
+                    // the last gives the last (one sample is both): both indexes are the same, so
+                    // the difference is 0 and nothing is extrapolated.
                     if (idx1 <= 0)
                     {
-                        if (numTotal > 1)
-                        {
-                            idx1 = 0;
-                            idx2 = idx1;
-                            idxC = 2;
-                        }
-                        else
-                        {
-                            idx1 = numTotal - 1;
-                            idx2 = numTotal - 1;
-                            idxC = numTotal - 1;
-                        }
+                        idx1 = 0;
+                        idx2 = idx1;
                     }
                     else if (idx1 >= numTotal)
                     {
-                        if (numTotal > 1)
-                        {
-                            idx1 = numTotal - 1;
-                            idx2 = idx1;
-                            idxC = numTotal;
-                        }
-                        else
-                        {
-                            idx1 = numTotal - 1;
-                            idx2 = numTotal - 1;
-                            idxC = numTotal - 1;
-                        }
+                        idx1 = numTotal - 1;
+                        idx2 = idx1;
                     }
 
                     data1 = samples[Convert.ToInt32(idx1)];
