@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using SysLib;
 using SysLib.Components;
 using SysLib.DataAccess;
@@ -78,6 +80,26 @@ namespace TelreTor.Tests
             return manager;
         }
 
+        /// <summary>A clicker 1/7 registered under the name, with answer 2 to the question's first round.</summary>
+        private static Register AddRegisterWithAnswer(TelreTorDatabase db, Question question, string fullName)
+        {
+            Register reg = ObjectFactory.Create<Register>();
+            reg.RegisterRowID = Guid.NewGuid().ToString();
+            reg.GroupName = "1";
+            reg.Address = "7";
+            reg.FullName = fullName;
+            reg.LastUpdated = DateTime.Now;
+            db.AddRegister(reg);
+            Answer ans = ObjectFactory.Create<Answer>();
+            ans.QuestionRowID = question.QuestionRowID;
+            ans.RegisterRowID = reg.RegisterRowID;
+            ans.AnswerNo = 1;
+            ans.AnswerValue = 2;
+            ans.LastUpdated = DateTime.Now;
+            db.AddAnswer(ans);
+            return reg;
+        }
+
         [Fact]
         public void NewProjectFileKeepsQuestionsItemsRegistersAndAnswers()
         {
@@ -96,20 +118,7 @@ namespace TelreTor.Tests
             db.MarkAnswerItem(question, "Body 2", "Blue", 1, 1, 1, 2);
             db.MarkAnswerItem(question, "Body 2", "Green", 2, 1, 1, 3);
 
-            Register reg = ObjectFactory.Create<Register>();
-            reg.RegisterRowID = Guid.NewGuid().ToString();
-            reg.GroupName = "1";
-            reg.Address = "7";
-            reg.FullName = "O'Neil";
-            reg.LastUpdated = DateTime.Now;
-            db.AddRegister(reg);
-            Answer ans = ObjectFactory.Create<Answer>();
-            ans.QuestionRowID = question.QuestionRowID;
-            ans.RegisterRowID = reg.RegisterRowID;
-            ans.AnswerNo = 1;
-            ans.AnswerValue = 2;
-            ans.LastUpdated = DateTime.Now;
-            db.AddAnswer(ans);
+            Register reg = AddRegisterWithAnswer(db, question, "O'Neil");
             Assert.True(db.UpdateAnswer(question.QuestionRowID, reg.RegisterRowID, 1, 3m));
             db.Disconnect();
 
@@ -129,6 +138,42 @@ namespace TelreTor.Tests
             Assert.Equal("O'Neil", Assert.Single(db.GetRegisterAnswerView(1)).FullName);
             Assert.Equal(10, db.GetAllTeam().Count);
             db.Disconnect(true);
+        }
+
+        [Fact]
+        public void FractionalScoresAndAnswersAreStoredUnderACommaDecimalCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                TelreTorDatabase db = TelreTorDatabase.Instance;
+                ProjectService.Instance.NewDatabaseFile(NewFile("scores.mcdb2"));
+                db.SaveScoreRuleConfig(new ScoreRuleConfig("Standard", 1.5m, 0.5m, 0.25m, "1,2,3"));
+                Presentation pres = db.AddPresentation(@"C:\Decks\Quiz.ppt");
+                Question question = db.AddQuestion(pres, "Slide2", (short)QuestionType.Single, 0, 30, string.Empty);
+                db.MarkQuestionItem(pres, "Slide2", "Title 1", "Which one?", 0, 0, 0, 0);
+                db.MarkAnswerItem(question, "Body 2", "Blue", 1, 1, 1, 2);
+                db.MarkAnswerItem(question, "Body 2", "Green", 2, 1, 1, 3);
+                // Marking Green demoted Blue to the incorrect value.
+                Assert.Equal(new[] { 0.25m, 0.5m, 1.5m }, db.GetQuestionItems(question).ConvertAll(i => i.ChoiceValue).ToArray());
+
+                db.SaveScoreRuleConfig(new ScoreRuleConfig("Standard", 2.5m, 0.75m, 1.25m, "1,2,3"));
+                db.ApplyDefaultRule(question.QuestionRowID);
+                List<QuestionItem> items = db.GetQuestionItems(question);
+                Assert.Equal(new[] { 1.25m, 0.75m, 2.5m }, items.ConvertAll(i => i.ChoiceValue).ToArray());
+                db.SetChoiceValue(items[1].ItemRowID, 0.125m);
+                Assert.Equal(0.125m, db.GetQuestionItems(question)[1].ChoiceValue);
+
+                Register reg = AddRegisterWithAnswer(db, question, "Ann");
+                Assert.True(db.UpdateAnswer(question.QuestionRowID, reg.RegisterRowID, 1, 2.5m));
+                Assert.Equal(2.5m, db.GetAnswer(question.QuestionRowID, reg.RegisterRowID, 1).AnswerValue);
+                db.Disconnect(true);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -1544,7 +1544,7 @@ namespace TelreTor.Services
 
             // Demoted items take the incorrect value from the scoring rule, or 0 when no rule is
             // loaded. The update is retried once when it reports an exception.
-            string ExecSQL = string.Format("Update QuestionItem Set ItemType = 0, ChoiceValue = {0} "
+            string ExecSQL = string.Format(CultureInfo.InvariantCulture, "Update QuestionItem Set ItemType = 0, ChoiceValue = {0} "
                 + " Where QuestionRowID = '{1}' AND ItemType = {2}",
                 incorrectValue,
                 EscapeSqlText(question.QuestionRowID),
@@ -1919,7 +1919,7 @@ namespace TelreTor.Services
             dtm = DateTime.Now.ToString("dd/MMM/yyyy HH:mm:ss", DateTimeFormatInfo.InvariantInfo);
 
             string Exec;
-            Exec = string.Format(sqlText, EscapeSqlText(questionRowID), EscapeSqlText(regRowID), answerNo, answer, dtm);
+            Exec = string.Format(CultureInfo.InvariantCulture, sqlText, EscapeSqlText(questionRowID), EscapeSqlText(regRowID), answerNo, answer, dtm);
 
             int Result;
             Result = -1;
@@ -1984,7 +1984,7 @@ namespace TelreTor.Services
             decimal IncorrectValue = this.Config.ScoreRule.IncorrectValue;
             decimal PenaltyValue = this.Config.ScoreRule.PenaltyValue;
 
-            string ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
+            string ExecSQL = string.Format(CultureInfo.InvariantCulture, "Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
                 CorrectValue, (Int16)QuestionItemType.Answer, EscapeSqlText(questionRowID));
             ExecuteResult<int> Result = null;
             lock (this)
@@ -2005,7 +2005,7 @@ namespace TelreTor.Services
                 }
             }
 
-            ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
+            ExecSQL = string.Format(CultureInfo.InvariantCulture, "Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
                 IncorrectValue, (Int16)QuestionItemType.Choice, EscapeSqlText(questionRowID));
             Result = null;
             lock (this)
@@ -2025,7 +2025,7 @@ namespace TelreTor.Services
                 }
             }
 
-            ExecSQL = string.Format("Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
+            ExecSQL = string.Format(CultureInfo.InvariantCulture, "Update QuestionItem Set ChoiceValue = {0} Where ItemType = {1} And QuestionRowID = '{2}'",
                 PenaltyValue, (Int16)QuestionItemType.Question, EscapeSqlText(questionRowID));
             Result = null;
             lock (this)
@@ -2168,7 +2168,7 @@ namespace TelreTor.Services
             int result = -1;
             lock (this)
             {
-                result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, value, EscapeSqlText(itemRowId)));
+                result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, value, EscapeSqlText(itemRowId)));
             }
         }
 
@@ -2185,14 +2185,14 @@ namespace TelreTor.Services
             sqlText += " WHERE ItemType = 0 ";
             lock (this)
             {
-                result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, incorrectValue));
+                result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, incorrectValue));
             }
 
             sqlText = string.Empty;
             sqlText = sqlText + "UPDATE QuestionItem " + Environment.NewLine;
             sqlText += "   SET ChoiceValue = {0} ";
             sqlText += " WHERE ItemType = 1 ";
-            result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, penaltyValue));
+            result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, penaltyValue));
 
             sqlText = string.Empty;
             sqlText = sqlText + "UPDATE QuestionItem " + Environment.NewLine;
@@ -2200,7 +2200,7 @@ namespace TelreTor.Services
             sqlText += " WHERE ItemType = 2 ";
             lock (this)
             {
-                result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, currectValue));
+                result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, currectValue));
             }
         }
 
@@ -2216,7 +2216,7 @@ namespace TelreTor.Services
             sqlText += " WHERE ItemType = 1 ";
             lock (this)
             {
-                result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, penaltyValue));
+                result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, penaltyValue));
             }
 
             // The penalty update always runs, even when no choice values are given.
@@ -2252,7 +2252,7 @@ namespace TelreTor.Services
                                     // 0 for every question.
                                     if (questionItem != null && questionItem.ItemType != (byte)QuestionItemType.Question)
                                     {
-                                        result = (int)this.DbManager.ExecuteNonQuery(string.Format(sqlText, choiceValues[i], EscapeSqlText(questionItem.ItemRowID)));
+                                        result = (int)this.DbManager.ExecuteNonQuery(string.Format(CultureInfo.InvariantCulture, sqlText, choiceValues[i], EscapeSqlText(questionItem.ItemRowID)));
                                         i++;
                                         if (i >= choiceValues.Length)
                                         {
